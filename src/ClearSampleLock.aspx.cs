@@ -1,0 +1,47 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+using SELSARO.HBBB.Web.common;
+using SELSARO.HBBB.Common.Util;
+using SELSARO.HBBB.Common.Initialization;
+using SELSARO.HBBB.BusinessFacade;
+using SELSARO.HBBB.Common.Data;
+
+namespace SELSARO.HBBB.Web
+{
+	/// <summary>
+	/// 清空报表锁
+	/// </summary>
+	public class ClearSampleLock : System.Web.UI.Page
+	{
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			string funcData = Request.QueryString["FuncData"].ToString();
+            string funcCode = Request.QueryString["FuncCode"].ToString();
+            Lock.ReleaseSampleLock(Session.SessionID, funcCode, funcData);
+        }
+
+		#region Web 窗体设计器生成的代码
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: 该调用是 ASP.NET Web 窗体设计器所必需的。
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// 设计器支持所需的方法 - 不要使用代码编辑器修改
+		/// 此方法的内容。
+		/// </summary>
+		private void InitializeComponent()
+		{    
+            this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}

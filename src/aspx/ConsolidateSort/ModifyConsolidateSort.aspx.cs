@@ -1,0 +1,80 @@
+namespace SELSARO.HBBB.Web.aspx.ConsolidateSort
+{
+	using System;
+	using System.Data;
+	using System.Web;
+    using System.Resources;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.HtmlControls;
+	using SELSARO.HBBB.Web.common;
+	using SELSARO.HBBB.BusinessFacade;
+	using SELSARO.HBBB.Common.Util;
+	using SELSARO.HBBB.Common.Data;
+	using SELSARO.HBBB.Web.modules.control;
+	using SELSARO.HBBB.Common.Exceptions;
+    using SELSARO.HBBB.Common.Resources;
+
+	/// <summary>
+	/// Page for changing a consolidation scheme through the shared scheme module.
+	/// </summary>
+	public class ModifyConsolidateSort : PageBase
+	{
+		#region 控件声明
+
+		protected System.Web.UI.WebControls.Label MessageLabel;
+		protected System.Web.UI.WebControls.Panel Panel1;
+		protected System.Web.UI.HtmlControls.HtmlInputButton btnSave;
+		protected SELSARO.HBBB.Web.modules.control.ConsolidateSortModule ConsolidateSortModule1;
+		protected System.Web.UI.WebControls.Label lblModifyConsoSort;
+
+		#endregion
+        private System.Resources.ResourceManager resMgr = HBBBResources.HBBBRes().HBBBResMgr;
+		#region 页面加载处理
+
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			// ParentPage is assigned before any postback handler uses the module.
+			ConsolidateSortModule1.ParentPage = this;
+			if (!IsPostBack)
+			{
+				ConsolidateSortModule1.ConsolidateSortMode = ConsolidateSortModule.Mode.Modify;
+			}
+		}
+
+		#endregion
+
+		#region Web 窗体设计器生成的代码
+		override protected void OnInit(EventArgs e)
+		{
+			FunctionCode = "ConsolidateSortList";
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// 设计器支持所需的方法 - 不要使用代码编辑器 
+		/// 修改此方法的内容。
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.btnSave.ServerClick +=new System.EventHandler(this.btnSave_ServerClick);
+			this.ID = "PageBase";
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+
+		private void btnSave_ServerClick(object sender, System.EventArgs e)
+		{
+			// Mode is reset to Modify before UpdateSort since Page_Load only assigns it on the
+			// first request.
+			ConsolidateSortModule1.ConsolidateSortMode = ConsolidateSortModule.Mode.Modify;
+			Boolean operatorResult = ConsolidateSortModule1.UpdateSort();
+			if (operatorResult) 
+				this.MessageLabel.Text = resMgr.GetString("Sort.SaveSuccess");
+			else
+				this.MessageLabel.Text = resMgr.GetString("Sort.SaveFaild");
+
+		}
+	}
+}
