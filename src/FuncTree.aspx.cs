@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
+using MySqlConnector;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.UI;
@@ -72,21 +72,21 @@ namespace SELSARO.HBBB.Web
 	public class FuncAccess
 	{
 		private const string USER_CODE = "@UserCode";
-		private SqlConnection connection;
-		private SqlDataAdapter sqlDataAdapter;
-		private SqlCommand  sqlCommand;
+		private MySqlConnection connection;
+		private MySqlDataAdapter sqlDataAdapter;
+		private MySqlCommand  sqlCommand;
 		
 		public FuncAccess(string AccConnStr)
 		{
-			connection = new SqlConnection(AccConnStr);
+			connection = new MySqlConnection(AccConnStr);
 		}
 
 
 		public FuncData GetFuncs()
 		{
-			sqlCommand  = new SqlCommand("select * from HB_FuncInfo order by funcOrder",connection);
+			sqlCommand  = new MySqlCommand("select * from HB_FuncInfo order by funcOrder",connection);
 			sqlCommand.CommandType = CommandType.Text;
-			sqlDataAdapter = new SqlDataAdapter();
+			sqlDataAdapter = new MySqlDataAdapter();
 			sqlDataAdapter.SelectCommand = sqlCommand;
 			FuncData funcs = new FuncData();
 			try

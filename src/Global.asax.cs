@@ -48,6 +48,7 @@ namespace SELSARO.HBBB.Web
 
 		protected void Application_BeginRequest(Object sender, EventArgs e)
 		{
+			Response.Charset = "utf-8";
 		}
 
 		protected void Application_EndRequest(Object sender, EventArgs e)

@@ -59,7 +59,7 @@ namespace SELSARO.HBBB.Web.common
         {
             try
             {
-                strUrlSuffix = this.Context.Request.Url.Host + this.Context.Request.ApplicationPath;
+                strUrlSuffix = this.Context.Request.Url.Authority + this.Context.Request.ApplicationPath;
                 strPageUrlBase = "http://" + strUrlSuffix;
             }
             catch

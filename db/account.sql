@@ -1,0 +1,26 @@
+-- Account database: firms and their links to users and databases. Run on every start; adds what is missing.
+CREATE TABLE IF NOT EXISTS HB_Firm (
+  FirmCode varchar(20) NOT NULL PRIMARY KEY,
+  FirmName varchar(100) NOT NULL
+);
+
+-- The firms a user may operate; IsDefault '1' marks the user's current firm.
+CREATE TABLE IF NOT EXISTS HB_UserFirm (
+  UserCode varchar(20) NOT NULL,
+  FirmCode varchar(20) NOT NULL,
+  IsDefault char(1) NOT NULL DEFAULT '0',
+  PRIMARY KEY (UserCode, FirmCode)
+);
+
+-- A firm's databases; Status 'O' in use (an operating database: a consolidation firm), 'F' stopped.
+CREATE TABLE IF NOT EXISTS HB_FirmDB (
+  FirmCode varchar(20) NOT NULL,
+  DbRegisterCode varchar(50) NOT NULL,
+  Status char(1) NOT NULL DEFAULT 'O',
+  PRIMARY KEY (FirmCode, DbRegisterCode)
+);
+
+INSERT IGNORE INTO HB_Firm (FirmCode, FirmName) VALUES ('001', '示例集团');
+INSERT IGNORE INTO HB_FirmDB (FirmCode, DbRegisterCode, Status) VALUES ('001', 'HBBB_001', 'O');
+INSERT IGNORE INTO HB_UserFirm (UserCode, FirmCode, IsDefault) VALUES ('demo', '001', '1');
+INSERT IGNORE INTO HB_Firm (FirmCode, FirmName) VALUES ('002', '示例分析账套');

@@ -1,0 +1,1 @@
+<%@ Application Inherits="SELSARO.HBBB.Web.Global" Language="C#" %>

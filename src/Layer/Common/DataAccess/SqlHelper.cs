@@ -1,0 +1,52 @@
+using System;
+using System.Data;
+using MySqlConnector;
+
+namespace SELSARO.HBBB.Common.DataAccess
+{
+	/// <summary>
+	/// 数据库访问：SQL 中的 @p0、@p1 ... 依次取 values 的值。
+	/// </summary>
+	public class SqlHelper
+	{
+		private SqlHelper()
+		{
+		}
+
+		private static MySqlCommand Command(MySqlConnection connection, string sql, object[] values)
+		{
+			MySqlCommand command = new MySqlCommand(sql, connection);
+			for (int i = 0; i < values.Length; i++)
+			{
+				command.Parameters.AddWithValue("@p" + i, values[i] == null ? DBNull.Value : values[i]);
+			}
+			return command;
+		}
+
+		public static void Fill(string connStr, DataTable table, string sql, params object[] values)
+		{
+			using (MySqlConnection connection = new MySqlConnection(connStr))
+			{
+				new MySqlDataAdapter(Command(connection, sql, values)).Fill(table);
+			}
+		}
+
+		public static int Execute(string connStr, string sql, params object[] values)
+		{
+			using (MySqlConnection connection = new MySqlConnection(connStr))
+			{
+				connection.Open();
+				return Command(connection, sql, values).ExecuteNonQuery();
+			}
+		}
+
+		public static object Scalar(string connStr, string sql, params object[] values)
+		{
+			using (MySqlConnection connection = new MySqlConnection(connStr))
+			{
+				connection.Open();
+				return Command(connection, sql, values).ExecuteScalar();
+			}
+		}
+	}
+}
