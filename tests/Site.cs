@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace HBBB.Tests
+{
+	/// <summary>Starts the site with the README's scripts on a free port, and stops it.</summary>
+	public class SiteFixture : IDisposable
+	{
+		public readonly string Root;
+		public readonly string BaseUrl;
+		private readonly Dictionary<string, string> env = new Dictionary<string, string>();
+
+		public SiteFixture()
+		{
+			string dir = AppDomain.CurrentDomain.BaseDirectory;
+			while (!File.Exists(Path.Combine(dir, "scripts", "start")))
+			{
+				dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+			}
+			Root = dir;
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			env["HBBB_RUN"] = Path.Combine(Root, ".run-test");
+			env["HBBB_PORT"] = port.ToString();
+			env["HBBB_FCGI_PORT"] = (port + 1).ToString();
+			string output = Script("start");
+			Assert.Contains("Login page:", output);
+			BaseUrl = "http://127.0.0.1:" + port + "/HBBB/";
+		}
+
+		private string Script(string name)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("bash", Path.Combine(Root, "scripts", name));
+			info.UseShellExecute = false;
+			info.RedirectStandardOutput = true;
+			foreach (KeyValuePair<string, string> pair in env)
+			{
+				info.EnvironmentVariables[pair.Key] = pair.Value;
+			}
+			using (Process process = Process.Start(info))
+			{
+				string output = process.StandardOutput.ReadToEnd();
+				process.WaitForExit();
+				return output;
+			}
+		}
+
+		public void Dispose()
+		{
+			Script("stop");
+		}
+	}
+
+	[CollectionDefinition("site")]
+	public class SiteCollection : ICollectionFixture<SiteFixture>
+	{
+	}
+
+	/// <summary>One browser: a cookie jar, redirects followed, postbacks with the page's view state.</summary>
+	public class Browser
+	{
+		private readonly HttpClient client;
+		private readonly string baseUrl;
+		public string Html = "";
+
+		public Browser(SiteFixture site)
+		{
+			baseUrl = site.BaseUrl;
+			HttpClientHandler handler = new HttpClientHandler();
+			handler.CookieContainer = new CookieContainer();
+			client = new HttpClient(handler);
+		}
+
+		public string Get(string path)
+		{
+			Html = client.GetStringAsync(baseUrl + path).Result;
+			return Html;
+		}
+
+		/// <summary>Posts the last page's view state back with the given fields.</summary>
+		public string Post(string path, params string[] fields)
+		{
+			List<KeyValuePair<string, string>> form = new List<KeyValuePair<string, string>>();
+			foreach (string hidden in new string[] { "__VIEWSTATE", "__EVENTVALIDATION", "txtPageBaseHideInput" })
+			{
+				Match m = Regex.Match(Html, "name=\"" + hidden + "\"[^>]*value=\"([^\"]*)\"");
+				if (m.Success)
+				{
+					form.Add(new KeyValuePair<string, string>(hidden, WebUtility.HtmlDecode(m.Groups[1].Value)));
+				}
+			}
+			for (int i = 0; i < fields.Length; i += 2)
+			{
+				form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
+			}
+			HttpResponseMessage response = client.PostAsync(baseUrl + path, new FormUrlEncodedContent(form)).Result;
+			Html = response.Content.ReadAsStringAsync().Result;
+			return Html;
+		}
+
+		/// <summary>Signs in through the login page with the values the start script prints.</summary>
+		public void SignIn()
+		{
+			Get("common/Login.aspx");
+			Post("common/Login.aspx", "txtDBServer", "127.0.0.1", "txtPWD", "HBBBSA", "TxtAcc", "HBBB_001", "BtnOK", "OK");
+		}
+
+		public static string Sql(SiteFixture site, string database, string sql)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("mariadb", "-h127.0.0.1 -usa -pHBBBSA -N -B " + database + " -e \"" + sql + "\"");
+			info.UseShellExecute = false;
+			info.RedirectStandardOutput = true;
+			using (Process process = Process.Start(info))
+			{
+				string output = process.StandardOutput.ReadToEnd();
+				process.WaitForExit();
+				return output.Trim();
+			}
+		}
+	}
+}
