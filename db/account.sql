@@ -1,7 +1,9 @@
--- Account database: firms and their links to users and databases. Run on every start; adds what is missing.
+-- Account database: firms and their links to users and databases, system parameters. Run on every
+-- start (then each part's db/account-*.sql); adds what is missing.
 CREATE TABLE IF NOT EXISTS HB_Firm (
   FirmCode varchar(20) NOT NULL PRIMARY KEY,
-  FirmName varchar(100) NOT NULL
+  FirmName varchar(100) NOT NULL,
+  IsSealed char(1) NOT NULL DEFAULT '0'
 );
 
 -- The firms a user may operate; IsDefault '1' marks the user's current firm.
@@ -24,3 +26,11 @@ INSERT IGNORE INTO HB_Firm (FirmCode, FirmName) VALUES ('001', '示例集团');
 INSERT IGNORE INTO HB_FirmDB (FirmCode, DbRegisterCode, Status) VALUES ('001', 'HBBB_001', 'O');
 INSERT IGNORE INTO HB_UserFirm (UserCode, FirmCode, IsDefault) VALUES ('demo', '001', '1');
 INSERT IGNORE INTO HB_Firm (FirmCode, FirmName) VALUES ('002', '示例分析账套');
+
+-- System parameters of the account.
+CREATE TABLE IF NOT EXISTS HB_SysPara (
+  ParaName varchar(50) NOT NULL PRIMARY KEY,
+  ParaValue varchar(255) NOT NULL
+);
+INSERT IGNORE INTO HB_SysPara (ParaName, ParaValue) VALUES ('LineNumPerPage', '20');
+

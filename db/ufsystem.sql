@@ -8,7 +8,7 @@ CREATE TABLE IF NOT EXISTS HB_FuncInfo (
   funcOrder int NOT NULL DEFAULT 0
 );
 
--- Menu rows: FuncUrl is relative to HBBB/FuncTree.aspx, FuncTarget is a frame of common/main.aspx.
+-- Menu rows (each part's file db/ufsystem-*.sql adds its own): FuncUrl is relative to HBBB/FuncTree.aspx, FuncTarget is a frame of common/main.aspx.
 INSERT IGNORE INTO HB_FuncInfo (FuncID, FuncName, FuncUrl, FatherId, FuncTarget, funcOrder) VALUES
 ('10', '系统', NULL, NULL, NULL, 10),
 ('1001', '操作账套选择', 'aspx/OperateFirmSelect/OperateFirmSelect.aspx', '10', 'desktop', 1001);

@@ -71,6 +71,7 @@ namespace HBBB.Tests
 		private readonly HttpClient client;
 		private readonly string baseUrl;
 		public string Html = "";
+		public string Url = "";
 
 		public Browser(SiteFixture site)
 		{
@@ -82,7 +83,9 @@ namespace HBBB.Tests
 
 		public string Get(string path)
 		{
-			Html = client.GetStringAsync(baseUrl + path).Result;
+			HttpResponseMessage response = client.GetAsync(baseUrl + path).Result;
+			Url = response.RequestMessage.RequestUri.ToString();
+			Html = response.Content.ReadAsStringAsync().Result;
 			return Html;
 		}
 
@@ -102,7 +105,8 @@ namespace HBBB.Tests
 			{
 				form.Add(new KeyValuePair<string, string>(fields[i], fields[i + 1]));
 			}
-			HttpResponseMessage response = client.PostAsync(baseUrl + path, new FormUrlEncodedContent(form)).Result;
+			HttpResponseMessage response = client.PostAsync(path.StartsWith("http") ? path : baseUrl + path, new FormUrlEncodedContent(form)).Result;
+			Url = response.RequestMessage.RequestUri.ToString();
 			Html = response.Content.ReadAsStringAsync().Result;
 			return Html;
 		}

@@ -5,3 +5,17 @@ namespace SELSARO.HBBB.Common.Initialization
 	{
 	}
 }
+
+namespace SELSARO.HBBB.Common.Const
+{
+	internal class NamespaceAnchor
+	{
+	}
+}
+
+namespace SELSARO.HBBB.Common.ConstCode
+{
+	internal class NamespaceAnchor
+	{
+	}
+}

@@ -56,13 +56,14 @@ namespace Microsoft.Web.UI.WebControls
 			get { return nodes; }
 		}
 
-		internal void Render(HtmlTextWriter writer, int level, int expandLevel)
+		internal void Render(HtmlTextWriter writer, int level, int expandLevel, string defaultTarget)
 		{
 			string label = HttpUtility.HtmlEncode(Text);
+			string target = Target != null && Target != "" ? Target : defaultTarget;
 			if (NavigateUrl != null && NavigateUrl != "")
 			{
 				label = "<a href=\"" + HttpUtility.HtmlAttributeEncode(NavigateUrl) + "\""
-					+ (Target != null && Target != "" ? " target=\"" + HttpUtility.HtmlAttributeEncode(Target) + "\"" : "")
+					+ (target != null && target != "" ? " target=\"" + HttpUtility.HtmlAttributeEncode(target) + "\"" : "")
 					+ ">" + label + "</a>";
 			}
 			writer.Write("<li>");
@@ -76,7 +77,7 @@ namespace Microsoft.Web.UI.WebControls
 				writer.Write(label + "</summary><ul>");
 				foreach (TreeNode child in nodes)
 				{
-					child.Render(writer, level + 1, expandLevel);
+					child.Render(writer, level + 1, expandLevel, defaultTarget);
 				}
 				writer.Write("</ul></details>");
 			}
@@ -95,6 +96,9 @@ namespace Microsoft.Web.UI.WebControls
 
 		public int ExpandLevel;
 
+		/// <summary>The frame or window of node links that name none.</summary>
+		public string Target;
+
 		public TreeNodeCollection Nodes
 		{
 			get { return nodes; }
@@ -109,7 +113,7 @@ namespace Microsoft.Web.UI.WebControls
 		{
 			foreach (TreeNode node in Nodes)
 			{
-				node.Render(writer, 0, ExpandLevel);
+				node.Render(writer, 0, ExpandLevel, Target);
 			}
 		}
 	}

@@ -135,31 +135,31 @@ namespace SELSARO.HBBB.Web.aspx.Purchase
 			// through FindControl.
 			TemplateColumn titleColumnPurchaseID = TableControl.AddDataColumn("");
 			titleColumnPurchaseID.Visible = false ;
-			titleColumnPurchaseID.ItemTemplate.BindColumnCaption = "PurchaseID";
+			((DataColumnTemplate)titleColumnPurchaseID.ItemTemplate).BindColumnCaption = "PurchaseID";
 
 			TemplateColumn titleColumnPurchaseDate = TableControl.AddDataColumn(resMgr.GetString("Content.PHeaderDate"));
-			titleColumnPurchaseDate.ItemTemplate.BindColumnCaption = "PurchaseDate";
-			titleColumnPurchaseDate.ItemTemplate.Formater = "{0:yyyy-MM-dd}" ;
+			((DataColumnTemplate)titleColumnPurchaseDate.ItemTemplate).BindColumnCaption = "PurchaseDate";
+			((DataColumnTemplate)titleColumnPurchaseDate.ItemTemplate).Formater = "{0:yyyy-MM-dd}" ;
 
 			TemplateColumn titleColumnmCapitalization = TableControl.AddDataColumn(resMgr.GetString("Content.PHeaderCapitalization"));
-			titleColumnmCapitalization.ItemTemplate.BindColumnCaption = "mCapitalization" ;
+			((DataColumnTemplate)titleColumnmCapitalization.ItemTemplate).BindColumnCaption = "mCapitalization" ;
 			titleColumnmCapitalization.ItemStyle.HorizontalAlign = HorizontalAlign.Right;
-			titleColumnmCapitalization.ItemTemplate.Formater="{0:#,#.00}";
+			((DataColumnTemplate)titleColumnmCapitalization.ItemTemplate).Formater="{0:#,#.00}";
 
 			TemplateColumn titleColumnmCapital = TableControl.AddDataColumn(resMgr.GetString("Content.PHeaderCapital"));
-			titleColumnmCapital.ItemTemplate.BindColumnCaption = "mCapital";
+			((DataColumnTemplate)titleColumnmCapital.ItemTemplate).BindColumnCaption = "mCapital";
 			titleColumnmCapital.ItemStyle.HorizontalAlign = HorizontalAlign.Right;
-			titleColumnmCapital.ItemTemplate.Formater="{0:#,#.00}";
+			((DataColumnTemplate)titleColumnmCapital.ItemTemplate).Formater="{0:#,#.00}";
 			
 			TemplateColumn titleColumnmSurplus = TableControl.AddDataColumn(resMgr.GetString("Content.PHeaderSurplus"));
-			titleColumnmSurplus.ItemTemplate.BindColumnCaption = "mSurplus";
+			((DataColumnTemplate)titleColumnmSurplus.ItemTemplate).BindColumnCaption = "mSurplus";
 			titleColumnmSurplus.ItemStyle.HorizontalAlign = HorizontalAlign.Right;
-			titleColumnmSurplus.ItemTemplate.Formater="{0:#,#.00}";
+			((DataColumnTemplate)titleColumnmSurplus.ItemTemplate).Formater="{0:#,#.00}";
 			
 			TemplateColumn titleColumnmAllot = TableControl.AddDataColumn(resMgr.GetString("Content.PHeaderAllot"));
-			titleColumnmAllot.ItemTemplate.BindColumnCaption = "mAllot";
+			((DataColumnTemplate)titleColumnmAllot.ItemTemplate).BindColumnCaption = "mAllot";
 			titleColumnmAllot.ItemStyle.HorizontalAlign = HorizontalAlign.Right;
-			titleColumnmAllot.ItemTemplate.Formater="{0:#,#.00}";
+			((DataColumnTemplate)titleColumnmAllot.ItemTemplate).Formater="{0:#,#.00}";
 
 			// The State column shows the used or unused text according to the stored True or False
 			// value.
@@ -167,7 +167,7 @@ namespace SELSARO.HBBB.Web.aspx.Purchase
 																		 "True",resMgr.GetString("Content.SampleStateUsed"),
 																		 "False",resMgr.GetString("Content.SampleStateUnUsed"),
 																	 });
-			titleStateUsed.ItemTemplate.BindColumnCaption = "State";
+			((DataColumnTemplate)titleStateUsed.ItemTemplate).BindColumnCaption = "State";
 
 			// PurchaseID is the identity column used to key the table rows.
 			TableControl.IdentityColumnCaption ="PurchaseID";

@@ -221,8 +221,8 @@ namespace SELSARO.HBBB.Web.modules.component
 				}
 			}
 
-            // Looks for a four-digit run from 1900 to 2049 anywhere in the year text.
-            System.Text.RegularExpressions.Regex reg=new System.Text.RegularExpressions.Regex("(19[0-9]{2}|20[0-4]{1}[0-9]{1})");
+            // The year text must be a year from 1900 to 2049.
+            System.Text.RegularExpressions.Regex reg=new System.Text.RegularExpressions.Regex("^(19[0-9]{2}|20[0-4]{1}[0-9]{1})$");
 			if(reg.IsMatch(strYear))
 			{
 				return true;

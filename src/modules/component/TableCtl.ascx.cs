@@ -205,9 +205,9 @@ namespace SELSARO.HBBB.Web.modules.component
 			// same source the rows came from.
 			Table.DataBind();
 
-			// Exact type comparison: a subclass of DataView, DataSet or DataTable matches none of
-			// the branches and leaves the notice as it was. A null DataSource throws here.
-			if (this.DataSource.GetType().Equals(typeof(DataView)))
+			// A DataView, DataSet or DataTable source (typed sets included) sets the notice; any
+			// other source leaves it as it was. A null DataSource throws here.
+			if (this.DataSource is DataView)
 			{
 				if (((DataView)this.DataSource).Count == 0)
 				{
@@ -218,7 +218,7 @@ namespace SELSARO.HBBB.Web.modules.component
 					NoRowWarning.Text = "";
 				}
 			}
-			else if (this.DataSource.GetType().Equals(typeof(DataSet)))
+			else if (this.DataSource is DataSet)
 			{
 				// The table is looked up by DataMember, so DataMember must name a table in the set
 				// when a DataSet is bound.
@@ -231,7 +231,7 @@ namespace SELSARO.HBBB.Web.modules.component
 					NoRowWarning.Text = "";
 				}
 			}
-			else if (this.DataSource.GetType().Equals(typeof(DataTable)))
+			else if (this.DataSource is DataTable)
 			{
 				if (((DataTable)this.DataSource).Rows.Count == 0)
 				{

@@ -96,9 +96,9 @@ namespace SELSARO.HBBB.Web.modules.component
             // text.
             Table.DataBind();
 
-            // An exact type check, so a class derived from these types gets no message; a null
-            // DataSource throws here, after binding has already run.
-            if (DataSource.GetType().Equals(typeof(DataView)))
+            // Typed sets derived from these types get the message too; a null DataSource throws
+            // here, after binding has already run.
+            if (DataSource is DataView)
                 if (((DataView)DataSource).Count == 0)
                 {
                     NoRowWarning.Text = resMgr.GetString("Info.TableNoData");
@@ -111,7 +111,7 @@ namespace SELSARO.HBBB.Web.modules.component
                 }
 
             // For a DataSet, DataMember has to name an existing table, otherwise the lookup fails.
-            if (DataSource.GetType().Equals(typeof(DataSet)))
+            if (DataSource is DataSet)
                 if (((DataSet)DataSource).Tables[DataMember].Rows.Count == 0)
                 {
                     NoRowWarning.Text = resMgr.GetString("Info.TableNoData");
@@ -123,7 +123,7 @@ namespace SELSARO.HBBB.Web.modules.component
                     return;
                 }
 
-            if (DataSource.GetType().Equals(typeof(DataTable)))
+            if (DataSource is DataTable)
                 if (((DataTable)DataSource).Rows.Count == 0)
                 {
                     NoRowWarning.Text = resMgr.GetString("Info.TableNoData");

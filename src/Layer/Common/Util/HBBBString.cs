@@ -20,5 +20,12 @@ namespace SELSARO.HBBB.Common.Util
 			}
 			return value.ToString();
 		}
+
+		/// <summary>整数文本转为整数，空或非数字为 0</summary>
+		public static int GetInt(string value)
+		{
+			int result;
+			return value != null && int.TryParse(value.Trim(), out result) ? result : 0;
+		}
 	}
 }

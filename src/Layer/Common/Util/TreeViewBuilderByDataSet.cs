@@ -23,9 +23,17 @@ namespace SELSARO.HBBB.Common.Util
 	}
 
 	/// <summary>
+	/// 生成树的节点。
+	/// </summary>
+	public abstract class TreeViewBuilder
+	{
+		public abstract void Build(TreeView treeView);
+	}
+
+	/// <summary>
 	/// 由一张带父节点列的表生成树：父节点为空或等于 RootTag 的行是根节点。
 	/// </summary>
-	public class TreeViewBuilderByDataSet
+	public class TreeViewBuilderByDataSet : TreeViewBuilder
 	{
 		public DataTable DT;
 		public string NodeIdColumn;
@@ -35,7 +43,7 @@ namespace SELSARO.HBBB.Common.Util
 		public string RootTag;
 		public string NodeTargetColumn;
 
-		public void Build(TreeView treeView)
+		public override void Build(TreeView treeView)
 		{
 			foreach (DataRow row in DT.Rows)
 			{

@@ -1,0 +1,27 @@
+using System;
+using SELSARO.HBBB.Common.Data;
+using SELSARO.HBBB.Common.DataAccess;
+
+namespace SELSARO.HBBB.BusinessFacade
+{
+	/// <summary>
+	/// 单位。
+	/// </summary>
+	public class FirmSystem
+	{
+		private string strConn;
+
+		public FirmSystem(string accConnStr)
+		{
+			strConn = accConnStr;
+		}
+
+		/// <summary>全部单位，封存的也在内</summary>
+		public FirmData GetAllFirmsIncludeSealed()
+		{
+			FirmData data = new FirmData();
+			SqlHelper.Fill(strConn, data.Tables["Company"], "select FirmCode as cComCode, FirmName as cComAbbName from HB_Firm order by FirmCode");
+			return data;
+		}
+	}
+}

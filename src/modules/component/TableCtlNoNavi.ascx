@@ -1,0 +1,8 @@
+<%@ Control Language="c#" AutoEventWireup="false" Inherits="SELSARO.HBBB.Web.modules.component.TableCtlNoNavi" %>
+<asp:DataGrid id="Table" runat="server" AutoGenerateColumns="False" Width="100%" CellPadding="3" CellSpacing="0"
+	BorderWidth="1px" BorderColor="#A0B4CC" GridLines="Both" Font-Size="9pt">
+	<HeaderStyle BackColor="#D6E2F0" Font-Bold="True" HorizontalAlign="Center" Wrap="False"></HeaderStyle>
+	<ItemStyle BackColor="#FFFFFF"></ItemStyle>
+	<AlternatingItemStyle BackColor="#F4F7FB"></AlternatingItemStyle>
+</asp:DataGrid>
+<asp:Label id="NoRowWarning" runat="server" ForeColor="#C00000" Font-Size="9pt"></asp:Label>
