@@ -18,9 +18,9 @@ namespace HBBB.Tests
 		/// <summary>A firm of its own for each test, with the demo user's session on it.</summary>
 		private Browser OnNewFirm(string firmCode)
 		{
-			Browser.Sql(site, "HBBB_001", "delete from HB_Purchase where FirmCode='" + firmCode + "'; insert ignore into HB_Firm (FirmCode, FirmName) values ('" + firmCode + "', 'Firm " + firmCode + "')");
+			Browser.Sql("delete from HB_Purchase where FirmCode='" + firmCode + "'; insert ignore into HB_Firm (FirmCode, FirmName) values ('" + firmCode + "', 'Firm " + firmCode + "')");
 			Browser browser = new Browser(site);
-			browser.Get("common/main.aspx");
+			browser.SignIn();
 			browser.Get("aspx/OperateFirmSelect/OperateFirmSelect.aspx");
 			browser.Post("aspx/OperateFirmSelect/OperateFirmSelect.aspx", "RadioFirmList", firmCode, "BtnSave", "OK");
 			return browser;
@@ -72,14 +72,14 @@ namespace HBBB.Tests
 			list = browser.Get("aspx/Purchase/PurchaseList.aspx");
 			Assert.Contains("1,500.00", list);
 			list = Click(browser, RowButtons(list, "2024-01-31")[2]);
-			Assert.Equal("1", Browser.Sql(site, "HBBB_001", "select State from HB_Purchase where FirmCode='P01' and PurchaseDate='2024-01-31'"));
+			Assert.Equal("1", Browser.Sql("select State from HB_Purchase where FirmCode='P01' and PurchaseDate='2024-01-31'"));
 			list = Click(browser, RowButtons(list, "2024-01-31")[0]);
 			Assert.Contains("2024-01-31", list);
 			list = Click(browser, RowButtons(list, "2024-01-31")[1]);
 			Assert.Contains("2024-01-31", list);
 			list = Click(browser, RowButtons(list, "2024-02-29")[0]);
 			Assert.DoesNotContain("2024-02-29", list);
-			Assert.Equal("1", Browser.Sql(site, "HBBB_001", "select count(*) from HB_Purchase where FirmCode='P01'"));
+			Assert.Equal("1", Browser.Sql("select count(*) from HB_Purchase where FirmCode='P01'"));
 		}
 
 		[Fact]
@@ -89,7 +89,7 @@ namespace HBBB.Tests
 			browser.Get("aspx/Purchase/PurchaseAdd.aspx");
 			Assert.Contains("保存失败", browser.Post("aspx/Purchase/PurchaseAdd.aspx", "PurchaseModuleAdd$txtDate", "", "PurchaseModuleAdd$txt1", "1",
 				"PurchaseModuleAdd$txt2", "2", "PurchaseModuleAdd$txt3", "3", "PurchaseModuleAdd$txt4", "4", "BtnSave", "OK"));
-			Assert.Equal("0", Browser.Sql(site, "HBBB_001", "select count(*) from HB_Purchase where FirmCode='P02'"));
+			Assert.Equal("0", Browser.Sql("select count(*) from HB_Purchase where FirmCode='P02'"));
 		}
 
 		[Fact]
@@ -97,7 +97,7 @@ namespace HBBB.Tests
 		{
 			Browser browser = OnNewFirm("P03");
 			Assert.Contains("没有数据。", browser.Get("aspx/Purchase/PurchaseList.aspx"));
-			Browser.Sql(site, "HBBB_001", "insert into HB_Purchase (FirmCode, PurchaseDate, TimeStamp) select 'P03', date_add('2020-01-01', interval seq day), '1' from seq_0_to_44");
+			Browser.Sql("insert into HB_Purchase (FirmCode, PurchaseDate, TimeStamp) select 'P03', date_add('2020-01-01', interval seq day), '1' from seq_0_to_44");
 			string list = browser.Get("aspx/Purchase/PurchaseList.aspx");
 			Assert.Contains("2020-01-20", list);
 			Assert.DoesNotContain("2020-01-21", list);

@@ -15,6 +15,8 @@ namespace HBBB.Tests
 	{
 		public readonly string Root;
 		public readonly string BaseUrl;
+		/// <summary>The tests' own account database, beside the one a user works in.</summary>
+		public const string Account = "HBBB_TEST";
 		private readonly Dictionary<string, string> env = new Dictionary<string, string>();
 
 		public SiteFixture()
@@ -32,6 +34,7 @@ namespace HBBB.Tests
 			env["HBBB_RUN"] = Path.Combine(Root, ".run-test");
 			env["HBBB_PORT"] = port.ToString();
 			env["HBBB_FCGI_PORT"] = (port + 1).ToString();
+			env["HBBB_ACCOUNT"] = Account;
 			string output = Script("start");
 			Assert.Contains("Login page:", output);
 			BaseUrl = "http://127.0.0.1:" + port + "/HBBB/";
@@ -115,12 +118,13 @@ namespace HBBB.Tests
 		public void SignIn()
 		{
 			Get("common/Login.aspx");
-			Post("common/Login.aspx", "txtDBServer", "127.0.0.1", "txtPWD", "HBBBSA", "TxtAcc", "HBBB_001", "BtnOK", "OK");
+			Post("common/Login.aspx", "txtDBServer", "127.0.0.1", "txtPWD", "HBBBSA", "TxtAcc", SiteFixture.Account, "BtnOK", "OK");
 		}
 
-		public static string Sql(SiteFixture site, string database, string sql)
+		/// <summary>Runs SQL in the tests' account database and returns what it prints.</summary>
+		public static string Sql(string sql)
 		{
-			ProcessStartInfo info = new ProcessStartInfo("mariadb", "-h127.0.0.1 -usa -pHBBBSA -N -B " + database + " -e \"" + sql + "\"");
+			ProcessStartInfo info = new ProcessStartInfo("mariadb", "-h127.0.0.1 -usa -pHBBBSA -N -B " + SiteFixture.Account + " -e \"" + sql + "\"");
 			info.UseShellExecute = false;
 			info.RedirectStandardOutput = true;
 			using (Process process = Process.Start(info))

@@ -16,7 +16,7 @@ namespace HBBB.Tests
 		}
 
 		private const string SignOn = "<Root><UserCode>u1</UserCode><UserName>张三</UserName><IsAdmin>true</IsAdmin>"
-			+ "<AccConnStr>Provider=SQLOLEDB;Data Source=127.0.0.1;User ID=sa;Password=HBBBSA;Initial Catalog=HBBB_001</AccConnStr></Root>";
+			+ "<AccConnStr>Provider=SQLOLEDB;Data Source=127.0.0.1;User ID=sa;Password=HBBBSA;Initial Catalog=" + SiteFixture.Account + "</AccConnStr></Root>";
 
 		[Fact]
 		public void SignInShowsTheFrameAndTheMenuFromHB_FuncInfo()
@@ -73,7 +73,7 @@ namespace HBBB.Tests
 			browser.Get("aspx/OperateFirmSelect/OperateFirmSelect.aspx?data=" + Uri.EscapeDataString(SignOn.Replace("u1", "u2")));
 			Assert.Contains("请选择一个账套。", browser.Post("aspx/OperateFirmSelect/OperateFirmSelect.aspx", "BtnSave", "保存"));
 			Assert.Contains("操作账套已保存。", browser.Post("aspx/OperateFirmSelect/OperateFirmSelect.aspx", "RadioFirmList", "002", "BtnSave", "保存"));
-			Assert.Equal("002", Browser.Sql(site, "HBBB_001", "select FirmCode from HB_UserFirm where UserCode='u2' and IsDefault='1'"));
+			Assert.Equal("002", Browser.Sql("select FirmCode from HB_UserFirm where UserCode='u2' and IsDefault='1'"));
 			// A later request keeps the chosen firm: an analysis firm, with no operating database.
 			Assert.Contains("示例分析账套", browser.Get("WebError.aspx"));
 		}
