@@ -15,8 +15,8 @@ namespace HBBB.Tests
 	{
 		public readonly string Root;
 		public readonly string BaseUrl;
-		/// <summary>The tests' own account database, beside the one a user works in.</summary>
-		public const string Account = "HBBB_TEST";
+		/// <summary>The tests' own account database, beside the one a user works in (HBBB_TEST_ACCOUNT sets another).</summary>
+		public static readonly string Account = Environment.GetEnvironmentVariable("HBBB_TEST_ACCOUNT") ?? "HBBB_TEST";
 		private readonly Dictionary<string, string> env = new Dictionary<string, string>();
 
 		public SiteFixture()
