@@ -189,7 +189,7 @@ namespace SELSARO.HBBB.Web.aspx.Template
 		{
 			SampleAttribSystem sampleAttribSystem = new SampleAttribSystem(strCnn);		
 			Int32 totalRecordCount=0;
-			SampleAttribData sampleAttribData=sampleAttribSystem.GetSampleAttribList(strFirmCode,ref totalRecordCount,0);
+			SampleAttribData sampleAttribData=sampleAttribSystem.GetSampleAttribList(strFirmCode,out totalRecordCount,0);
 
 			if(sampleAttribData.Tables["SampleAttrib"].Rows.Count>0)
 			{

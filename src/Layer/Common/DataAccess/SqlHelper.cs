@@ -48,5 +48,33 @@ namespace SELSARO.HBBB.Common.DataAccess
 				return Command(connection, sql, values).ExecuteScalar();
 			}
 		}
+
+		/// <summary>在一个事务中执行 work：全部成功才提交</summary>
+		public static void Transaction(string connStr, Action<MySqlTransaction> work)
+		{
+			using (MySqlConnection connection = new MySqlConnection(connStr))
+			{
+				connection.Open();
+				using (MySqlTransaction transaction = connection.BeginTransaction())
+				{
+					work(transaction);
+					transaction.Commit();
+				}
+			}
+		}
+
+		public static int Execute(MySqlTransaction transaction, string sql, params object[] values)
+		{
+			MySqlCommand command = Command(transaction.Connection, sql, values);
+			command.Transaction = transaction;
+			return command.ExecuteNonQuery();
+		}
+
+		public static object Scalar(MySqlTransaction transaction, string sql, params object[] values)
+		{
+			MySqlCommand command = Command(transaction.Connection, sql, values);
+			command.Transaction = transaction;
+			return command.ExecuteScalar();
+		}
 	}
 }

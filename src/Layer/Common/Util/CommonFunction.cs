@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Web;
 using System.Web.UI.HtmlControls;
 using System.Xml;
@@ -81,6 +82,87 @@ namespace SELSARO.HBBB.Common.Util
 		public static string getStatusScript(string firmName)
 		{
 			return "<script language=\"javascript\">window.status = '" + HttpUtility.JavaScriptStringEncode("当前账套：" + firmName) + "';</script>";
+		}
+
+		/// <summary>
+		/// 数据表转为 XML：&lt;rootName&gt;&lt;rowName 列1=".." 列2=".."/&gt;...&lt;/rootName&gt;，
+		/// columns 为以分号分隔的列名（重复的列名只出现一次），二进制列为 Base64
+		/// </summary>
+		public static string ConvertDataTableToXml(DataTable table, string rootName, string rowName, string columns)
+		{
+			XmlDocument document = new XmlDocument();
+			XmlElement root = document.CreateElement(rootName);
+			foreach (DataRow row in table.Rows)
+			{
+				XmlElement item = document.CreateElement(rowName);
+				foreach (string column in columns.Split(';'))
+				{
+					if (column != "")
+					{
+						object value = table.Columns.Contains(column) ? row[column] : null;
+						item.SetAttribute(column, value is byte[] ? Convert.ToBase64String((byte[])value) : HBBBString.ToString(value));
+					}
+				}
+				root.AppendChild(item);
+			}
+			return root.OuterXml;
+		}
+
+		/// <summary>
+		/// ConvertDataTableToXml 的逆转换：按属性名把 columns 中的列读入新行（空值为 DBNull）；
+		/// XML 或某个值不合格式时返回 false
+		/// </summary>
+		public static bool ConvertXmlToDataTable(DataTable table, string xml, string columns)
+		{
+			XmlDocument document = new XmlDocument();
+			document.XmlResolver = null;
+			try
+			{
+				document.LoadXml(xml);
+				foreach (XmlNode node in document.DocumentElement.ChildNodes)
+				{
+					XmlElement item = node as XmlElement;
+					if (item == null)
+					{
+						continue;
+					}
+					DataRow row = table.NewRow();
+					foreach (string column in columns.Split(';'))
+					{
+						if (column == "" || !table.Columns.Contains(column) || !item.HasAttribute(column))
+						{
+							continue;
+						}
+						string value = item.GetAttribute(column);
+						Type type = table.Columns[column].DataType;
+						if (type == typeof(byte[]))
+						{
+							row[column] = Convert.FromBase64String(value);
+						}
+						else if (value == "" && type != typeof(string))
+						{
+							row[column] = DBNull.Value;
+						}
+						else
+						{
+							row[column] = value;
+						}
+					}
+					table.Rows.Add(row);
+				}
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+			return true;
+		}
+
+		/// <summary>公式类型：等号右边有乘除为 M（乘除公式），否则为 A（加减公式）</summary>
+		public static string GetFuncType(string formula)
+		{
+			string expression = formula == null ? "" : formula.Substring(formula.IndexOf('=') + 1);
+			return expression.IndexOfAny(new char[] { '*', '/' }) >= 0 ? "M" : "A";
 		}
 	}
 }

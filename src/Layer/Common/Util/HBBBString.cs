@@ -27,5 +27,17 @@ namespace SELSARO.HBBB.Common.Util
 			int result;
 			return value != null && int.TryParse(value.Trim(), out result) ? result : 0;
 		}
+
+		/// <summary>整数文本转为整数，空或非数字为 0</summary>
+		public static int ToInt(string value)
+		{
+			return GetInt(value);
+		}
+
+		/// <summary>去掉首尾空白，null 为空串</summary>
+		public static string Trim(string value)
+		{
+			return value == null ? "" : value.Trim();
+		}
 	}
 }

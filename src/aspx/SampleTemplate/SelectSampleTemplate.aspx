@@ -1,0 +1,15 @@
+<%@ Page language="c#" AutoEventWireup="false" Inherits="SELSARO.HBBB.Web.aspx.SampleTemplate.SelectSampleTemplate" %>
+<%@ Register TagPrefix="uc1" TagName="TableCtlNoNavi" Src="../../modules/component/TableCtlNoNavi.ascx" %>
+<!DOCTYPE HTML PUBLIC "-//W3C//DTD HTML 4.0 Transitional//EN">
+<html>
+<head><title>选择模板</title><meta http-equiv="Content-Type" content="text/html; charset=utf-8">
+<style>body{font-size:9pt} h3{margin:4px 0 8px 0} a.cmd{margin-right:12px}</style>
+<script src="../../js/hbbb.js"></script>
+</head>
+<body>
+<form id="Form1" method="post" runat="server">
+<h3>选择模板</h3>
+<uc1:TableCtlNoNavi id="SampleTemplateTable" runat="server"></uc1:TableCtlNoNavi>
+</form>
+</body>
+</html>
