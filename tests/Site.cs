@@ -75,6 +75,8 @@ namespace HBBB.Tests
 		private readonly string baseUrl;
 		public string Html = "";
 		public string Url = "";
+		public HttpClient Client { get { return client; } }
+		public string BaseUrl { get { return baseUrl; } }
 
 		public Browser(SiteFixture site)
 		{
