@@ -19,3 +19,38 @@ namespace SELSARO.HBBB.Common.ConstCode
 	{
 	}
 }
+
+namespace SELSARO.HBBB.Common.ValueControl
+{
+	internal class NamespaceAnchor
+	{
+	}
+}
+
+namespace SELSARO.HBBB.Common.FunctionProxy.FunctionImplement
+{
+	internal class NamespaceAnchor
+	{
+	}
+}
+
+namespace SELSARO.HBBB.Common.Data.Constant
+{
+	internal class NamespaceAnchor
+	{
+	}
+}
+
+namespace SELSARO.HBBB.Web.web.PrivateDB
+{
+	internal class NamespaceAnchor
+	{
+	}
+}
+
+namespace SELSARO.HBBB.Web.aspx.UserGroupManage
+{
+	internal class NamespaceAnchor
+	{
+	}
+}

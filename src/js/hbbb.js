@@ -370,3 +370,186 @@ function GetEventData(section, key) { return HbbbGetData('Event', section, key);
 function SetEventData(section, key, value) { return HbbbSetData('Event', section, key, value); }
 function GetSystemData(section, key) { return HbbbGetData('System', section, key); }
 function SetSystemData(section, key, value) { return HbbbSetData('System', section, key, value); }
+
+// ---------------------------------------------------------------------------------------------
+// Trees of the TreeView stand-in (<ul data-hbbb-tree="<hidden field id>">): a click on a node's
+// label selects it and writes its position ("0.1.2") into the hidden field the server reads as
+// SelectedNodeIndex. Runs before the tree's own onclick handler. While the tree carries
+// data-hbbb-pick="1" a click only records the node in HbbbTreePicked and keeps the selection.
+
+var HbbbTreePicked = null;
+
+function HbbbTreeSelected(tree) {
+	var t = HbbbElement(tree);
+	return t ? t.querySelector('li.hbbb-selected') : null;
+}
+
+function HbbbTreeSelect(tree, li) {
+	var old = tree.querySelectorAll('li.hbbb-selected');
+	for (var i = 0; i < old.length; i++) {
+		old[i].classList.remove('hbbb-selected');
+	}
+	li.classList.add('hbbb-selected');
+	var field = document.getElementById(tree.getAttribute('data-hbbb-tree'));
+	if (field) {
+		field.value = li.getAttribute('data-index');
+	}
+}
+
+document.addEventListener('click', function (e) {
+	var target = e.target;
+	var label = target && target.closest ? target.closest('span.hbbb-node') : null;
+	var li = label ? label.closest('li') : null;
+	var tree = li ? li.closest('ul[data-hbbb-tree]') : null;
+	if (!tree) {
+		return;
+	}
+	if (tree.getAttribute('data-hbbb-pick') === '1') {
+		HbbbTreePicked = li;
+	} else {
+		HbbbTreeSelect(tree, li);
+	}
+}, true);
+
+// A picker page (a popup) hands its value back: window.returnValue for the old modal dialogs,
+// and the opener's HbbbRefReceive(value) when it defines one; then the popup closes.
+function HbbbRefReturn(value) {
+	window.returnValue = value;
+	try {
+		if (window.opener && window.opener.HbbbRefReceive) {
+			window.opener.HbbbRefReceive(value);
+		}
+	} catch (e) {
+	}
+	window.close();
+}
+
+(function () {
+	var style = document.createElement('style');
+	style.textContent = 'li.hbbb-selected>span.hbbb-node,li.hbbb-selected>details>summary>span.hbbb-node{background:#dbe7f6}'
+		+ 'ul[data-hbbb-tree] ul{padding-left:18px} ul[data-hbbb-tree] li{list-style:none} span.hbbb-node{cursor:pointer}';
+	(document.head || document.documentElement).appendChild(style);
+})();
+
+// ---------------------------------------------------------------------------------------------
+// SELSARO.HBBB.WebControls (TreeListSelect, DualListBox): the control <table id=X> holds a tree
+// (X_treebox) and/or a list (X_left), and the chosen list X_right; the hidden field X_value holds
+// the chosen items as "value=text&value=text" (URL-encoded) for the server. On a TreeListSelect the
+// table's data-mode says what a tree node gives: "index" the NodeData of a leaf, "firm" the
+// companies (property E) in the node's branch as code=name, "sort" the node itself (its property in
+// data-rule) as id=text.
+
+function HbbbPickShow(id, showTree) {
+	HbbbElement(id + '_treebox').style.display = showTree ? '' : 'none';
+	HbbbElement(id + '_listbox').style.display = showTree ? 'none' : '';
+}
+
+function HbbbPickTreeShown(id) {
+	var box = HbbbElement(id + '_treebox');
+	return box && box.style.display !== 'none';
+}
+
+function HbbbPickNodeText(li) {
+	var label = li.querySelector('span.hbbb-node');
+	return label ? label.textContent.replace(/^\s+|\s+$/g, '') : '';
+}
+
+// The items one tree node gives, per the control's mode.
+function HbbbPickNodeItems(table, li) {
+	var mode = table.getAttribute('data-mode'), items = [];
+	var nodes = mode === 'firm' ? [li].concat(Array.prototype.slice.call(li.querySelectorAll('li'))) : [li];
+	for (var i = 0; i < nodes.length; i++) {
+		var n = nodes[i], d = (n.getAttribute('data-nodedata') || '').split('&');
+		if (mode === 'index') {
+			if (!n.querySelector('li') && n.getAttribute('data-nodedata')) {
+				items.push([n.getAttribute('data-nodedata'), HbbbPickNodeText(n)]);
+			}
+		} else if (mode === 'firm') {
+			if (d[2] === 'E') {
+				items.push([d[0], d[1]]);
+			}
+		} else if (d[2] && (table.getAttribute('data-rule') || 'RSE').indexOf(d[2]) >= 0) {
+			items.push([n.getAttribute('data-id'), HbbbPickNodeText(n)]);
+		}
+	}
+	return items;
+}
+
+function HbbbPickSync(id) {
+	var right = HbbbElement(id + '_right'), parts = [];
+	for (var i = 0; i < right.options.length; i++) {
+		parts.push(encodeURIComponent(right.options[i].value) + '=' + encodeURIComponent(right.options[i].text));
+	}
+	HbbbElement(id + '_value').value = parts.join('&');
+}
+
+function HbbbPickPut(id, items) {
+	var right = HbbbElement(id + '_right'), left = HbbbElement(id + '_left');
+	for (var i = 0; i < items.length; i++) {
+		var found = false;
+		for (var j = 0; j < right.options.length; j++) {
+			found = found || right.options[j].value === items[i][0];
+		}
+		if (!found) {
+			right.appendChild(new Option(items[i][1], items[i][0]));
+		}
+		for (var k = left ? left.options.length - 1 : -1; k >= 0; k--) {
+			if (left.options[k].value === items[i][0]) {
+				left.remove(k);
+			}
+		}
+	}
+	HbbbPickSync(id);
+}
+
+function HbbbPickAdd(id, all) {
+	var table = HbbbElement(id), items = [];
+	if (HbbbPickTreeShown(id)) {
+		var tree = HbbbElement(id + '_treebox');
+		var lis = all ? tree.querySelectorAll('ul[data-hbbb-tree] > li') : [HbbbTreeSelected(tree.querySelector('ul[data-hbbb-tree]'))];
+		for (var i = 0; i < lis.length; i++) {
+			if (lis[i]) {
+				var nodeItems = HbbbPickNodeItems(table, lis[i]);
+				if (all && table.getAttribute('data-mode') !== 'firm') {
+					nodeItems = [];
+					var inner = [lis[i]].concat(Array.prototype.slice.call(lis[i].querySelectorAll('li')));
+					for (var n = 0; n < inner.length; n++) {
+						nodeItems = nodeItems.concat(HbbbPickNodeItems(table, inner[n]));
+					}
+				}
+				items = items.concat(nodeItems);
+			}
+		}
+	} else {
+		var left = HbbbElement(id + '_left');
+		for (var j = 0; left && j < left.options.length; j++) {
+			if (all || left.options[j].selected) {
+				items.push([left.options[j].value, left.options[j].text]);
+			}
+		}
+	}
+	HbbbPickPut(id, items);
+}
+
+function HbbbPickAddAll(id) {
+	HbbbPickAdd(id, true);
+}
+
+function HbbbPickRemove(id, all) {
+	var right = HbbbElement(id + '_right'), left = HbbbElement(id + '_left');
+	for (var i = right.options.length - 1; i >= 0; i--) {
+		if (all || right.options[i].selected) {
+			var option = right.options[i];
+			right.remove(i);
+			if (left) {
+				left.appendChild(option);
+				option.selected = false;
+			}
+		}
+	}
+	HbbbPickSync(id);
+}
+
+function HbbbPickRemoveAll(id) {
+	HbbbPickRemove(id, true);
+}

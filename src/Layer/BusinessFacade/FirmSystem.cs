@@ -16,6 +16,14 @@ namespace SELSARO.HBBB.BusinessFacade
 			strConn = accConnStr;
 		}
 
+		/// <summary>未封存的单位</summary>
+		public FirmData GetAllFirms()
+		{
+			FirmData data = new FirmData();
+			SqlHelper.Fill(strConn, data.Tables["Company"], "select FirmCode as cComCode, FirmName as cComAbbName from HB_Firm where IsSealed = '0' order by FirmCode");
+			return data;
+		}
+
 		/// <summary>全部单位，封存的也在内</summary>
 		public FirmData GetAllFirmsIncludeSealed()
 		{

@@ -210,9 +210,13 @@ namespace SELSARO.HBBB.Web.aspx.FirmSort
             {
                 FatherID = int.Parse(TxtCurrentFatherID.Value);
                 // The new father is searched only inside the current root's subtree, so a move
-                // never crosses to another tree; if no node matches, the empty TreeNode made above
-                // stays in place.
+                // never crosses to another tree; if no node matches, the node keeps its parent.
                 NewFatherNode = GetNodebyNodeID(NonDirtNode, FatherID.ToString());
+                if (NewFatherNode == null)
+                {
+                    FatherID = int.Parse(((TreeNode)CurrentNode.Parent).ID);
+                    TxtCurrentFatherID.Value = "";
+                }
             }
             else
             {

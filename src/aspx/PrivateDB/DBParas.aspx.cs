@@ -64,6 +64,9 @@ namespace SELSARO.HBBB.Web.aspx.PrivateDB
         /// <param name="e"></param>
         private void Page_Load(object sender, System.EventArgs e)
         {
+            // The pages set the type on the first load only; it is kept in view state for postbacks.
+            if (this.ViewState["OperType"] != null)
+                this.operType = (DBOperTypeEnum)this.ViewState["OperType"];
             if (this.operType == DBOperTypeEnum.DBModify)
             {
                 this.lblDBParasOperation.Text = resMgr.GetString("Content.PrivateDbParaModify");
@@ -156,6 +159,7 @@ namespace SELSARO.HBBB.Web.aspx.PrivateDB
             set
             {
                 this.operType = value;
+                this.ViewState["OperType"] = value;
                 if (this.operType == DBOperTypeEnum.DBModify)
                 {
                     this.lblDBParasOperation.Text = resMgr.GetString("Content.PrivateDbParaModify");

@@ -11,6 +11,7 @@ namespace SELSARO.HBBB.Web.aspx.PrivateDB
     using SELSARO.HBBB.Common.Data;
     using SELSARO.HBBB.Common.Resources;
 	using SELSARO.HBBB.Common.Data.Constant;
+	using SELSARO.HBBB.Web.common;
 	using SELSARO.HBBB.SystemFramework.UserException;
 	using System.Text;
 

@@ -10,6 +10,7 @@ namespace SELSARO.HBBB.Web.aspx.PrivateDB
     using SELSARO.HBBB.BusinessFacade;
     using SELSARO.HBBB.Common.Data;
     using SELSARO.HBBB.Common.Resources;
+    using SELSARO.HBBB.Web.common;
 
 
 	/// <summary>

@@ -30,4 +30,14 @@ namespace SELSARO.HBBB.Common.Resources
 			get { return resMgr; }
 		}
 	}
+
+	/// <summary>
+	/// 资源类的另一个名字：分析账套的页面为它定义了别名 RES，但不使用它。
+	/// </summary>
+	public class CommonRes
+	{
+		private CommonRes()
+		{
+		}
+	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Web;
 using System.Web.UI.HtmlControls;
 using System.Xml;
+using SELSARO.HBBB.Common.Resources;
 
 namespace SELSARO.HBBB.Common.Util
 {
@@ -81,6 +82,19 @@ namespace SELSARO.HBBB.Common.Util
 		public static string getStatusScript(string firmName)
 		{
 			return "<script language=\"javascript\">window.status = '" + HttpUtility.JavaScriptStringEncode("当前账套：" + firmName) + "';</script>";
+		}
+
+		/// <summary>弹出资源文字的脚本</summary>
+		public static string GetAlertScript(string resKey)
+		{
+			string text = HBBBResources.HBBBRes().HBBBResMgr.GetString(resKey);
+			return "<script language=\"javascript\">alert('" + HttpUtility.JavaScriptStringEncode(text == null ? resKey : text) + "');</script>";
+		}
+
+		/// <summary>单位分类节点（性质 R、S、E）的图标，opened 为展开时的图标；路径相对 aspx/ 下一层的页面</summary>
+		public static string GetImagePath(string nodeProperty, bool opened)
+		{
+			return "../../../Image/hbbb/FirmSort/" + nodeProperty + (opened ? "1" : "") + ".gif";
 		}
 	}
 }
