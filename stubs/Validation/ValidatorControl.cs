@@ -22,8 +22,18 @@ namespace Ultra.Toolkit.Validation
 			set { ViewState["InvalidChars"] = value; }
 		}
 
+		/// <summary>A placed validator that names no text box (the private-database form has such) has nothing to check.</summary>
+		protected override bool ControlPropertiesValid()
+		{
+			return ControlToValidate == "" || base.ControlPropertiesValid();
+		}
+
 		protected override bool EvaluateIsValid()
 		{
+			if (ControlToValidate == "")
+			{
+				return true;
+			}
 			string value = GetControlValidationValue(ControlToValidate);
 			if (value == null)
 			{

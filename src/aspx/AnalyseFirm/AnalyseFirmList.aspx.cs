@@ -25,7 +25,7 @@ namespace SELSARO.HBBB.Web.aspx.AnalyseFirm
 		protected System.Web.UI.WebControls.DataGrid dgrFirmList;
 
 		private AnalyseFirmSystem firmSystem;
-		private ResourceManager resMgr = Resources.HBBBResources.HBBBRes().HBBBResMgr;
+		private ResourceManager resMgr = SELSARO.HBBB.Common.Resources.HBBBResources.HBBBRes().HBBBResMgr;
 		private DataSet dbData = new DataSet();
 
 		private Style lblMsgStyleError; //错误提示信息的样式

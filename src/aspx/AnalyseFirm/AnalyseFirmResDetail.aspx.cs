@@ -19,7 +19,7 @@ namespace SELSARO.HBBB.Web.aspx.AnalyseFirm
 	/// </summary>
 	public class AnalyseFirmResDetail : PageBase
 	{
-		private ResourceManager resMgr = Resources.HBBBResources.HBBBRes().HBBBResMgr;
+		private ResourceManager resMgr = SELSARO.HBBB.Common.Resources.HBBBResources.HBBBRes().HBBBResMgr;
 		protected System.Web.UI.WebControls.Label lblCaption;
 		protected System.Web.UI.WebControls.Button btnReturn;
 		protected System.Web.UI.WebControls.Label lblMessage;

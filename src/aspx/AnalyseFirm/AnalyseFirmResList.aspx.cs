@@ -19,7 +19,7 @@ namespace SELSARO.HBBB.Web.aspx.AnalyseFirm
 	/// </summary>
 	public class AnalyseFirmResList : PageBase
 	{
-		private ResourceManager resMgr = Resources.HBBBResources.HBBBRes().HBBBResMgr;
+		private ResourceManager resMgr = SELSARO.HBBB.Common.Resources.HBBBResources.HBBBRes().HBBBResMgr;
 		protected System.Web.UI.WebControls.Label lblResList;
 		protected System.Web.UI.WebControls.DataGrid dgrFirmResList;
 

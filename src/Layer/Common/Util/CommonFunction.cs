@@ -3,6 +3,7 @@ using System.Data;
 using System.Web;
 using System.Web.UI.HtmlControls;
 using System.Xml;
+using SELSARO.HBBB.Common.Resources;
 
 namespace SELSARO.HBBB.Common.Util
 {
@@ -163,6 +164,19 @@ namespace SELSARO.HBBB.Common.Util
 		{
 			string expression = formula == null ? "" : formula.Substring(formula.IndexOf('=') + 1);
 			return expression.IndexOfAny(new char[] { '*', '/' }) >= 0 ? "M" : "A";
+		}
+
+		/// <summary>弹出资源文字的脚本</summary>
+		public static string GetAlertScript(string resKey)
+		{
+			string text = HBBBResources.HBBBRes().HBBBResMgr.GetString(resKey);
+			return "<script language=\"javascript\">alert('" + HttpUtility.JavaScriptStringEncode(text == null ? resKey : text) + "');</script>";
+		}
+
+		/// <summary>单位分类节点（性质 R、S、E）的图标，opened 为展开时的图标；路径相对 aspx/ 下一层的页面</summary>
+		public static string GetImagePath(string nodeProperty, bool opened)
+		{
+			return "../../../Image/hbbb/FirmSort/" + nodeProperty + (opened ? "1" : "") + ".gif";
 		}
 	}
 }
