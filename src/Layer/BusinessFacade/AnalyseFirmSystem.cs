@@ -91,5 +91,11 @@ namespace SELSARO.HBBB.BusinessFacade
 			return SqlHelper.Execute(strConn, "insert into HB_FirmDB (FirmCode, DbRegisterCode, Status, TemplateID) values (@p0, @p1, @p2, @p3)",
 				firmCode, dbRegisterCode, status, templateID) == 1;
 		}
+
+		/// <summary>账套是否是在用的分析账套（关联到已注册的私有库）</summary>
+		public bool IsAnalyseFirm(string firmCode)
+		{
+			return Convert.ToInt32(SqlHelper.Scalar(strConn, "select count(*) " + LINK_SQL + "where d.FirmCode = @p0 and d.Status = 'O'", firmCode)) > 0;
+		}
 	}
 }

@@ -31,5 +31,13 @@ namespace SELSARO.HBBB.BusinessFacade
 			SqlHelper.Fill(strConn, data.Tables["Company"], "select FirmCode as cComCode, FirmName as cComAbbName from HB_Firm order by FirmCode");
 			return data;
 		}
+
+		/// <summary>一个单位（封存的也在内）</summary>
+		public FirmData GetFirmByCode(string firmCode)
+		{
+			FirmData data = new FirmData();
+			SqlHelper.Fill(strConn, data.Tables["Company"], "select FirmCode as cComCode, FirmName as cComAbbName from HB_Firm where FirmCode = @p0", firmCode);
+			return data;
+		}
 	}
 }

@@ -1,15 +1,23 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Text;
+using SELSARO.HBBB.Common.Data;
 using SELSARO.HBBB.Common.DataAccess;
 
 namespace SELSARO.HBBB.BusinessFacade
 {
 	/// <summary>
-	/// 报表。
+	/// 报表：单位一个样表一期的报表（HB_Report，一行一张报表）及其单元数据。单元数据是 ReportService 收到的
+	/// DataSet XML（表 CellData：SampleID、SheetID、CellCoor、SName、Value），原样保存；附加表（IncidentData）
+	/// 为 DataSet XML，表 Invest、Sell、Trade、ReadyRate。保存的结果是“报表号,时间戳”，不能保存时是负数代码：
+	/// -1 该期已有报表，-2 报表已上报不能修改，-3 数据不正确，-4 单位未收到样表或已封存，-5 样表停用，-6 样表已删除。
 	/// </summary>
 	public class ReportSystem
 	{
+		private const string SURFACE_SQL = "select r.SurfaceID, r.SampleID, r.ReportFirmCode, r.ReportFirmName, date_format(r.Period, '%Y-%m-%d') as Period, r.Version, " +
+			"r.State, r.STimeStamp, r.ReportNote from HB_Report r ";
+
 		private string strConn;
 
 		public ReportSystem(string accConnStr)
@@ -28,6 +36,265 @@ namespace SELSARO.HBBB.BusinessFacade
 				list.Append(list.Length == 0 ? "" : ";").Append(row["CellCoor"]).Append(",").Append(row["SName"]);
 			}
 			return list.ToString();
+		}
+
+		/// <summary>
+		/// 样表和单位能否填报：null 可以，"-6" 样表已删除，"-5" 样表未应用或停用，"-4" 单位（firmCode 不空时）
+		/// 未收到样表或已封存。ownerFirmCode 为样表所属的单位。
+		/// </summary>
+		public string IsUsefulReport(string sampleID, string firmCode, out string ownerFirmCode)
+		{
+			ownerFirmCode = "";
+			DataTable sample = new DataTable();
+			SqlHelper.Fill(strConn, sample, "select FirmCode, Apply from HB_SampleAttrib where SampleAttribID = @p0", SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID));
+			if (sample.Rows.Count == 0)
+			{
+				return "-6";
+			}
+			ownerFirmCode = Convert.ToString(sample.Rows[0]["FirmCode"]);
+			if (Convert.ToString(sample.Rows[0]["Apply"]) != "T")
+			{
+				return "-5";
+			}
+			if (firmCode != null && firmCode != "" && Convert.ToInt32(SqlHelper.Scalar(strConn, "select count(*) from HB_SampleOperate o join HB_SampleOperateFirm s " +
+				"on s.SampleOperateID = o.SampleOperateID join HB_Firm f on f.FirmCode = s.ReportFirmCode where o.SampleID = @p0 and o.OperateType = 'A' " +
+				"and s.ReportFirmCode = @p1 and f.IsSealed = '0'", SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID), firmCode)) == 0)
+			{
+				return "-4";
+			}
+			return null;
+		}
+
+		/// <summary>同上，不要所属单位</summary>
+		public string IsUsefulReport(string sampleID, string firmCode)
+		{
+			string ownerFirmCode;
+			return IsUsefulReport(sampleID, firmCode, out ownerFirmCode);
+		}
+
+		/// <summary>样表是否是合并用的（定义了工作底稿）</summary>
+		public bool IsCons(string sampleID)
+		{
+			return Convert.ToInt32(SqlHelper.Scalar(strConn, "select count(*) from HB_DraftDefine where SampleID = @p0", SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID))) > 0;
+		}
+
+		/// <summary>报表的时间戳；报表已不在时为空串</summary>
+		public string RetrieveProcessStamp(string sampleID, string surfaceID)
+		{
+			return Convert.ToString(SqlHelper.Scalar(strConn, "select STimeStamp from HB_Report where SurfaceID = @p1 and SampleID = @p0",
+				SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID), SELSARO.HBBB.Common.Util.HBBBString.GetInt(surfaceID)));
+		}
+
+		/// <summary>删除一张报表及其数据；时间戳不符时不删，返回 false</summary>
+		public bool DeleteSampleData(string sampleID, string surfaceID, string stamp)
+		{
+			return SqlHelper.Execute(strConn, "delete from HB_Report where SurfaceID = @p1 and SampleID = @p0 and STimeStamp = @p2",
+				SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID), SELSARO.HBBB.Common.Util.HBBBString.GetInt(surfaceID), stamp) == 1;
+		}
+
+		/// <summary>报表的封面（表 Surface）的 XML；surfaceID 为空时是样表的全部报表</summary>
+		public string RetrieveSurfaceData(string sampleID, string surfaceID)
+		{
+			DataSet data = new DataSet("NewDataSet");
+			SqlHelper.Fill(strConn, data.Tables.Add("Surface"), SURFACE_SQL + "where r.SampleID = @p0 and (@p1 = '' or r.SurfaceID = @p1) order by r.Period, r.ReportFirmCode",
+				SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID), surfaceID == null ? "" : surfaceID);
+			return data.GetXml();
+		}
+
+		/// <summary>一张报表的单元数据（原样）；没有时为空的 DataSet</summary>
+		public string RetrieveSampleData(string surfaceID, string sampleID)
+		{
+			object data = SqlHelper.Scalar(strConn, "select SampleData from HB_Report where SurfaceID = @p0 and SampleID = @p1",
+				SELSARO.HBBB.Common.Util.HBBBString.GetInt(surfaceID), SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID));
+			return data == null || data == DBNull.Value ? "<NewDataSet />" : Convert.ToString(data);
+		}
+
+		/// <summary>单位一期一个版本的单元数据（原样）；没有报表时为空串</summary>
+		public string RetrieveSampleDataXML(string sampleID, string firmCode, string period, string version)
+		{
+			object data = SqlHelper.Scalar(strConn, "select SampleData from HB_Report where SampleID = @p0 and ReportFirmCode = @p1 and Period = @p2 and Version = @p3",
+				SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID), firmCode, ReportStateSystem.PeriodDate(period), Version(version));
+			return data == null || data == DBNull.Value ? "" : Convert.ToString(data);
+		}
+
+		private static string Version(string version)
+		{
+			return version == null || version.Trim() == "" ? "0" : version.Trim();
+		}
+
+		/// <summary>DataSet XML 的第一个表中第一行的一列；读不出时为 null</summary>
+		private static string XmlValue(string xml, string column)
+		{
+			try
+			{
+				DataSet data = new DataSet();
+				data.ReadXml(new StringReader(xml));
+				foreach (DataTable table in data.Tables)
+				{
+					if (table.Columns.Contains(column) && table.Rows.Count > 0)
+					{
+						return Convert.ToString(table.Rows[0][column]);
+					}
+				}
+			}
+			catch (Exception)
+			{
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// 新建一张报表：xmlSurfaceData 为封面（表 Surface：ReportFirmCode、Period，可有 Version、ReportFirmName、ReportNote、OperatorID）。
+		/// </summary>
+		public string CreateSampleData(string xmlDataSet, string sampleID, string xmlSurfaceData, string incidentXml)
+		{
+			string firmCode = XmlValue(xmlSurfaceData, "ReportFirmCode");
+			string period = XmlValue(xmlSurfaceData, "Period");
+			string dataSampleID = XmlValue(xmlDataSet, "SampleID");
+			if (firmCode == null || period == null || (dataSampleID != null && dataSampleID != sampleID))
+			{
+				return "-3";
+			}
+			return Save(xmlDataSet, incidentXml, sampleID, firmCode, period, XmlValue(xmlSurfaceData, "ReportNote"), XmlValue(xmlSurfaceData, "Version"),
+				"A", XmlValue(xmlSurfaceData, "ReportFirmName"), "", XmlValue(xmlSurfaceData, "OperatorID"));
+		}
+
+		/// <summary>
+		/// 保存单位一期的报表（样表号取自数据）：没有时新建，有时修改单元数据和说明。operationType 为 A 时只新建；
+		/// pageType 为 M（下发单位修改下级的报表）时不查单位是否收到样表，状态不变，否则改为已填报。
+		/// </summary>
+		public string ModifySampleData(string xmlDataSet, string incidentXml, string firmCode, string period, string reportNote, string version,
+			string operationType, string reportFirmName, string pageType)
+		{
+			string sampleID = XmlValue(xmlDataSet, "SampleID");
+			if (sampleID == null)
+			{
+				return "-3";
+			}
+			return Save(xmlDataSet, incidentXml, sampleID, firmCode, period, reportNote, version, operationType, reportFirmName, pageType, null);
+		}
+
+		private string Save(string xmlDataSet, string incidentXml, string sampleID, string firmCode, string period, string reportNote, string version,
+			string operationType, string reportFirmName, string pageType, string operatorID)
+		{
+			string useful = IsUsefulReport(sampleID, pageType == "M" ? "" : firmCode);
+			if (useful != null)
+			{
+				return useful;
+			}
+			DateTime periodDate = ReportStateSystem.PeriodDate(period);
+			DataTable report = new DataTable();
+			SqlHelper.Fill(strConn, report, "select SurfaceID, State from HB_Report where SampleID = @p0 and ReportFirmCode = @p1 and Period = @p2 and Version = @p3",
+				Convert.ToInt32(sampleID), firmCode, periodDate, Version(version));
+			string stamp = SampleEditSystem.NewStamp();
+			if (report.Rows.Count == 0)
+			{
+				object id = SqlHelper.Scalar(strConn, "insert into HB_Report (SampleID, ReportFirmCode, ReportFirmName, Period, Version, State, STimeStamp, ReportNote, SampleData, IncidentData, OperatorID, ModifyTime) " +
+					"values (@p0, @p1, coalesce(@p2, (select FirmName from HB_Firm where FirmCode = @p1)), @p3, @p4, '1', @p5, @p6, @p7, @p8, @p9, now()); select last_insert_id()",
+					Convert.ToInt32(sampleID), firmCode, reportFirmName, periodDate, Version(version), stamp, reportNote, xmlDataSet, incidentXml, operatorID);
+				return Convert.ToString(id) + "," + stamp;
+			}
+			string state = Convert.ToString(report.Rows[0]["State"]);
+			if (operationType == "A")
+			{
+				return "-1";
+			}
+			if (state != "0" && state != "1" && state != "2" && state != "4")
+			{
+				return "-2";
+			}
+			SqlHelper.Execute(strConn, "update HB_Report set ReportFirmName = coalesce(@p1, ReportFirmName), State = @p2, STimeStamp = @p3, ReportNote = @p4, SampleData = @p5, " +
+				"IncidentData = @p6, ModifyTime = now() where SurfaceID = @p0", report.Rows[0]["SurfaceID"], reportFirmName == "" ? null : reportFirmName,
+				pageType == "M" ? state : "1", stamp, reportNote, xmlDataSet, incidentXml);
+			return Convert.ToString(report.Rows[0]["SurfaceID"]) + "," + stamp;
+		}
+
+		/// <summary>期间的名称：2024年、2024年上半年、2024年第1季度、2024年03月，日报和一次性报表为日期</summary>
+		public static string PeriodName(string sampleType, string period)
+		{
+			DateTime date = ReportStateSystem.PeriodDate(period);
+			switch (sampleType)
+			{
+				case "Y":
+					return date.Year + "年";
+				case "H":
+					return date.Year + (date.Month < 7 ? "年上半年" : "年下半年");
+				case "S":
+					return date.Year + "年第" + ((date.Month - 1) / 3 + 1) + "季度";
+				case "M":
+					return date.ToString("yyyy年MM月");
+				default:
+					return date.ToString("yyyy-MM-dd");
+			}
+		}
+
+		/// <summary>
+		/// 单位（firmCode）下发样表的报告单位（表 ReportFirmList）；state 不小于 0 时只取报表（与 surfaceID 同期）为此状态的单位
+		/// </summary>
+		public ReportFirmListData RetrieveFirmList(string sampleID, string surfaceID, string firmCode, int state)
+		{
+			ReportFirmListData data = new ReportFirmListData();
+			SqlHelper.Fill(strConn, data.Tables["ReportFirmList"], "select distinct s.ReportFirmCode, f.FirmName as ReportFirmName from HB_SampleOperate o " +
+				"join HB_SampleOperateFirm s on s.SampleOperateID = o.SampleOperateID left join HB_Firm f on f.FirmCode = s.ReportFirmCode " +
+				"left join HB_Report r on r.SampleID = o.SampleID and r.ReportFirmCode = s.ReportFirmCode and r.Version = '0' " +
+				"and r.Period = (select Period from HB_Report where SurfaceID = @p2) where o.SampleID = @p0 and o.OperateType = 'A' and o.AssignFirmCode = @p1 " +
+				"and (@p3 < 0 or coalesce(r.State, '0') = @p3) order by s.ReportFirmCode",
+				SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID), firmCode, SELSARO.HBBB.Common.Util.HBBBString.GetInt(surfaceID), state);
+			return data;
+		}
+
+		/// <summary>样表的合并项目：合并项目由合并部分定义，这里还没有，为空</summary>
+		public ConsolidateItemData RetrieveConsolidateItemList(string sampleID, string surfaceID, int state)
+		{
+			return new ConsolidateItemData();
+		}
+
+		/// <summary>报表附加表中的一个表（DataSet 名为表名）；没有时为空</summary>
+		private DataSet Incident(int sampleID, string firmCode, string period, string tableName)
+		{
+			DataSet result = new DataSet(tableName);
+			object xml = SqlHelper.Scalar(strConn, "select IncidentData from HB_Report where SampleID = @p0 and ReportFirmCode = @p1 and Period = @p2 and Version = '0'",
+				sampleID, firmCode, ReportStateSystem.PeriodDate(period));
+			if (xml != null && xml != DBNull.Value && Convert.ToString(xml) != "")
+			{
+				DataSet data = new DataSet();
+				data.ReadXml(new StringReader(Convert.ToString(xml)));
+				if (data.Tables.Contains(tableName))
+				{
+					result.Tables.Add(data.Tables[tableName].Copy());
+				}
+			}
+			return result;
+		}
+
+		/// <summary>附加表：投资</summary>
+		public DataSet RetrieveInvestData(int sampleID, string firmCode, string period)
+		{
+			return Incident(sampleID, firmCode, period, "Invest");
+		}
+
+		/// <summary>附加表：内部销售</summary>
+		public DataSet RetrieveSellData(int sampleID, string firmCode, string period)
+		{
+			return Incident(sampleID, firmCode, period, "Sell");
+		}
+
+		/// <summary>附加表：内部往来</summary>
+		public DataSet RetrieveTradeData(int sampleID, string firmCode, string period)
+		{
+			return Incident(sampleID, firmCode, period, "Trade");
+		}
+
+		/// <summary>附加表：计提比例</summary>
+		public DataSet RetrieveReadyRateData(int sampleID, string firmCode, string period)
+		{
+			return Incident(sampleID, firmCode, period, "ReadyRate");
+		}
+
+		/// <summary>从预算、分析软件取得的数据：这里没有连接这样的软件，为空的 DataSet</summary>
+		public string GetReportUserFuncData(string sampleID, string period, string firmCode)
+		{
+			return new DataSet("NewDataSet").GetXml();
 		}
 	}
 }

@@ -148,7 +148,7 @@ namespace SELSARO.HBBB.Web.aspx.Ref
                 case "D":
                 {
                     //根据样本取得可以下发的报告单位
-                    SampleAssignData saData = new DevolveSystem(GetSessionStringValue(SESSION_ACCCONNSTR)).GetAvailableDevolveFirmBySampleID(sampleID);
+                    SampleAssignData saData = new DevolveSystem(GetSessionStringValue(SESSION_ACCCONNSTR)).GetAvailableDevolveFirmListBySampleID(sampleID);
                     //所有节点的数据
                     //所有节点的数据
                     data = FirmSortSys.GetNodeInList(FirmSortSys.GetAllNodeIncludeOtherFirmList(), saData, "reportFirmCode");

@@ -8,6 +8,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using SELSARO.HBBB.Common.Data;
 using SELSARO.HBBB.Common.Util;
+using Util = SELSARO.HBBB.Common.Util;
 using SELSARO.HBBB.BusinessFacade;
 using SELSARO.HBBB.SystemFramework.UserException;
 using SELSARO.HBBB.Web.aspx;

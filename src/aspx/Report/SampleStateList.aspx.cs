@@ -11,6 +11,7 @@ using SELSARO.HBBB.Web.modules.component;
 
 using SELSARO.HBBB.BusinessFacade;
 using SELSARO.HBBB.Common.Data;
+using SELSARO.HBBB.Web.common;
 
 namespace SELSARO.HBBB.Web.aspx.Report
 {

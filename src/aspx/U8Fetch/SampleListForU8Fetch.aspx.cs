@@ -51,7 +51,7 @@ namespace SELSARO.HBBB.Web.aspx.U8Fetch
 
 			//绑定表长位数据
 			SampleAssignSystem sys=new SampleAssignSystem(GetSessionStringValue(SESSION_ACCCONNSTR));
-            SampleAssignData sampleReportListData = sys.RetrieveReportSampleList(firmCode,0, ref rowCount);
+            SampleAssignData sampleReportListData = sys.RetrieveReportSampleList(firmCode,0, out rowCount);
 			InitIndex(rowCount);
 			UC_SampleReportList.DataSource = sampleReportListData;
 			UC_SampleReportList.DataMember = "SampleOperate";
@@ -121,7 +121,7 @@ namespace SELSARO.HBBB.Web.aspx.U8Fetch
                 SampleAssignSystem sys=new SampleAssignSystem(GetSessionStringValue(SESSION_ACCCONNSTR));
 				int line = 0;
 				string firmCode = HBBBString.Trim(GetSessionStringValue(SESSION_FIRMCODE));
-				DataTable table=sys.RetrieveReportSampleList(firmCode,--this.UC_SampleReportList.CurrentPageNo-1, ref line)
+				DataTable table=sys.RetrieveReportSampleList(firmCode,--this.UC_SampleReportList.CurrentPageNo-1, out line)
                     .Tables["SampleOperate"];
 				SetPageCount(line);
 				this.UC_SampleReportList.DataSource = table;
@@ -139,7 +139,7 @@ namespace SELSARO.HBBB.Web.aspx.U8Fetch
 			if(this.UC_SampleReportList.CurrentPageNo < this.UC_SampleReportList.PageCount)
 			{
 				string firmCode = HBBBString.Trim(GetSessionStringValue(SESSION_FIRMCODE));
-				DataTable table=sys.RetrieveReportSampleList(firmCode,++this.UC_SampleReportList.CurrentPageNo-1, ref line)
+				DataTable table=sys.RetrieveReportSampleList(firmCode,++this.UC_SampleReportList.CurrentPageNo-1, out line)
                     .Tables["SampleOperate"];
 				SetPageCount(line);
 				this.UC_SampleReportList.DataSource = table;
@@ -154,7 +154,7 @@ namespace SELSARO.HBBB.Web.aspx.U8Fetch
 			
 			int line = 0;
 			string firmCode = HBBBString.Trim(GetSessionStringValue(SESSION_FIRMCODE));
-			DataTable table=sys.RetrieveReportSampleList(firmCode,this.UC_SampleReportList.PageCount-1, ref line)
+			DataTable table=sys.RetrieveReportSampleList(firmCode,this.UC_SampleReportList.PageCount-1, out line)
                 .Tables["SampleOperate"];
 			SetPageCount(line);
 			this.UC_SampleReportList.CurrentPageNo = this.UC_SampleReportList.PageCount;
@@ -176,7 +176,7 @@ namespace SELSARO.HBBB.Web.aspx.U8Fetch
 			{
 				if( gotoIndexTop>0 && gotoIndexTop<=this.UC_SampleReportList.PageCount)
 				{
-					DataTable dtTop = sys.RetrieveReportSampleList(firmCode,gotoIndexTop-1, ref line)
+					DataTable dtTop = sys.RetrieveReportSampleList(firmCode,gotoIndexTop-1, out line)
                         .Tables["SampleOperate"];
 					SetPageCount(line);
 					this.UC_SampleReportList.CurrentPageNo = gotoIndexTop;
@@ -189,7 +189,7 @@ namespace SELSARO.HBBB.Web.aspx.U8Fetch
 			{
 				if( gotoIndexButtom>0 && gotoIndexButtom<=this.UC_SampleReportList.PageCount)
 				{
-					DataTable dtButtom=sys.RetrieveReportSampleList(firmCode,gotoIndexButtom-1, ref line)
+					DataTable dtButtom=sys.RetrieveReportSampleList(firmCode,gotoIndexButtom-1, out line)
                         .Tables["SampleOperate"];
 					SetPageCount(line);
 					this.UC_SampleReportList.CurrentPageNo = gotoIndexButtom;

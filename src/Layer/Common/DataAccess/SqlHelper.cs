@@ -63,6 +63,25 @@ namespace SELSARO.HBBB.Common.DataAccess
 			}
 		}
 
+		/// <summary>在一个事务中执行 work：work 返回 true 时提交，否则回滚；返回 work 的结果</summary>
+		public static bool Transaction(string connStr, Func<MySqlTransaction, bool> work)
+		{
+			using (MySqlConnection connection = new MySqlConnection(connStr))
+			{
+				connection.Open();
+				using (MySqlTransaction transaction = connection.BeginTransaction())
+				{
+					if (!work(transaction))
+					{
+						transaction.Rollback();
+						return false;
+					}
+					transaction.Commit();
+					return true;
+				}
+			}
+		}
+
 		public static int Execute(MySqlTransaction transaction, string sql, params object[] values)
 		{
 			MySqlCommand command = Command(transaction.Connection, sql, values);

@@ -39,5 +39,11 @@ namespace SELSARO.HBBB.Common.Util
 		{
 			return value == null ? "" : value.Trim();
 		}
+
+		/// <summary>null 或空白</summary>
+		public static bool IsNull(string value)
+		{
+			return value == null || value.Trim() == "";
+		}
 	}
 }

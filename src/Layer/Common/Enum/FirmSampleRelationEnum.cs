@@ -1,0 +1,14 @@
+using System;
+
+namespace SELSARO.HBBB.Common.Enum
+{
+	/// <summary>
+	/// 单位与样表的关系：OWNREPORT 单位自己的样表，DEVOLVEREPORT 下放给单位管理的样表，NONE 其他。
+	/// </summary>
+	public enum FirmSampleRelationEnum
+	{
+		NONE,
+		OWNREPORT,
+		DEVOLVEREPORT
+	}
+}

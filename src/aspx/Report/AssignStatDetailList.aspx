@@ -1,0 +1,18 @@
+<%@ Page language="c#" AutoEventWireup="false" Inherits="SELSARO.HBBB.Web.aspx.Report.AssignStatDetailList" %>
+<%@ Register TagPrefix="uc1" TagName="TableCtl" Src="../../modules/component/TableCtl.ascx" %>
+<!DOCTYPE HTML PUBLIC "-//W3C//DTD HTML 4.0 Transitional//EN">
+<html>
+<head><title>下发记录</title><meta http-equiv="Content-Type" content="text/html; charset=utf-8">
+<style>body{font-size:9pt} h3{margin:4px 0 8px 0} a.cmd{margin-right:12px}</style>
+<script src="../../js/hbbb.js"></script>
+</head>
+<body>
+<form id="Form1" method="post" runat="server">
+<h3><asp:Label id="Label1" runat="server">下发记录</asp:Label></h3>
+<p><asp:Label id="lblSampleName" runat="server">样表：</asp:Label><asp:Label id="lblSample" runat="server"></asp:Label>
+<a class="cmd" href="SampleList.aspx">返回</a></p>
+<p><asp:Label id="MessageLabel" runat="server" ForeColor="Red"></asp:Label></p>
+<uc1:TableCtl id="UC_AssignStatDetailList" runat="server"></uc1:TableCtl>
+</form>
+</body>
+</html>

@@ -1,0 +1,19 @@
+<%@ Page language="c#" AutoEventWireup="false" Inherits="SELSARO.HBBB.Web.aspx.Report.ReportListToAnalyse" %>
+<%@ Register TagPrefix="uc1" TagName="TableCtl" Src="../../modules/component/TableCtl.ascx" %>
+<!DOCTYPE HTML PUBLIC "-//W3C//DTD HTML 4.0 Transitional//EN">
+<html>
+<head><title>单位报表</title><meta http-equiv="Content-Type" content="text/html; charset=utf-8">
+<style>body{font-size:9pt} h3{margin:4px 0 8px 0} a.cmd{margin-right:12px}</style>
+<script src="../../js/hbbb.js"></script>
+</head>
+<body>
+<form id="Form1" method="post" runat="server">
+<h3><asp:Label id="Label1" runat="server">单位报表</asp:Label></h3>
+<p><asp:Label id="lblSampleName" runat="server">样表：</asp:Label><asp:Label id="lblSample" runat="server"></asp:Label>
+<asp:Label id="lblSampleType" runat="server">类型：</asp:Label><asp:Label id="lblSampleClass" runat="server"></asp:Label>
+<asp:Label id="lblReportFirmName" runat="server">填报单位：</asp:Label><asp:Label id="lblReportFirm" runat="server"></asp:Label>
+<input id="btnBack" type="button" value="返回" runat="server" onclick="history.back()"></p>
+<uc1:TableCtl id="UC_ReportListToAnalyse" runat="server"></uc1:TableCtl>
+</form>
+</body>
+</html>
