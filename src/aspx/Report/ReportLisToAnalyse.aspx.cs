@@ -60,12 +60,6 @@ namespace SELSARO.HBBB.Web.aspx.Report
         private void Page_Load(object sender, System.EventArgs e)
         {
             this.FunctionCode = "ReportListToAnalyse";
-            if(Convert.ToInt32(Session["IsDevolve"]) == 1)
-            {
-                this.UC_ReportListToAnalyse.Columns.RemoveAt(2);
-                this.UC_ReportListToAnalyse.Columns.RemoveAt(1);
-                this.UC_ReportListToAnalyse.Columns.RemoveAt(0);
-            }
             if(!this.IsPostBack)
             {
                 string SampleID=HBBBString.Trim(Request["SampleID"]);
@@ -452,6 +446,12 @@ namespace SELSARO.HBBB.Web.aspx.Report
             this.FunctionCode = "SampleStateList";
             InitializeComponent();
             InitializeTable();
+            if(Convert.ToInt32(Session["IsDevolve"]) == 1)
+            {
+                this.UC_ReportListToAnalyse.Columns.RemoveAt(2);
+                this.UC_ReportListToAnalyse.Columns.RemoveAt(1);
+                this.UC_ReportListToAnalyse.Columns.RemoveAt(0);
+            }
             base.OnInit(e);
         }
 		

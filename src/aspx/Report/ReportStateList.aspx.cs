@@ -106,17 +106,6 @@ namespace SELSARO.HBBB.Web.aspx.Report
 
 			this.MessageLabel.Text = "";
 
-			// When IsDevolve is 1, the grid drops two columns and the rows are limited to firms
-			// the current firm has rights over, so both must stay in step with the same session
-			// flag.
-			if(Convert.ToInt32(Session["IsDevolve"]) == 1)
-			{
-				// Index 2 goes first so that index 1 still points to the column meant; removing 1
-				// first would shift the old column 2 down and remove the wrong one.
-				this.UC_ReportStateList.Columns.RemoveAt(2);
-				this.UC_ReportStateList.Columns.RemoveAt(1);
-			}
-
 			//载入数据
 			if(!IsPostBack)
 			{	
@@ -451,6 +440,16 @@ namespace SELSARO.HBBB.Web.aspx.Report
 			//
 			InitializeComponent();
 			InitializeTable();
+			// When IsDevolve is 1, the grid drops two columns and the rows are limited to firms
+			// the current firm has rights over, so both must stay in step with the same session
+			// flag.
+			if(Convert.ToInt32(Session["IsDevolve"]) == 1)
+			{
+				// Index 2 goes first so that index 1 still points to the column meant; removing 1
+				// first would shift the old column 2 down and remove the wrong one.
+				this.UC_ReportStateList.Columns.RemoveAt(2);
+				this.UC_ReportStateList.Columns.RemoveAt(1);
+			}
 
 			base.OnInit(e);
 		}

@@ -76,13 +76,14 @@ namespace SELSARO.HBBB.Web.aspx.Report
                 //取得公司自己制定的样表列表、即公司下发的样表
                 data = system.RetrieveSampleStatList( sFirmCode );
                 // Index 3 is the fourth column added in InitializeTable, the owning company name,
-                // which is dropped for self-assigned templates. Because InitializeTable runs in
-                // every OnInit, the removal happens again on each request that takes this branch.
-                UC_FirmSelfSampleList.Columns.RemoveAt(3);
+                // which is hidden for self-assigned templates (removing it would leave the grid's
+                // saved column state shorter than the columns rebuilt on the next postback).
+                UC_FirmSelfSampleList.Columns[3].Visible = false;
             }
             else
             {
                 Session.Add("IsDevolve","1");
+                UC_FirmSelfSampleList.Columns[3].Visible = true;
                 SELSARO.HBBB.BusinessFacade.DevolveSystem DevolveSystemFacade=new SELSARO.HBBB.BusinessFacade.DevolveSystem(GetSessionStringValue(PageBase.SESSION_ACCCONNSTR));
                 SELSARO.HBBB.Common.Data.SampleAttribData workData=DevolveSystemFacade.GetDevolveSampleListByFirmCode( sFirmCode );
                 DataTable dt=workData.Tables["SampleAttrib"];
