@@ -187,10 +187,10 @@ namespace SELSARO.HBBB.Web.aspx.Report
 			}
 			else			
 			{
-                // On failure, the grid is rebuilt first and then the count text is written to
-                // MessageLabel, so the message is not cleared by the rebind.
+                // On failure, the grid is rebuilt first and then the message is written to
+                // MessageLabel, so it is not cleared by the rebind.
                 this.GetInitializeData();
-				this.MessageLabel.Text = lab;
+				this.MessageLabel.Text = resMgr.GetString("Report.CancelNull");
 			}
 		}
 
