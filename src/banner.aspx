@@ -7,7 +7,7 @@
 <table width="100%"><tr>
 <td><asp:Label id="Label1" runat="server" Font-Size="18px" Font-Bold="True">合并报表</asp:Label></td>
 <td align="right">
-<asp:HyperLink id="lnkExport" runat="server" Visible="False" Target="desktop">导出</asp:HyperLink>
+<asp:HyperLink id="lnkExport" runat="server" NavigateUrl="aspx/OffLineClient/ExportFile.aspx" Target="desktop">导出</asp:HyperLink>
 &nbsp;
 <asp:HyperLink id="lnkExit" runat="server" NavigateUrl="ClearSession.aspx" Target="_top">退出</asp:HyperLink>
 </td></tr></table>

@@ -296,5 +296,115 @@ namespace SELSARO.HBBB.BusinessFacade
 		{
 			return new DataSet("NewDataSet").GetXml();
 		}
+
+		/// <summary>样表已下发的全部报告单位（表 ReportFirmList）</summary>
+		public ReportFirmListData GetAllReportFirmList(string sampleID)
+		{
+			ReportFirmListData data = new ReportFirmListData();
+			SqlHelper.Fill(strConn, data.Tables["ReportFirmList"], "select distinct s.ReportFirmCode, f.FirmName as ReportFirmName from HB_SampleOperate o " +
+				"join HB_SampleOperateFirm s on s.SampleOperateID = o.SampleOperateID left join HB_Firm f on f.FirmCode = s.ReportFirmCode " +
+				"where o.SampleID = @p0 and o.OperateType = 'A' order by s.ReportFirmCode", SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID));
+			return data;
+		}
+
+		/// <summary>
+		/// 离线客户端的关联方数据：已应用样表的每个报告单位一个 FirmSampleTable（FirmCode、FirmName、SampleGuid、SampleID、
+		/// SampleType、SampleName、AsignFirmCode、AsignFirmName），客户端加上 StartPeriod、EndPeriod 后交回取格式和数据。
+		/// firmCode 不空时只要这个报告单位的。
+		/// </summary>
+		public string GetRelationData(string firmCode)
+		{
+			DataSet data = new DataSet("RelationData");
+			SqlHelper.Fill(strConn, data.Tables.Add("FirmSampleTable"), "select s.ReportFirmCode as FirmCode, f.FirmName, a.SampleGuid, a.SampleAttribID as SampleID, " +
+				"a.SType as SampleType, a.SName as SampleName, o.AssignFirmCode as AsignFirmCode, af.FirmName as AsignFirmName from HB_SampleOperate o " +
+				"join HB_SampleOperateFirm s on s.SampleOperateID = o.SampleOperateID join HB_SampleAttrib a on a.SampleAttribID = o.SampleID " +
+				"left join HB_Firm f on f.FirmCode = s.ReportFirmCode left join HB_Firm af on af.FirmCode = o.AssignFirmCode " +
+				"where o.OperateType = 'A' and a.Apply = 'T' and (@p0 = '' or s.ReportFirmCode = @p0) order by s.ReportFirmCode, a.SampleAttribID",
+				firmCode == null ? "" : firmCode);
+			System.Xml.XmlDocument document = new System.Xml.XmlDocument();
+			document.LoadXml(data.GetXml());
+			return document.DocumentElement.InnerXml;
+		}
+
+		/// <summary>
+		/// 给离线客户端的一张报表（单位一期，版本 0）：SampleID、FirmCode、FirmName、Period、State、ReportNote，
+		/// SampleData（单元数据的 DataSet XML）和 IncidentData（附加表）原样放在元素中；没有报表时为空串。
+		/// </summary>
+		public string GetReportDataForClient(string sampleID, string firmCode, string period)
+		{
+			DataTable report = new DataTable();
+			SqlHelper.Fill(strConn, report, "select ReportFirmName, State, ReportNote, SampleData, IncidentData from HB_Report " +
+				"where SampleID = @p0 and ReportFirmCode = @p1 and Period = @p2 and Version = '0'",
+				SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID), firmCode, ReportStateSystem.PeriodDate(period));
+			if (report.Rows.Count == 0)
+			{
+				return "";
+			}
+			DataRow row = report.Rows[0];
+			System.Xml.XmlDocument document = new System.Xml.XmlDocument();
+			System.Xml.XmlElement root = document.CreateElement("ReportData");
+			string[,] values = { { "SampleID", sampleID }, { "FirmCode", firmCode }, { "FirmName", Convert.ToString(row["ReportFirmName"]) },
+				{ "Period", ReportStateSystem.PeriodDate(period).ToString("yyyy-MM-dd") }, { "State", Convert.ToString(row["State"]) }, { "ReportNote", Convert.ToString(row["ReportNote"]) } };
+			for (int i = 0; i < values.GetLength(0); i++)
+			{
+				root.AppendChild(document.CreateElement(values[i, 0])).InnerText = values[i, 1];
+			}
+			foreach (string column in new string[] { "SampleData", "IncidentData" })
+			{
+				System.Xml.XmlElement element = (System.Xml.XmlElement)root.AppendChild(document.CreateElement(column));
+				if (Convert.ToString(row[column]) != "")
+				{
+					System.Xml.XmlDocument data = new System.Xml.XmlDocument();
+					data.LoadXml(Convert.ToString(row[column]));
+					element.AppendChild(document.ImportNode(data.DocumentElement, true));
+				}
+			}
+			return root.InnerXml;
+		}
+
+		/// <summary>
+		/// 保存离线客户端上传的报表（UFReport 中的各 ReportData，格式同 GetReportDataForClient）：有则修改，没有则新建，
+		/// 与在线填报一样查单位是否收到样表、报表是否已上报。返回每张报表一行的结果说明。
+		/// </summary>
+		public string DealClientData(string xmlData)
+		{
+			System.Resources.ResourceManager resMgr = SELSARO.HBBB.Common.Resources.HBBBResources.HBBBRes().HBBBResMgr;
+			System.Xml.XmlDocument document = new System.Xml.XmlDocument();
+			document.XmlResolver = null;
+			try
+			{
+				document.LoadXml(xmlData);
+			}
+			catch (System.Xml.XmlException)
+			{
+				return resMgr.GetString("Client.DataError");
+			}
+			StringBuilder result = new StringBuilder();
+			foreach (System.Xml.XmlElement report in document.DocumentElement.GetElementsByTagName("ReportData"))
+			{
+				string sampleID = ChildText(report, "SampleID");
+				string firmCode = ChildText(report, "FirmCode");
+				string period = ChildText(report, "Period");
+				System.Xml.XmlNode sampleData = report.SelectSingleNode("SampleData/*");
+				System.Xml.XmlNode incident = report.SelectSingleNode("IncidentData/*");
+				string firmName = ChildText(report, "FirmName");
+				string dataSampleID = sampleData == null ? null : XmlValue(sampleData.OuterXml, "SampleID");
+				string code = "-3";
+				if (sampleData != null && firmCode != "" && ReportStateSystem.PeriodDate(period).Year > 1900 && (dataSampleID == null || dataSampleID == sampleID))
+				{
+					code = Save(sampleData.OuterXml, incident == null ? null : incident.OuterXml, sampleID, firmCode, period, ChildText(report, "ReportNote"), "0", "",
+						firmName == "" ? null : firmName, "", null);
+				}
+				string reason = code.StartsWith("-") ? resMgr.GetString("Client.Upload" + code) : resMgr.GetString("Client.UploadOK");
+				result.Append(String.Format(resMgr.GetString("Client.UploadResult"), firmName, firmCode, sampleID, period, reason)).Append("\r\n");
+			}
+			return result.Length == 0 ? resMgr.GetString("Client.DataError") : result.ToString();
+		}
+
+		private static string ChildText(System.Xml.XmlElement element, string name)
+		{
+			System.Xml.XmlNode child = element.SelectSingleNode(name);
+			return child == null ? "" : child.InnerText.Trim();
+		}
 	}
 }

@@ -147,7 +147,7 @@ namespace U8HBBB_860.Tmp
 				element.InnerXml = weliminationRelateData.GetXml();
 				root.AppendChild(element);
 
-				XmlWriter w = new XmlTextWriter(@"d:\new.xml",System.Text.Encoding.UTF8);
+				XmlWriter w = new XmlTextWriter(Server.MapPath("~/" + System.Configuration.ConfigurationManager.AppSettings["TemplateExportFile"]),System.Text.Encoding.UTF8);
 			
 				doc.WriteTo(w);				
 				w.Close();

@@ -178,5 +178,20 @@ namespace SELSARO.HBBB.Common.Util
 		{
 			return "../../../Image/hbbb/FirmSort/" + nodeProperty + (opened ? "1" : "") + ".gif";
 		}
+
+		/// <summary>OLE DB 连接串（PROVIDER=...;DATA SOURCE=...;USER ID=...;PASSWORD=...;INITIAL CATALOG=...，已大写）转为本系统的连接串</summary>
+		public static string GetConnStrByOLEDBConnStr(string OLEDBConnStr)
+		{
+			System.Collections.Specialized.StringDictionary parts = new System.Collections.Specialized.StringDictionary();
+			foreach (string part in OLEDBConnStr.Split(';'))
+			{
+				int index = part.IndexOf('=');
+				if (index > 0)
+				{
+					parts[part.Substring(0, index).Trim()] = part.Substring(index + 1).Trim();
+				}
+			}
+			return "server=" + parts["DATA SOURCE"] + "; User ID=" + parts["USER ID"] + "; Password=" + parts["PASSWORD"] + "; database=" + parts["INITIAL CATALOG"] + ";Connection Reset=FALSE";
+		}
 	}
 }

@@ -100,7 +100,7 @@ namespace U8HBBB_860.HBBB.aspx.OffLineClient
 
 			//创建BinTransSvr对象
 			BinTransSvr.clsBinTransSvr binTransObj = new BinTransSvr.clsBinTransSvr();
-			string savePath = Environment.SystemDirectory + "\\U8HBBB\\U8hbbbclient\\";
+			string savePath = System.IO.Path.GetTempPath() + "\\U8HBBB\\U8hbbbclient\\";
 
 			//get file name
 			if(this.includeData.Checked)
@@ -227,7 +227,7 @@ namespace U8HBBB_860.HBBB.aspx.OffLineClient
 
 			binTransObj.DownloadBinaryFile(server.ToString(),data.ToString());	//download the base64Binary code save to localtion file
 
-			Response.Redirect("Http://"+Request.Url.Host+virtulPath+"/HBBB/HBBBClient/"+saveFileName);
+			Response.Redirect("Http://"+Request.Url.Authority+virtulPath+"/HBBB/HBBBClient/"+saveFileName);
 
 
 		}
@@ -236,6 +236,7 @@ namespace U8HBBB_860.HBBB.aspx.OffLineClient
 		private void InitPage(string period)
 		{			
 			string sampleid=InitDDL();
+			InitDDLFirmList();
 
 			if (sampleid.Equals(""))
 			{
@@ -358,6 +359,7 @@ namespace U8HBBB_860.HBBB.aspx.OffLineClient
 			sampleType = Convert.ToString(sampleData.Tables["SampleAttrib"].Rows[0]["SType"]);
 			periodCtrl.SampleType = sampleType;
 			periodCtrl.Refresh();
+			InitDDLFirmList();
 			this.txtSampleType.Text = sampleType;
 			this.lblSampleType.Text = periodCtrl.SampleTypeName;
 		}

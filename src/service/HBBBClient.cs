@@ -132,7 +132,7 @@ namespace U8HBBB_860.HBBB.service
             ReportSystem _reportSystem = new ReportSystem(AccConnStr);
             BinTransSvr.clsBinTransSvr bin = new BinTransSvr.clsBinTransSvrClass();
 
-            string CelFilepath = System.Environment.SystemDirectory + "\\U8HBBB\\U8hbbbclient\\";
+            string CelFilepath = System.IO.Path.GetTempPath() + "\\U8HBBB\\U8hbbbclient\\";
             XmlDocument xmldoc = new XmlDocument();
             xmldoc.XmlResolver = null;
             xmldoc.LoadXml(xmlData);
