@@ -243,10 +243,12 @@ namespace SELSARO.HBBB.BusinessFacade
 			return data;
 		}
 
-		/// <summary>样表的合并项目：合并项目由合并部分定义，这里还没有，为空</summary>
+		/// <summary>样表的合并项目：合并项目由合并部分定义，这里还没有，为空表 ConsolidateItem</summary>
 		public ConsolidateItemData RetrieveConsolidateItemList(string sampleID, string surfaceID, int state)
 		{
-			return new ConsolidateItemData();
+			ConsolidateItemData data = new ConsolidateItemData();
+			data.Tables.Add("ConsolidateItem");
+			return data;
 		}
 
 		/// <summary>报表附加表中的一个表（DataSet 名为表名）；没有时为空</summary>
