@@ -34,5 +34,11 @@ namespace SELSARO.HBBB.BusinessFacade
 			});
 			return true;
 		}
+
+		/// <summary>样表的全部公式（合并报表的表单用）</summary>
+		public SampleFormulaData GetCommonFormulaBySampleID_Full(string sampleID)
+		{
+			return GetFormulaBySampleID_Full(sampleID);
+		}
 	}
 }

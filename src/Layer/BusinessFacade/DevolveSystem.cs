@@ -115,5 +115,11 @@ namespace SELSARO.HBBB.BusinessFacade
 			}
 			return FirmSampleRelationEnum.NONE;
 		}
+
+		/// <summary>下放给单位管理的、可合并的（已应用的）样表</summary>
+		public SampleAttribData GetDevolveConsolidateSampleListByFirmCode(string firmCode)
+		{
+			return GetDevolveSampleListByFirmCode(firmCode);
+		}
 	}
 }

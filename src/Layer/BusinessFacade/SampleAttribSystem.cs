@@ -137,5 +137,11 @@ namespace SELSARO.HBBB.BusinessFacade
 			});
 			return deleted;
 		}
+
+		/// <summary>单位可合并的（已应用的）样表</summary>
+		public SampleAttribData GetCanConsolidationSampleByFirmID(string firmCode)
+		{
+			return GetCanUsedSampleByFirmID(firmCode);
+		}
 	}
 }

@@ -31,7 +31,6 @@ namespace SELSARO.HBBB.Web.aspx.Ref
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-			FunctionCode = "ConsolidateItemRef";
 
 			string itemtype = "A";
 			string itemstatus = "1";			
@@ -98,6 +97,7 @@ namespace SELSARO.HBBB.Web.aspx.Ref
 			//
 			// CODEGEN: 该调用是 ASP.NET Web 窗体设计器所必需的。
 			//
+			FunctionCode = "ConsolidateItemRef";
 			InitializeComponent();
 			base.OnInit(e);
 		}

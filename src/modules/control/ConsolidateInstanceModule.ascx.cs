@@ -476,7 +476,8 @@ namespace SELSARO.HBBB.Web.modules.control {
 			this.txtSampleName.ReadOnly=true;
 			this.txtSampleType.ReadOnly=true;
 			this.txtSortName.ReadOnly=true;
-			this.txtFatherName.ReadOnly=true;
+			// 上级公司由选择窗口填入：只在浏览器中只读，否则填入的值不随回发送回
+			this.txtFatherName.Attributes["readonly"]="readonly";
 			this.txtSampleName.CssClass="ReadOnlyTxt";
 			this.txtSampleType.CssClass="ReadOnlyTxt";
 			this.txtSortName.CssClass="ReadOnlyTxt";

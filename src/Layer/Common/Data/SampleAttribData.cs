@@ -26,5 +26,8 @@ namespace SELSARO.HBBB.Common.Data
 			table.Columns.Add("SampleGuid", typeof(string));
 			table.Columns.Add("SampleAttribStamp", typeof(string));
 		}
+
+		public const string C_SampleAttribID = "SampleAttribID";
+		public const string C_SName = "SName";
 	}
 }

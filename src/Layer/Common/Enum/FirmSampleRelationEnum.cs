@@ -4,11 +4,15 @@ namespace SELSARO.HBBB.Common.Enum
 {
 	/// <summary>
 	/// 单位与样表的关系：OWNREPORT 单位自己的样表，DEVOLVEREPORT 下放给单位管理的样表，NONE 其他。
+	/// 合并的页面称下放的样表为 DevolveSample、Authorized 或 Branch。
 	/// </summary>
 	public enum FirmSampleRelationEnum
 	{
 		NONE,
 		OWNREPORT,
-		DEVOLVEREPORT
+		DEVOLVEREPORT,
+		DevolveSample = DEVOLVEREPORT,
+		Authorized = DEVOLVEREPORT,
+		Branch = DEVOLVEREPORT
 	}
 }

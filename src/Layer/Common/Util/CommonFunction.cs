@@ -178,5 +178,17 @@ namespace SELSARO.HBBB.Common.Util
 		{
 			return "../../../Image/hbbb/FirmSort/" + nodeProperty + (opened ? "1" : "") + ".gif";
 		}
+
+		/// <summary>名称可用：不含 &lt;&gt;,'&amp;|"/\ 和 =</summary>
+		public static bool IsStrIrregular(string value)
+		{
+			return value == null || value.IndexOfAny("<>,'&|\"/\\=".ToCharArray()) < 0;
+		}
+
+		/// <summary>只有英文字母和数字（非空）</summary>
+		public static bool IsStrAlphanumeric(string value)
+		{
+			return value != null && System.Text.RegularExpressions.Regex.IsMatch(value, "^[A-Za-z0-9]+$");
+		}
 	}
 }
