@@ -87,7 +87,7 @@ namespace SELSARO.HBBB.GenerateEliminationItem
 				string code = HBBBString.ToString(son["JoinFirmCode"]);
 				if (code != fatherFirmCode)
 				{
-					data.Tables[EquivalentShareProportionData.RESTable].Rows.Add(new object[] { code, HBBBString.ToString(son["JoinFirmName"]), Math.Round(equivalent[codes.IndexOf(code)], 10) });
+					data.Tables[EquivalentShareProportionData.RESTable].Rows.Add(new object[] { code, HBBBString.ToString(son["JoinFirmName"]), (decimal)Math.Round(equivalent[codes.IndexOf(code)], 10) });
 				}
 			}
 			return data;

@@ -19,7 +19,7 @@ namespace SELSARO.HBBB.Common.Data
 			DataTable table = Tables.Add(RESTable);
 			table.Columns.Add(C_OtherFirmCode, typeof(string));
 			table.Columns.Add(C_OtherFirmName, typeof(string));
-			table.Columns.Add(C_ShareProportion, typeof(double));
+			table.Columns.Add(C_ShareProportion, typeof(decimal));
 		}
 	}
 }
