@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -189,9 +190,10 @@ namespace HBBB.Tests
 			ReportFirmListData firms = new ReportFirmListData();
 			firms.Tables[0].Rows.Add("T121", "Firm 121");
 			ConsolidateItemData items = new ConsolidateItemData();
-			items.Tables.Add("ConsolidateItem").Columns.Add("ConsolidateItemCode");
-			items.Tables[0].Columns.Add("ConsolidateItemName");
-			items.Tables[0].Rows.Add("1131", "应收账款");
+			DataRow item = items.Tables[0].NewRow();
+			item["ConsolidateItemCode"] = "1131";
+			item["ConsolidateItemName"] = "应收账款";
+			items.Tables[0].Rows.Add(item);
 			XmlDocument workbook = new XmlDocument();
 			workbook.LoadXml("<Workbook xmlns=\"urn:schemas-microsoft-com:office:spreadsheet\"><Worksheet /></Workbook>");
 			AdditionalSheet sheets = new AdditionalSheet(workbook, firms, items);

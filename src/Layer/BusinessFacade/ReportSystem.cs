@@ -246,9 +246,7 @@ namespace SELSARO.HBBB.BusinessFacade
 		/// <summary>样表的合并项目：合并项目由合并部分定义，这里还没有，为空表 ConsolidateItem</summary>
 		public ConsolidateItemData RetrieveConsolidateItemList(string sampleID, string surfaceID, int state)
 		{
-			ConsolidateItemData data = new ConsolidateItemData();
-			data.Tables.Add("ConsolidateItem");
-			return data;
+			return new ConsolidateItemData();
 		}
 
 		/// <summary>报表附加表中的一个表（DataSet 名为表名）；没有时为空</summary>
