@@ -84,5 +84,17 @@ namespace SELSARO.HBBB.BusinessFacade
 			DateTime date;
 			return DateTime.TryParse(period, out date) ? date.Date : new DateTime(1900, 1, 1);
 		}
+
+		/// <summary>
+		/// 一期报表已上报（已上报、强制上报、申请取消上报、已封账）的单位（表 ReportFirmList），ProcessStamp 为其报表的时间戳
+		/// </summary>
+		public ReportFirmListData GetReportFirmList(string sampleID, string period)
+		{
+			ReportFirmListData data = new ReportFirmListData();
+			SqlHelper.Fill(strConn, data.Tables["ReportFirmList"], "select r.ReportFirmCode, coalesce(f.FirmName, r.ReportFirmName) as ReportFirmName, r.STimeStamp as ProcessStamp " +
+				"from HB_Report r left join HB_Firm f on f.FirmCode = r.ReportFirmCode where r.SampleID = @p0 and r.Period = @p1 and r.Version = '0' " +
+				"and r.State in ('3', '5', '6', '7') order by r.ReportFirmCode", SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID), PeriodDate(period));
+			return data;
+		}
 	}
 }

@@ -296,5 +296,12 @@ namespace SELSARO.HBBB.BusinessFacade
 		{
 			return new DataSet("NewDataSet").GetXml();
 		}
+
+		/// <summary>报表的期间（yyyy-MM-dd）；报表已不在时为空串</summary>
+		public string RetrievePeriod(string sampleID, string surfaceID)
+		{
+			return Convert.ToString(SqlHelper.Scalar(strConn, "select date_format(Period, '%Y-%m-%d') from HB_Report where SurfaceID = @p1 and SampleID = @p0",
+				SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID), SELSARO.HBBB.Common.Util.HBBBString.GetInt(surfaceID)));
+		}
 	}
 }

@@ -221,5 +221,12 @@ namespace SELSARO.HBBB.BusinessFacade
 				HBBBInt(sampleID), reportFirmCode);
 			return data;
 		}
+
+		/// <summary>单位收到的样表是否须审核通过才能上报："Y" 或 "N"</summary>
+		public string RetrieveIsMustAudit(string sampleID, string reportFirmCode)
+		{
+			return Convert.ToInt32(SqlHelper.Scalar(strConn, "select count(*) from HB_SampleOperate o join HB_SampleOperateFirm s on s.SampleOperateID = o.SampleOperateID " +
+				"where o.SampleID = @p0 and o.OperateType = 'A' and o.IsMustAudit = 'Y' and s.ReportFirmCode = @p1", Convert.ToInt32(sampleID), reportFirmCode)) > 0 ? "Y" : "N";
+		}
 	}
 }

@@ -42,13 +42,6 @@ namespace SELSARO.HBBB.Web.aspx.Audit
 				string type = HBBBString.ToString(Request.Params["Type"]);
 				string formulaID = HBBBString.ToString(Request.Params["FormulaID"]);
 				
-				HBBB.BusinessFacade.SampleAttribSystem sampleAttribSystem = new HBBB.BusinessFacade.SampleAttribSystem(userConnString);
-				SampleAttribData data1 = new SampleAttribData();
-
-				data1 = sampleAttribSystem.GetSampleAttribByID(int.Parse(sampleID));
-
-				string tableName = HBBBString.ToString(data1.Tables["SampleAttrib"].Rows[0]["SName"]);
-				string sampleGuid = HBBBString.ToString(data1.Tables["SampleAttrib"].Rows[0]["SampleGuid"]);
 				if (sampleID==null || sampleID.Equals(""))
 				{
 					CommonException baseEx;
@@ -56,6 +49,13 @@ namespace SELSARO.HBBB.Web.aspx.Audit
 					baseEx.FindErrorByNumber(1013);
 					throw baseEx;
 				}
+				HBBB.BusinessFacade.SampleAttribSystem sampleAttribSystem = new HBBB.BusinessFacade.SampleAttribSystem(userConnString);
+				SampleAttribData data1 = new SampleAttribData();
+
+				data1 = sampleAttribSystem.GetSampleAttribByID(int.Parse(sampleID));
+
+				string tableName = HBBBString.ToString(data1.Tables["SampleAttrib"].Rows[0]["SName"]);
+				string sampleGuid = HBBBString.ToString(data1.Tables["SampleAttrib"].Rows[0]["SampleGuid"]);
 				txtSampleName.Value = tableName;
 				if (type.Equals("U"))
 				{
@@ -71,7 +71,7 @@ namespace SELSARO.HBBB.Web.aspx.Audit
 					string stamp = afd.Tables["HB_AuditFormula"].Rows[0]["Stamp"].ToString();
 					
 					txtFormulaName.Value = cellContent;
-					if (cellMsgLayer.Equals("1"))	//1为错误,2为警告
+					if (cellMsgLayer.Equals("1"))	//1为错误,0为警告
 					{
 						radioButton1.Checked = true;
 					}

@@ -1,0 +1,1 @@
+<%@ WebService Language="c#" Class="U8HBBB_860.HBBB.service.DefineAuditFormula" %>
