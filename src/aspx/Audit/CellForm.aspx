@@ -2,7 +2,7 @@
 <!DOCTYPE HTML PUBLIC "-//W3C//DTD HTML 4.0 Transitional//EN">
 <html>
 <head><title>审核公式</title><meta http-equiv="Content-Type" content="text/html; charset=utf-8">
-<style>body{font-size:9pt} td{padding:3px}</style>
+<style>body,table{font-size:9pt} td{padding:3px}</style>
 <script src="../../js/hbbb.js"></script>
 <script>
 function AuditXmlText(s) { return String(s).replace(/&/g, '&amp;').replace(/</g, '&lt;').replace(/>/g, '&gt;'); }

@@ -3,7 +3,7 @@
 <!DOCTYPE HTML PUBLIC "-//W3C//DTD HTML 4.0 Transitional//EN">
 <html>
 <head><title>审核执行</title><meta http-equiv="Content-Type" content="text/html; charset=utf-8">
-<style>body{font-size:9pt} h3{margin:4px 0 8px 0} td{padding:3px}</style>
+<style>body,table{font-size:9pt} h3{margin:4px 0 8px 0} td{padding:3px}</style>
 <script src="../../js/hbbb.js"></script>
 </head>
 <body>
