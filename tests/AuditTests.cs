@@ -86,7 +86,7 @@ namespace HBBB.Tests
 		private static string Deal(Browser firm, string id, string surface, string dealType)
 		{
 			string stamp = Browser.Sql("select STimeStamp from HB_Report where SurfaceID=" + surface);
-			return firm.Get("aspx/audit/AuditResultForReportFirm.aspx?SampleID=" + id + "&SurfaceID=" + surface + "&StateStamp=" + stamp + "&DealType=" + dealType);
+			return firm.Get("aspx/Audit/AuditResultForReportFirm.aspx?SampleID=" + id + "&SurfaceID=" + surface + "&StateStamp=" + stamp + "&DealType=" + dealType);
 		}
 
 		[Fact]
