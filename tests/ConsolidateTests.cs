@@ -25,9 +25,7 @@ namespace HBBB.Tests
 		private Browser On()
 		{
 			Browser browser = new Browser(site);
-			browser.SignIn();
-			browser.Get("aspx/OperateFirmSelect/OperateFirmSelect.aspx");
-			browser.Post("aspx/OperateFirmSelect/OperateFirmSelect.aspx", "RadioFirmList", "T700", "BtnSave", "OK");
+			browser.SignInOn("T700");
 			return browser;
 		}
 

@@ -23,9 +23,7 @@ namespace HBBB.Tests
 		private Browser On(string firmCode)
 		{
 			Browser browser = new Browser(site);
-			browser.SignIn();
-			browser.Get("aspx/OperateFirmSelect/OperateFirmSelect.aspx");
-			browser.Post("aspx/OperateFirmSelect/OperateFirmSelect.aspx", "RadioFirmList", firmCode, "BtnSave", "OK");
+			browser.SignInOn(firmCode);
 			return browser;
 		}
 

@@ -24,9 +24,7 @@ namespace HBBB.Tests
 			Browser.Sql("delete from HB_SampleAttrib where FirmCode='" + firmCode + "'; delete from HB_SampleTemplate where FirmCode='" + firmCode
 				+ "'; insert ignore into HB_Firm (FirmCode, FirmName) values ('" + firmCode + "', 'Firm " + firmCode + "')");
 			Browser browser = new Browser(site);
-			browser.SignIn();
-			browser.Get("aspx/OperateFirmSelect/OperateFirmSelect.aspx");
-			browser.Post("aspx/OperateFirmSelect/OperateFirmSelect.aspx", "RadioFirmList", firmCode, "BtnSave", "OK");
+			browser.SignInOn(firmCode);
 			return browser;
 		}
 

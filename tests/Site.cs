@@ -123,6 +123,14 @@ namespace HBBB.Tests
 			Post("common/Login.aspx", "txtDBServer", "127.0.0.1", "txtPWD", "HBBBSA", "TxtAcc", SiteFixture.Account, "BtnOK", "OK");
 		}
 
+		/// <summary>Signs in and makes the firm the session's operating firm.</summary>
+		public void SignInOn(string firmCode)
+		{
+			SignIn();
+			Get("aspx/OperateFirmSelect/OperateFirmSelect.aspx");
+			Post("aspx/OperateFirmSelect/OperateFirmSelect.aspx", "RadioFirmList", firmCode, "BtnSave", "OK");
+		}
+
 		/// <summary>Runs SQL in the tests' account database and returns what it prints.</summary>
 		public static string Sql(string sql)
 		{
