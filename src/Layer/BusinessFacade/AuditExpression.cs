@@ -177,5 +177,11 @@ namespace SELSARO.HBBB.BusinessFacade
 		{
 			return HBBBResources.HBBBRes().HBBBResMgr.GetString(key);
 		}
+
+		/// <summary>一个算式的值（指标查询的复合指标）；格式不对时抛出 FormatException</summary>
+		internal static decimal Evaluate(string expression, Func<string, decimal> value)
+		{
+			return Calc(expression, value);
+		}
 	}
 }

@@ -171,6 +171,7 @@ namespace SELSARO.HBBB.Web.aspx.IndexSearches
 			this.btnSearches.Click += new System.EventHandler(this.btnSearches_Click);
 			this.ID = "PageBase";
 			this.Load += new System.EventHandler(this.Page_Load);
+			this.PreRender += new System.EventHandler(this.Frm_PreRender);
 		}
 
 		/// <summary>

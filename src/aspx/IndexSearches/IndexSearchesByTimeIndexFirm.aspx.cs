@@ -68,10 +68,10 @@ namespace SELSARO.HBBB.Web.aspx.IndexSearches
             if (!Page.IsPostBack)
             {
                 //获取访问账套字符串
-                strConn = PageBase.GetSessionStringValue(PageBase.SESSION_ACCCONNSTR) ;
+                strConn = GetSessionStringValue(PageBase.SESSION_ACCCONNSTR) ;
 
                 //获取企业编码
-                string firmCode = PageBase.GetSessionStringValue(PageBase.SESSION_FIRMCODE);
+                string firmCode = GetSessionStringValue(PageBase.SESSION_FIRMCODE);
 
                 // Parameters come from the calling guide page; name, table and type are echoed
                 // into hidden fields.
@@ -151,6 +151,7 @@ namespace SELSARO.HBBB.Web.aspx.IndexSearches
             this.btnSearches.Click += new System.EventHandler(this.btnSearches_Click);
             this.ID = "PageBase";
             this.Load += new System.EventHandler(this.Page_Load);
+            this.PreRender += new System.EventHandler(this.Frm_PreRender);
         }
         #endregion
 
@@ -215,10 +216,10 @@ namespace SELSARO.HBBB.Web.aspx.IndexSearches
         private void btnSearches_Click(object sender, System.EventArgs e)
         {
             //获取访问账套字符串
-            strConn = PageBase.GetSessionStringValue(PageBase.SESSION_ACCCONNSTR);
+            strConn = GetSessionStringValue(PageBase.SESSION_ACCCONNSTR);
 
             //获取企业编码
-            string firmCode = PageBase.GetSessionStringValue(PageBase.SESSION_FIRMCODE);
+            string firmCode = GetSessionStringValue(PageBase.SESSION_FIRMCODE);
 
             //为报表参数赋值
             int iSampleID = Int32.Parse(GetAssistantData("SampleAttrib", "SampleID"));

@@ -59,10 +59,10 @@ namespace SELSARO.HBBB.Web.aspx.IndexSearches
             if (!Page.IsPostBack)
             {
                 //获取访问账套字符串
-                strConn = PageBase.GetSessionStringValue(PageBase.SESSION_ACCCONNSTR);
+                strConn = GetSessionStringValue(PageBase.SESSION_ACCCONNSTR);
 
                 //获取企业编码
-                string firmCode = PageBase.GetSessionStringValue(PageBase.SESSION_FIRMCODE);
+                string firmCode = GetSessionStringValue(PageBase.SESSION_FIRMCODE);
 
                 string sSampleID = HBBBString.ToString(Request["SampleID"]);
                 string sSearchesTableName = HBBBString.ToString(Request["SearchesTableName"]);

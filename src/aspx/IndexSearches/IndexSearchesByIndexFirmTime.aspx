@@ -1,0 +1,33 @@
+<%@ Page language="c#" AutoEventWireup="false" Inherits="SELSARO.HBBB.Web.aspx.IndexSearches.IndexSearchesByIndexFirmTime" %>
+<%@ Register TagPrefix="uc1" TagName="PeriodCtrl" Src="../../modules/component/PeriodCtrl.ascx" %>
+<%@ Register TagPrefix="hbbb" Namespace="SELSARO.HBBB.WebControls" Assembly="HBBB" %>
+<!DOCTYPE HTML PUBLIC "-//W3C//DTD HTML 4.0 Transitional//EN">
+<html>
+<head><title>指标查询（横向单位，纵向期间）</title><meta http-equiv="Content-Type" content="text/html; charset=utf-8">
+<style>body,table{font-size:9pt} h3{margin:4px 0 8px 0} td{padding:3px} .ReadOnlyTxt{background:#eeeeee} table.SearchesResult{border-collapse:collapse;margin-top:8px}</style>
+<script src="../../js/hbbb.js"></script>
+<script src="../../js/searches.js"></script>
+<script>function HbbbRefReceive(value) { SearchesIndexReceive(value); }</script>
+</head>
+<body onload="rbtFirmSpreadType_OnClick()">
+<form id="Form1" method="post" runat="server">
+<h3><asp:Label id="Label1" runat="server">指标查询（横向单位，纵向期间）</asp:Label></h3>
+<table>
+<tr><td><asp:Label id="Label2" runat="server">样表：</asp:Label></td><td><asp:TextBox id="txtSampleName" runat="server" ReadOnly="True" CssClass="ReadOnlyTxt"></asp:TextBox>
+<asp:Label id="Label3" runat="server">期间类型：</asp:Label><asp:TextBox id="txtSampleType" runat="server" ReadOnly="True" CssClass="ReadOnlyTxt" Columns="4"></asp:TextBox>
+<asp:Label id="Label4" runat="server">查询表名：</asp:Label><asp:TextBox id="txtSearchesTable" runat="server"></asp:TextBox></td></tr>
+<tr><td><asp:Label id="Label7" runat="server">指标：</asp:Label></td><td><asp:TextBox id="txtIndex" runat="server" ReadOnly="True" CssClass="ReadOnlyTxt"></asp:TextBox>
+<input type="button" value="选择..." onclick="return SearchesOpenRef('../Ref/IndexRef.aspx?SampleID=' + GetAssistantData('SampleAttrib', 'SampleID'))">
+<asp:TextBox id="txtIndexRefValue" runat="server" style="display:none"></asp:TextBox></td></tr>
+<tr><td valign="top"><asp:Label id="Label8" runat="server">查询对象：</asp:Label></td><td><asp:RadioButtonList id="rbtFirmSpreadType" runat="server" RepeatDirection="Horizontal">
+<asp:ListItem Value="Firm" Selected="True">单位</asp:ListItem><asp:ListItem Value="FirmSort">单位分类</asp:ListItem></asp:RadioButtonList>
+<div id="divFirm"><hbbb:TreeListSelect id="TreeLSFirm" runat="server"></hbbb:TreeListSelect></div>
+<div id="divFirmSort" style="display:none"><hbbb:TreeListSelect id="TreeLSFirmSort" runat="server"></hbbb:TreeListSelect></div></td></tr>
+<tr><td><asp:Label id="Label5" runat="server">起始期间：</asp:Label></td><td><uc1:PeriodCtrl id="periodCtrlStart" runat="server"></uc1:PeriodCtrl></td></tr>
+<tr><td><asp:Label id="Label6" runat="server">终止期间：</asp:Label></td><td><uc1:PeriodCtrl id="periodCtrlEnd" runat="server"></uc1:PeriodCtrl></td></tr>
+<tr><td><asp:Label id="Label10" runat="server">合计：</asp:Label></td><td><asp:CheckBox id="chkXIsTotal" runat="server" Text="横向合计"></asp:CheckBox> <asp:CheckBox id="chkYIsTotal" runat="server" Text="纵向合计"></asp:CheckBox></td></tr>
+</table>
+<p><asp:Button id="btnSearches" runat="server" Text="查询" OnClientClick="return SearchesCheckIndex(null);"></asp:Button></p>
+</form>
+</body>
+</html>
