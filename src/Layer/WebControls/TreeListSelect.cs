@@ -12,7 +12,7 @@ namespace SELSARO.HBBB.WebControls
 	/// 及其下级中的单位（性质 E），值为单位编码；否则选入节点本身（性质须在 SelectRule 中，默认 "RSE"），
 	/// 值为节点号。右边开始时为 DataSourceRightList 的项。
 	/// </summary>
-	public class TreeListSelect : SelectControl
+	public class TreeListSelect : SelectControl, INamingContainer
 	{
 		private TreeView tree;
 
