@@ -243,10 +243,19 @@ namespace SELSARO.HBBB.BusinessFacade
 			return data;
 		}
 
-		/// <summary>样表的合并项目：合并项目由合并部分定义，这里还没有，为空表 ConsolidateItem</summary>
+		/// <summary>
+		/// 样表的合并项目：样表所属单位已应用的抵销关系（含替代关系）用到的合并科目，即报告单位在附加表“内部往来”中要报的科目
+		/// （表 ConsolidateItem）
+		/// </summary>
 		public ConsolidateItemData RetrieveConsolidateItemList(string sampleID, string surfaceID, int state)
 		{
-			return new ConsolidateItemData();
+			ConsolidateItemData data = new ConsolidateItemData();
+			SqlHelper.Fill(strConn, data.Tables["ConsolidateItem"], "select i.ConsolidateItemID, i.ConsolidateItemCode, i.ConsolidateItemName, i.FatherCode, i.ConsolidateItemType, " +
+				"i.TypeName, i.SystemName, coalesce(i.RateName, '') as RateName, i.IsInclude, i.Status, i.Stamp from HB_ConsolidateItem i join HB_SampleAttrib a on a.FirmCode = i.FirmCode " +
+				"where a.SampleAttribID = @p0 and exists (select 1 from HB_EliminationRelate r left join HB_EliminationRelate p on p.EliminationRelateID = r.ParentID " +
+				"where r.FirmCode = i.FirmCode and i.ConsolidateItemCode in (r.DebtorItemCode, r.LenderItemCode) and coalesce(p.State, r.State) = '1') order by i.ConsolidateItemCode",
+				SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID));
+			return data;
 		}
 
 		/// <summary>报表附加表中的一个表（DataSet 名为表名）；没有时为空</summary>
@@ -413,5 +422,16 @@ namespace SELSARO.HBBB.BusinessFacade
 			return Convert.ToString(SqlHelper.Scalar(strConn, "select date_format(Period, '%Y-%m-%d') from HB_Report where SurfaceID = @p1 and SampleID = @p0",
 				SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID), SELSARO.HBBB.Common.Util.HBBBString.GetInt(surfaceID)));
 		}
+
+		/// <summary>报了样表该期报表（版本 0）的单位（表 Company：cComCode、cComAbbName）</summary>
+		public FirmData GetAllHaveDataForPeriodFirmData(string sampleID, string period)
+		{
+			FirmData data = new FirmData();
+			SqlHelper.Fill(strConn, data.Tables["Company"], "select r.ReportFirmCode as cComCode, coalesce(f.FirmName, r.ReportFirmName) as cComAbbName from HB_Report r " +
+				"left join HB_Firm f on f.FirmCode = r.ReportFirmCode where r.SampleID = @p0 and r.Period = @p1 and r.Version = '0' order by r.ReportFirmCode",
+				SELSARO.HBBB.Common.Util.HBBBString.GetInt(sampleID), ReportStateSystem.PeriodDate(period));
+			return data;
+		}
+
 	}
 }

@@ -228,5 +228,27 @@ namespace SELSARO.HBBB.BusinessFacade
 			return Convert.ToInt32(SqlHelper.Scalar(strConn, "select count(*) from HB_SampleOperate o join HB_SampleOperateFirm s on s.SampleOperateID = o.SampleOperateID " +
 				"where o.SampleID = @p0 and o.OperateType = 'A' and o.IsMustAudit = 'Y' and s.ReportFirmCode = @p1", Convert.ToInt32(sampleID), reportFirmCode)) > 0 ? "Y" : "N";
 		}
+
+		/// <summary>下发给单位的全部已应用样表（表 SampleOperate：SampleID、SName、SType…）</summary>
+		public SampleAssignData RetrieveReportSampleList(string firmCode)
+		{
+			SampleAssignData data = new SampleAssignData();
+			SqlHelper.Fill(strConn, data.Tables["SampleOperate"], "select a.SampleAttribID as SampleID, a.SampleGuid as SampleGUID, a.SName, a.SType, a.FirmCode as AssignFirmCode " +
+				"from HB_SampleAttrib a where a.Apply = 'T' and exists (select 1 from HB_SampleOperate o join HB_SampleOperateFirm s on s.SampleOperateID = o.SampleOperateID " +
+				"where o.SampleID = a.SampleAttribID and o.OperateType = 'A' and s.ReportFirmCode = @p0) order by a.SampleAttribID", firmCode);
+			return data;
+		}
+
+		/// <summary>下放给单位 firmCode 管理的、报了样表该期报表的单位（表 Company）</summary>
+		public FirmData GetDevolveReportedFirmData(string sampleID, string firmCode, string period)
+		{
+			FirmData data = new FirmData();
+			SqlHelper.Fill(strConn, data.Tables["Company"], "select distinct r.ReportFirmCode as cComCode, r.ReportFirmName as cComAbbName from HB_Report r " +
+				"join HB_SampleOperate o on o.SampleID = r.SampleID and o.OperateType = 'D' and o.AssignFirmCode = @p1 join HB_SampleOperateFirm s on s.SampleOperateID = o.SampleOperateID " +
+				"and s.ReportFirmCode = r.ReportFirmCode where r.SampleID = @p0 and r.Period = @p2 and r.Version = '0' order by r.ReportFirmCode",
+				HBBBInt(sampleID), firmCode, ReportStateSystem.PeriodDate(period));
+			return data;
+		}
+
 	}
 }

@@ -14,12 +14,13 @@ using System.Data.SqlClient;
 
 using SELSARO.HBBB.SystemFramework;
 using SELSARO.HBBB.SystemFramework.UserException;
+using UserException = SELSARO.HBBB.SystemFramework.UserException;
 using SELSARO.HBBB.Common.Resources;
 using SELSARO.HBBB.Common;
 using SELSARO.HBBB.Common.Data;
 using SELSARO.HBBB.Common.DataAccess;
 using SELSARO.HBBB.Common.Util;
-using SELSARO.HBBB.Common.Enum.InstanceEnum;
+using static SELSARO.HBBB.Common.Enum.InstanceEnum;
 using SELSARO.HBBB.Common.Implement.InstanceData;
 using SELSARO.HBBB.Web.common;
 using SELSARO.HBBB.Web.modules.component;

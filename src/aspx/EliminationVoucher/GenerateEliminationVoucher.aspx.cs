@@ -10,6 +10,7 @@ using System.Data.SqlClient;
 
 using SELSARO.HBBB.SystemFramework;
 using SELSARO.HBBB.SystemFramework.UserException;
+using UserException = SELSARO.HBBB.SystemFramework.UserException;
 using SELSARO.HBBB.Common.Resources;
 using SELSARO.HBBB.Common;
 using SELSARO.HBBB.Common.Data;
@@ -21,7 +22,7 @@ using SELSARO.HBBB.Common.Reqeust;
 using SELSARO.HBBB.Common.Reqeust.QueryReqParams;
 using SELSARO.HBBB.Common.Implement.EliminationItem;
 using SELSARO.HBBB.Web.common;
-using SELSARO.HBBB.Common.Enum.InstanceEnum;
+using static SELSARO.HBBB.Common.Enum.InstanceEnum;
 using SELSARO.HBBB.Web.modules.component;
 using SELSARO.HBBB.BusinessFacade;
 using SELSARO.HBBB.GenerateEliminationItem;

@@ -9,6 +9,7 @@ using System.Resources;
 
 using SELSARO.HBBB.SystemFramework;
 using SELSARO.HBBB.SystemFramework.UserException;
+using UserException = SELSARO.HBBB.SystemFramework.UserException;
 using SELSARO.HBBB.Common.Resources;
 using SELSARO.HBBB.Common;
 using SELSARO.HBBB.Common.Data;

@@ -29,5 +29,10 @@ namespace SELSARO.HBBB.Common.Data
 
 		public const string C_SampleAttribID = "SampleAttribID";
 		public const string C_SName = "SName";
+
+		public DataTable SampleAttrib
+		{
+			get { return Tables["SampleAttrib"]; }
+		}
 	}
 }

@@ -45,5 +45,12 @@ namespace SELSARO.HBBB.Common.Util
 		{
 			return value == null || value.Trim() == "";
 		}
+
+		/// <summary>值（如数据行的列）转为整数，空或非数字为 0</summary>
+		public static int ToInt(object value)
+		{
+			return GetInt(ToString(value));
+		}
+
 	}
 }
