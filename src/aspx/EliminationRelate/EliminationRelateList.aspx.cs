@@ -496,9 +496,9 @@ namespace SELSARO.HBBB.Web.aspx.EliminationRelate
 			string htmlContent=hp.Export();
 			string appPath =Request.ApplicationPath;
 			string physicalPath = Request.PhysicalApplicationPath;
-			// The file name is built only from today's short date, so every export on the same day
+			// The file name is built only from today's date, so every export on the same day
 			// overwrites the same file in HBBBClient.
-			string filename = System.DateTime.Now.ToShortDateString()+".xls";
+			string filename = System.DateTime.Now.ToString("yyyy-MM-dd")+".xls";
 			string strFileName = physicalPath+"/HBBB/HBBBClient/"+filename;
 			FileInfo file = new FileInfo(strFileName);
 
@@ -529,7 +529,7 @@ namespace SELSARO.HBBB.Web.aspx.EliminationRelate
 
 			}
 
-			string strFullPath = "Http://"+Request.Url.Host + appPath +"/HBBB/HBBBClient/"+filename;
+			string strFullPath = Request.Url.Scheme+"://"+Request.Url.Authority + appPath +"/HBBB/HBBBClient/"+filename;
 			// The file is opened through a URL under the application path, so it must sit in a
 			// folder the web server serves.
 			Response.Write("<script language=\"javascript\">window.open(\""+strFullPath+"\",\"_blank\",\"location=no,menubar=yes,toolbar=no,resizable=yes\");</script>");				

@@ -182,7 +182,11 @@ namespace SELSARO.HBBB.Web.aspx.EliminationRelate
 			if(IsValid)
 			{
 
-				ers.UpdateEliminationRelate(al);
+				if(!ers.UpdateEliminationRelate(al))
+				{
+					lblMessage.Text = resMgr.GetString("Content.RoleModifyFailure") ;
+					return;
+				}
 				lblMessage.Text = resMgr.GetString("Info.RoleAddSuccess") ;
 
 				((Button)BtnSave).Enabled = false;//To make the control button part can't work any more. 

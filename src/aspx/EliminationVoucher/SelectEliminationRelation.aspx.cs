@@ -50,7 +50,7 @@ namespace SELSARO.HBBB.Web.aspx.EliminationVoucher
             // 在此处放置用户代码以初始化页面
             if (!IsPostBack)
             {
-                EliminationRelateSystem system = new EliminationRelateSystem(GetSessionStringValue(PageBase.SESSION_FIRMCODE),
+                EliminationRelateSystem system = new EliminationRelateSystem(new SampleAttribSystem(GetSessionStringValue(PageBase.SESSION_ACCCONNSTR)).GetSampleAttribByID(HBBBString.ToInt(new ConsolidateWorkParaSystem(GetSessionStringValue(PageBase.SESSION_ACCCONNSTR)).GetConsolidateWorkParaByUserCode(GetSessionStringValue(PageBase.SESSION_USERCODE)).ConsolidateWorkPara.Rows[0]["SampleID"])).SampleAttrib.Rows[0]["FirmCode"].ToString(),
                     GetSessionStringValue(PageBase.SESSION_ACCCONNSTR));
                 // A null result is treated as a read failure and stops the page; an empty table is
                 // allowed and shows no rows.

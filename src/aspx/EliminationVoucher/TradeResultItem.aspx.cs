@@ -98,7 +98,7 @@ namespace SELSARO.HBBB.Web.aspx.EliminationVoucher
                 HBBBString.ToInt(currentSampleID)).SampleAttrib.Rows[0]["SName"]);
 
             //得到抵销关系
-            EliminationRelateSystem relationSystem = new EliminationRelateSystem(firmCode,
+            EliminationRelateSystem relationSystem = new EliminationRelateSystem(HBBBString.ToString(sampleSystem.GetSampleAttribByID(HBBBString.ToInt(currentSampleID)).SampleAttrib.Rows[0]["FirmCode"]),
                 this.GetSessionStringValue(SESSION_ACCCONNSTR));
             EliminationRelateData relationData = new EliminationRelateData();
             relationData = relationSystem.RetrieveEliminationRelateByID(HBBBString.ToInt(currentEliminationRelateID));
@@ -174,7 +174,7 @@ namespace SELSARO.HBBB.Web.aspx.EliminationVoucher
             string chPeriod = "";
             string[] sPeriod;
             string per = period;
-            // The period is split on "-", e.g. "2023-4" gives year "2023" and sub-period "4".
+            // The period is split on "-", e.g. "2023-04-01" gives year "2023" and sub-period "04".
             // Daily periods need three parts, and all non-yearly types need at least two.
             sPeriod = per.Split(Convert.ToChar("-"));
             SampleAttribSystem sampleSystem = new SampleAttribSystem(this.GetSessionStringValue(SESSION_ACCCONNSTR));
@@ -190,7 +190,7 @@ namespace SELSARO.HBBB.Web.aspx.EliminationVoucher
             else if (sampleType.Equals("H"))
             {
                 chPeriod = sPeriod[0] + YEAR;
-                if (sPeriod[1].Equals("1"))
+                if (sPeriod[1].Equals("01"))
                 {
                     chPeriod += TOP_HALFYEAR;
                 }
@@ -202,17 +202,17 @@ namespace SELSARO.HBBB.Web.aspx.EliminationVoucher
             else if (sampleType.Equals("S"))
             {
                 chPeriod = sPeriod[0] + YEAR;
-                // For quarterly samples the sub-period is the quarter's first month (1, 4, 7, 10).
+                // For quarterly samples the sub-period is the quarter's first month (01, 04, 07, 10).
                 // Any other value leaves only the year text.
-                if (sPeriod[1].Equals("1"))
+                if (sPeriod[1].Equals("01"))
                 {
                     chPeriod += QUARTER1;
                 }
-                else if (sPeriod[1].Equals("4"))
+                else if (sPeriod[1].Equals("04"))
                 {
                     chPeriod += QUARTER2;
                 }
-                else if (sPeriod[1].Equals("7"))
+                else if (sPeriod[1].Equals("07"))
                 {
                     chPeriod += QUARTER3;
                 }
