@@ -148,9 +148,9 @@ namespace SELSARO.HBBB.BusinessFacade
 		/// <summary>关系及其替代关系的科目都已启用</summary>
 		public bool AllIsApplyingInER(int id)
 		{
-			return Convert.ToInt32(SqlHelper.Scalar(strConn, "select count(*) from HB_EliminationRelate r left join HB_ConsolidateItem i on i.FirmCode = r.FirmCode " +
-				"and i.ConsolidateItemCode in (r.DebtorItemCode, r.LenderItemCode) and i.Status = '1' where r.FirmCode = @p0 and (r.EliminationRelateID = @p1 or r.ParentID = @p1) " +
-				"and i.ConsolidateItemID is null", firmCode, id)) == 0;
+			return Convert.ToInt32(SqlHelper.Scalar(strConn, "select count(*) from HB_EliminationRelate r join HB_EliminationRelate c on c.EliminationRelateID = r.EliminationRelateID " +
+				"or c.ParentID = r.EliminationRelateID join (select 1 as Side union select 2) s where r.FirmCode = @p0 and r.EliminationRelateID = @p1 and not exists (select 1 " +
+				"from HB_ConsolidateItem i where i.FirmCode = r.FirmCode and i.Status = '1' and i.ConsolidateItemCode = if(s.Side = 1, c.DebtorItemCode, c.LenderItemCode))", firmCode, id)) == 0;
 		}
 
 		/// <summary>改变关系的状态：1 应用，2 停用；时间戳不符时不改</summary>
