@@ -73,5 +73,11 @@ namespace SELSARO.HBBB.BusinessFacade
 					sampleID, row[1], row[2], row[3], row[4], row[5], row[6], row[7], row[8], row[9]);
 			}
 		}
+
+		/// <summary>样表的投资取数定义中的合并科目（表 InvestFetch：AliasName、ConsolidateItemName 等）</summary>
+		public InvestFetchData GetInvestConsolidateItemFetchData(int sampleID)
+		{
+			return new InvestFetchSystem(strConn).GetInvestFetchAndConItemDataBySampleID(sampleID);
+		}
 	}
 }

@@ -58,5 +58,17 @@ namespace SELSARO.HBBB.BusinessFacade
 			});
 			return true;
 		}
+
+		/// <summary>表页（号）上定义的基础指标（表 BasicIndex）</summary>
+		public IndexData GetDefinedIndexDataBySheetIDList(string[] sheetIDs)
+		{
+			IndexData data = new IndexData();
+			foreach (string id in sheetIDs)
+			{
+				SqlHelper.Fill(strConn, data.Tables["BasicIndex"], "select BasicIndexID, SampleID, SheetID, BasicIndexName, BasicIndexCellCoor, BasicIndexAlias from HB_BasicIndex where SheetID = @p0 order by BasicIndexID",
+					SELSARO.HBBB.Common.Util.HBBBString.GetInt(id));
+			}
+			return data;
+		}
 	}
 }

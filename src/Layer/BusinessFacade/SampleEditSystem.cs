@@ -160,5 +160,13 @@ namespace SELSARO.HBBB.BusinessFacade
 			});
 			timeStamp = stamp;
 		}
+
+		/// <summary>样表的表页（表 SheetAttrib），按表页顺序</summary>
+		public SampleEditData GetSampleSheetAttribDataBySOrder(int sampleAttribID)
+		{
+			SampleEditData data = new SampleEditData();
+			FillSheets(strConn, data.Tables["SheetAttrib"], sampleAttribID);
+			return data;
+		}
 	}
 }

@@ -39,6 +39,12 @@ namespace SELSARO.HBBB.Common
 		{
 			get { return Setting("ErrorPage", "HBBB/WebError.aspx"); }
 		}
+
+		/// <summary>合并草表的 XML 长于此（字符）时压缩后送出</summary>
+		public static int CompressThreshold
+		{
+			get { return int.Parse(Setting("CompressThreshold", "100000")); }
+		}
 	}
 
 	/// <summary>

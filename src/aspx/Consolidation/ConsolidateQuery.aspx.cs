@@ -62,7 +62,7 @@ namespace SELSARO.HBBB.Web.aspx.Consolidation
 			else if(workChanged==WorkParaStatus.DevolveModified)
 			{
 				lblMessage.ApplyStyle(lblMsgStyleError);
-				lblMessage.Text=resMgr.GetString("Info.DevolveModified;");
+				lblMessage.Text=resMgr.GetString("Info.DevolveModified");
 
 			}
 

@@ -92,7 +92,7 @@ namespace SELSARO.HBBB.Web.aspx.Consolidation
 					if(workParaStatusEnum==InstanceEnum.WorkParaStatus.ChangeDevolve)
 					{
 						this.lblMessage.ApplyStyle(lblMsgStyleError);
-						this.lblMessage.Text=resMgr.GetString("Info.DevolveModified;");
+						this.lblMessage.Text=resMgr.GetString("Info.DevolveModified");
 					}
 					
 				}

@@ -1,0 +1,31 @@
+using System;
+
+namespace SELSARO.HBBB.SystemFramework.UserException
+{
+	/// <summary>用户没有定义合并工作参数</summary>
+	public class NoWorkParamsException : Exception
+	{
+		public NoWorkParamsException() : base("合并参数未定义！")
+		{
+		}
+	}
+}
+
+namespace SELSARO.HBBB.SystemFramework.ExceptionProcess
+{
+	/// <summary>样表没有定义合并属性（工作底稿）</summary>
+	public class ConsolidateAttribNotDefined : Exception
+	{
+		public ConsolidateAttribNotDefined() : base("此样表不包含合并属性！")
+		{
+		}
+	}
+
+	/// <summary>合并实例还没有执行合并</summary>
+	public class NotDoneConsolidation : Exception
+	{
+		public NotDoneConsolidation() : base("此合并实例还没有执行合并计算！")
+		{
+		}
+	}
+}
