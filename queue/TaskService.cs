@@ -1,6 +1,6 @@
 // The task queue's host, in place of the service TaskService: polls the queue of the system database and runs its
 // tasks (SELSARO.HBBB.QueueSystem.TaskQueue in HBBB.dll). Arguments: the system database's connection string and
-// the poll interval in seconds. scripts/start compiles it into the site's bin/ and starts it; scripts/stop stops it.
+// the poll interval in seconds and the account database whose tasks it runs. scripts/start compiles it into the site's bin/ and starts it; scripts/stop stops it.
 using System;
 using System.Threading;
 
@@ -8,7 +8,7 @@ class TaskService
 {
 	static void Main(string[] args)
 	{
-		SELSARO.HBBB.QueueSystem.TaskQueue queue = new SELSARO.HBBB.QueueSystem.TaskQueue(args[0]);
+		SELSARO.HBBB.QueueSystem.TaskQueue queue = new SELSARO.HBBB.QueueSystem.TaskQueue(args[0], args.Length > 2 ? args[2] : "");
 		int seconds = args.Length > 1 ? int.Parse(args[1]) : 5;
 		while (true)
 		{

@@ -141,11 +141,17 @@ namespace SELSARO.HBBB.BusinessFacade
 		}
 
 		/// <summary>
-		/// 合并分类一期的合并结果（单元数据 XML）；没有时为 null。合并的执行还没有：现在读合并分类部分的期初合并数据
-		/// （HB_ConsolidateFirstData，表还不在时没有结果）。
+		/// 合并分类一期的合并结果（单元数据 XML）：合并计算的结果（HB_ConsolidateResult，版本 C+分类号），没有时为合并分类部分的期初合并数据
+		/// （HB_ConsolidateFirstData，表还不在时没有结果）；都没有时为 null。
 		/// </summary>
 		private string ConsolidateData(string sampleID, string period, string consolidateSortID)
 		{
+			object result = TableExists(strConn, "HB_ConsolidateResult") ? SqlHelper.Scalar(strConn, "select ReportData from HB_ConsolidateResult where SortID = @p0 and SampleID = @p1 and Period = @p2 and Version = @p3",
+				HBBBString.GetInt(consolidateSortID), HBBBString.GetInt(sampleID), ReportStateSystem.PeriodDate(period), "C" + HBBBString.GetInt(consolidateSortID)) : null;
+			if (result != null && result != DBNull.Value)
+			{
+				return Convert.ToString(result);
+			}
 			if (!TableExists(strConn, "HB_ConsolidateFirstData"))
 			{
 				return null;

@@ -166,7 +166,7 @@ namespace SELSARO.HBBB.BusinessFacade
 
 		private static string Text(decimal number)
 		{
-			return number.ToString(CultureInfo.InvariantCulture);
+			return (number / 1.0000000000000000000000000000m).ToString(CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>单元数据 XML（表 CellData）读成表，缺的列补上；读不出时为空表</summary>

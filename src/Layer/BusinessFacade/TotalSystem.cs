@@ -73,9 +73,9 @@ namespace SELSARO.HBBB.BusinessFacade
 		public FirmData GetSelectFirmRange(string type, string sampleID, string firmCode)
 		{
 			FirmData data = new FirmData();
-			SqlHelper.Fill(strConn, data.Tables["Company"], "select distinct s.FirmCode as cComCode, coalesce(f.FirmName, s.FirmCode) as cComAbbName from HB_SampleOperate o " +
-				"join HB_SampleOperateFirm s on s.SampleOperateID = o.SampleOperateID left join HB_Firm f on f.FirmCode = s.FirmCode " +
-				"where o.SampleID = @p0 and ((@p1 = 'D' and o.OperateType = 'D' and o.AssignFirmCode = @p2) or (@p1 <> 'D' and o.OperateType = 'A')) order by s.FirmCode",
+			SqlHelper.Fill(strConn, data.Tables["Company"], "select distinct s.ReportFirmCode as cComCode, coalesce(f.FirmName, s.ReportFirmCode) as cComAbbName from HB_SampleOperate o " +
+				"join HB_SampleOperateFirm s on s.SampleOperateID = o.SampleOperateID left join HB_Firm f on f.FirmCode = s.ReportFirmCode " +
+				"where o.SampleID = @p0 and ((@p1 = 'D' and o.OperateType = 'D' and o.AssignFirmCode = @p2) or (@p1 <> 'D' and o.OperateType = 'A')) order by s.ReportFirmCode",
 				HBBBString.GetInt(sampleID), HBBBString.ToString(type), firmCode);
 			return data;
 		}

@@ -17,10 +17,13 @@ namespace SELSARO.HBBB.QueueSystem
 	public class TaskQueue
 	{
 		private string strConn;
+		private string account;
 
-		public TaskQueue(string sysConnStr)
+		/// <summary>account 不为空时只执行连接串中含此账套库名的任务（一个系统库由几个站点共用时，各站点的队列只取自己的任务）</summary>
+		public TaskQueue(string sysConnStr, string account)
 		{
 			strConn = sysConnStr;
+			this.account = account == null ? "" : account;
 		}
 
 		/// <summary>时刻 now 是否在队列的某个时间段内（结束早于开始的时间段跨过午夜）</summary>
@@ -51,8 +54,8 @@ namespace SELSARO.HBBB.QueueSystem
 				return null;
 			}
 			DataTable tasks = new DataTable();
-			SqlHelper.Fill(strConn, tasks, "select TaskGuid, TypeName, MethodName, Arguments from HB_Task where State = 'W'" +
-				SELSARO.HBBB.BusinessFacade.TaskManageSystem.WAITING_ORDER + " limit 1");
+			SqlHelper.Fill(strConn, tasks, "select TaskGuid, TypeName, MethodName, Arguments from HB_Task where State = 'W' and instr(lower(AccConnStr), lower(@p0)) > 0" +
+				SELSARO.HBBB.BusinessFacade.TaskManageSystem.WAITING_ORDER + " limit 1", account);
 			if (tasks.Rows.Count == 0)
 			{
 				return null;
