@@ -106,7 +106,7 @@ namespace HBBB.Tests
 			// The newer task moved first; the older one deleted never runs.
 			b.Get("aspx/TaskManage/TaskAdjust.aspx");
 			b.Post("aspx/TaskManage/TaskAdjust.aspx", "lstQueueMembers", tasks[0], "imgUp.x", "1", "imgUp.y", "1");
-			Assert.Equal(tasks[0], Browser.Sql("select TaskId from (select TaskGuid as TaskId, Priority, TaskID as n from UFSYSTEM.HB_Task where State='W' and AccConnStr like '%" + SiteFixture.Account + "%') t order by Priority is null, Priority, n limit 1"));
+			Assert.Equal(tasks[0], Browser.Sql("select TaskId from (select TaskGuid as TaskId, Priority, TaskID as n from UFSYSTEM.HB_Task where State='W' and TaskGuid in ('" + tasks[0] + "','" + tasks[1] + "')) t order by Priority is null, Priority, n limit 1"));
 			Assert.True(new TaskManageSystem(Sys).RemoveTask(tasks[1]));
 			Assert.Null(new TaskQueue(Sys, SiteFixture.Account).RunNext(DateTime.Today.AddMinutes(hour * 60 + DateTime.Now.Minute + 1).AddSeconds(59)));
 			string window = Browser.Sql("select TimeSpanID from UFSYSTEM.HB_QueueTimeSpan");

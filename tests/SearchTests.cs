@@ -53,10 +53,16 @@ namespace HBBB.Tests
 			Browser.Sql("insert into HB_ConsolidateSort (FirmCode, SampleID, SortName, SortStamp) values ('Q900'," + s + ",'北方合并','1'),('Q900'," + s + ",'全部合并','1')");
 			sorts = Browser.Sql("select group_concat(ID order by ID) from HB_ConsolidateSort where SampleID=" + s);
 			string[] id = sorts.Split(',');
-			Browser.Sql("insert into HB_ConsolidateInstance (FirmCode, SampleID, SortID, During, FatherFirmCode, InstanceStamp) values ('Q900'," + s + "," + id[0] + ",'2024-03-01','Q901','1'),"
-				+ "('Q900'," + s + "," + id[0] + ",'2024-04-01','Q901','1'),('Q900'," + s + "," + id[1] + ",'2024-03-01','Q901','1');"
-				+ "insert into HB_ConsolidateInstanceSon (InstanceID, JoinFirmCode) select i.ID, f.FirmCode from HB_ConsolidateInstance i join HB_Firm f on f.FirmCode in ('Q901','Q902') "
-				+ "or (i.SortID=" + id[1] + " and f.FirmCode='Q903') where i.SampleID=" + s);
+			// Consolidation results: 北方合并 is Q901 + Q902 less a 10 elimination in March, 全部合并 all three.
+			Result(id[0], "2024-03-01", 290, 90);
+			Result(id[0], "2024-04-01", 330, 110);
+			Result(id[1], "2024-03-01", 600, 150);
+		}
+
+		private static void Result(string sortID, string period, int income, int profit)
+		{
+			Browser.Sql("insert into HB_ConsolidateResult (SortID, InstanceID, SampleID, Period, Version, ReportData) values (" + sortID + ", 0, " + sample + ", '" + period + "', 'C" + sortID + "', '<NewDataSet>"
+				+ "<CellData><CellCoor>C5</CellCoor><Value>" + income + "</Value></CellData><CellData><CellCoor>C7</CellCoor><Value>" + profit + "</Value></CellData></NewDataSet>')");
 		}
 
 		private static void Report(string firm, string period, int income, int profit)
@@ -68,9 +74,7 @@ namespace HBBB.Tests
 		private Browser Owner()
 		{
 			Browser browser = new Browser(site);
-			browser.SignIn();
-			browser.Get("aspx/OperateFirmSelect/OperateFirmSelect.aspx");
-			browser.Post("aspx/OperateFirmSelect/OperateFirmSelect.aspx", "RadioFirmList", "Q900", "BtnSave", "OK");
+			browser.SignInOn("Q900");
 			return browser;
 		}
 
@@ -140,13 +144,13 @@ namespace HBBB.Tests
 		}
 
 		[Fact]
-		public void ConsolidationSortsShowTheirMembersSums()
+		public void ConsolidationSortsShowTheirConsolidatedData()
 		{
 			Browser owner = Owner();
 			string[] id = sorts.Split(',');
 			string time = Search(owner, "ConsolidateSearchesBySameSortXIndexYTime", "", "drpSort", id[0], "TreeLSIndex", Indexes,
 				"periodCtrlStart$txtYear", "2024", "periodCtrlStart$drpMonth", "01", "periodCtrlEnd$txtYear", "2024", "periodCtrlEnd$drpMonth", "06", "btnSearches", "查询");
-			Assert.Contains("<Data Period=\"2024-03-01\" Name=\"2024年03月\"><Item Name=\"收入\" Value=\"300\" />", time);
+			Assert.Contains("<Data Period=\"2024-03-01\" Name=\"2024年03月\"><Item Name=\"收入\" Value=\"290\" />", time);
 			Assert.Contains("<Data Period=\"2024-04-01\" Name=\"2024年04月\"><Item Name=\"收入\" Value=\"330\" />", time);
 
 			string span = Search(owner, "ConsolidateSearchesBySpanSortXSortYIndex", "", "LSelectSort", id[0] + "=a&" + id[1] + "=b", "TreeLSIndex", Indexes,

@@ -107,8 +107,8 @@ namespace SELSARO.HBBB.BusinessFacade
 
 		/// <summary>
 		/// 合并分类查询的结果：列为 Period、Version（分类号），每个指标一列（列名为指标编码），最后为分类名称；
-		/// 每个分类在期间范围内有合并数据的每期一行。合并数据为分类的期初合并数据（HB_ConsolidateFirstData），
-		/// 有合并实例的期间为实例中各单位报表的合计（合并的执行还没有，不含抵销）。
+		/// 每个分类在期间范围内有合并数据的每期一行。合并数据为分类的期初合并数据（HB_ConsolidateFirstData）
+		/// 和合并计算的结果（HB_ConsolidateResult 中的合并报表，版本 C&lt;分类号&gt;）。
 		/// </summary>
 		public DataSet GetConsolidateSearchesReslultData(string sampleID, SearchesTypeEnum.ConsolidateSearchesParaInfo para, ref string totalData)
 		{
@@ -129,10 +129,9 @@ namespace SELSARO.HBBB.BusinessFacade
 				DataTable reports = new DataTable();
 				SqlHelper.Fill(strConn, reports, "select date_format(Period, '%Y-%m-%d') as Period, ReportData as SampleData from HB_ConsolidateFirstData " +
 					"where SortID = @p0 and SampleID = @p1 and Period between least(@p2, @p3) and greatest(@p2, @p3)", sortID, sample, Date(para.TimeArray[0]), Date(end));
-				SqlHelper.Fill(strConn, reports, "select date_format(i.During, '%Y-%m-%d') as Period, r.SampleData from HB_ConsolidateInstance i " +
-					"join HB_ConsolidateInstanceSon s on s.InstanceID = i.ID join HB_Report r on r.SampleID = i.SampleID and r.ReportFirmCode = s.JoinFirmCode " +
-					"and r.Period = i.During and r.Version = '0' and r.State <> '0' where i.SortID = @p0 and i.SampleID = @p1 " +
-					"and i.During between least(@p2, @p3) and greatest(@p2, @p3)", sortID, sample, Date(para.TimeArray[0]), Date(end));
+				SqlHelper.Fill(strConn, reports, "select date_format(Period, '%Y-%m-%d') as Period, ReportData as SampleData from HB_ConsolidateResult " +
+					"where SortID = @p0 and SampleID = @p1 and Version = concat('C', @p0) and Period between least(@p2, @p3) and greatest(@p2, @p3)",
+					sortID, sample, Date(para.TimeArray[0]), Date(end));
 				foreach (string period in Periods(reports))
 				{
 					DataRow row = table.NewRow();
