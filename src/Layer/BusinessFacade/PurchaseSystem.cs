@@ -52,7 +52,7 @@ namespace SELSARO.HBBB.BusinessFacade
 		{
 			return SqlHelper.Execute(strConn,
 				"insert into HB_Purchase (FirmCode, PurchaseDate, mCapitalization, mCapital, mSurplus, mAllot, State, TimeStamp) values (@p0, @p1, @p2, @p3, @p4, @p5, 0, @p6)",
-				data[0], Convert.ToDateTime(data[1]), Convert.ToDecimal(data[2]), Convert.ToDecimal(data[3]), Convert.ToDecimal(data[4]), Convert.ToDecimal(data[5]), NewStamp()) == 1;
+				data[0], Convert.ToDateTime(data[1]), Convert.ToDecimal(data[2]), Convert.ToDecimal(data[3]), Convert.ToDecimal(data[4]), Convert.ToDecimal(data[5]), SampleEditSystem.NewStamp()) == 1;
 		}
 
 		/// <summary>data：采购记录号、采购日期、注册资本、实收资本、盈余公积、利润分配</summary>
@@ -60,7 +60,7 @@ namespace SELSARO.HBBB.BusinessFacade
 		{
 			return SqlHelper.Execute(strConn,
 				"update HB_Purchase set PurchaseDate = @p1, mCapitalization = @p2, mCapital = @p3, mSurplus = @p4, mAllot = @p5, TimeStamp = @p6 where PurchaseID = @p0",
-				data[0], Convert.ToDateTime(data[1]), Convert.ToDecimal(data[2]), Convert.ToDecimal(data[3]), Convert.ToDecimal(data[4]), Convert.ToDecimal(data[5]), NewStamp()) == 1;
+				data[0], Convert.ToDateTime(data[1]), Convert.ToDecimal(data[2]), Convert.ToDecimal(data[3]), Convert.ToDecimal(data[4]), Convert.ToDecimal(data[5]), SampleEditSystem.NewStamp()) == 1;
 		}
 
 		public void Delete(int purchaseID)
@@ -71,12 +71,7 @@ namespace SELSARO.HBBB.BusinessFacade
 		/// <summary>应用采购记录</summary>
 		public bool ApplyPurchase(int purchaseID)
 		{
-			return SqlHelper.Execute(strConn, "update HB_Purchase set State = 1, TimeStamp = @p1 where PurchaseID = @p0", purchaseID, NewStamp()) == 1;
-		}
-
-		private static string NewStamp()
-		{
-			return DateTime.Now.Ticks.ToString();
+			return SqlHelper.Execute(strConn, "update HB_Purchase set State = 1, TimeStamp = @p1 where PurchaseID = @p0", purchaseID, SampleEditSystem.NewStamp()) == 1;
 		}
 	}
 }
