@@ -88,7 +88,8 @@ namespace HBBB.Tests
 			string[] ids = Seed().Split(',');
 			Browser b = new Browser(site);
 			b.SignInOn("T950");
-			Browser.Sql("delete from UFSYSTEM.HB_QueueTimeSpan");
+			// Only this test's tasks wait in the queue (earlier runs and other tests may have left some).
+			Browser.Sql("delete from UFSYSTEM.HB_QueueTimeSpan; delete from UFSYSTEM.HB_Task where State = 'W'");
 			b.Get("aspx/TaskManage/QueueAdd.aspx");
 			int hour = DateTime.Now.Hour;
 			// A window that has just ended keeps the queue waiting.
