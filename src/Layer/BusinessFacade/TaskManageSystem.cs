@@ -15,7 +15,7 @@ namespace SELSARO.HBBB.BusinessFacade
 		private string strConn;
 
 		/// <summary>等待的任务按执行顺序</summary>
-		internal const string WAITING_ORDER = " order by Priority is null, Priority, TaskID";
+		internal const string WAITING_ORDER = " order by Priority is null, Priority, HB_Task.TaskID";
 
 		private const string TASK_COLUMNS = "select TaskGuid as TaskId, TaskName, UserCode as SubmittedBy, FirmName as SubmitFirm, SubmitTime, Memo, " +
 			"case State when 'W' then '等待' when 'R' then '正在执行' when 'F' then '已执行' else '执行失败' end as Status, Message from HB_Task ";
