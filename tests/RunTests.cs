@@ -22,18 +22,21 @@ namespace HBBB.Tests
 
 		/// <summary>
 		/// Firms T950-T952, a monthly sample with sheet BS whose draft gives C5 (应收账款) item 1122 debit and C6 (应付账款) item 2202 credit;
-		/// April reports: T951 C5 100, T952 C5 30 and C6 90, T950 C5 5; an instance of the three with the demo user's work parameters and a
+		/// April reports: T951 C5 100, T952 C5 30 and C6 90, T950 C5 5 (C7 合计=应收账款+应付账款 their sum); an instance of the three with the demo user's work parameters and a
 		/// valid voucher Dr 2202 90 / Cr 1122 90. Returns "sample,instance,sort".
 		/// </summary>
 		private static string Seed()
 		{
 			Func<string, string, string> cells = (c5, c6) => "<NewDataSet><CellData><SheetID>' , @b, '</SheetID><CellCoor>C5</CellCoor><SName>应收账款</SName><Value>" + c5
-				+ "</Value></CellData><CellData><SheetID>', @b, '</SheetID><CellCoor>C6</CellCoor><SName>应付账款</SName><Value>" + c6 + "</Value></CellData></NewDataSet>";
+				+ "</Value></CellData><CellData><SheetID>', @b, '</SheetID><CellCoor>C6</CellCoor><SName>应付账款</SName><Value>" + c6
+				+ "</Value></CellData><CellData><SheetID>', @b, '</SheetID><CellCoor>C7</CellCoor><SName>合计</SName><Value>" + (int.Parse(c5) + int.Parse(c6)) + "</Value></CellData></NewDataSet>";
 			Browser.Sql("insert ignore into HB_Firm (FirmCode, FirmName) values ('T950','Group 9'),('T951','Firm 91'),('T952','Firm 92'); insert ignore into HB_UserFirm values ('demo','T950','0'); "
 				+ "delete from HB_SampleAttrib where SName='RUN'; insert into HB_SampleAttrib (FirmCode, SName, SType, CreateTime, Apply, SampleGuid, SampleAttribStamp) values ('T950','RUN','M',now(),'T',uuid(),'1'); "
 				+ "set @s = last_insert_id(); insert into HB_SheetAttrib (SampleAttribID, SName, SOrder) values (@s, 'BS', 1); set @b = last_insert_id(); "
 				+ "insert into HB_DraftDefine (SampleID, DraftItemName, AliasName, SName, CellCoor, ColidateItemCode, ColidateItemName, ColidateDirection) values "
 				+ "(@s,'应收账款','应收账款','BS','C5','1122','应收账款','J'),(@s,'应付账款','应付账款','BS','C6','2202','应付账款','D'); "
+				+ "insert into HB_SampleAlias (SampleAttribID, SName, CellCoor) values (@s,'应收账款','C5'),(@s,'应付账款','C6'),(@s,'合计','C7'); "
+				+ "insert into HB_SampleFormula (SampleAttribID, FType, Content) values (@s,'A','合计=应收账款+应付账款'); "
 				+ "insert into HB_SampleOperate (SampleID, OperateType, AssignFirmCode, OwnerFirmCode, AssignTime, TableStamp) values (@s,'A','T950','T950',now(),'1'); "
 				+ "insert into HB_SampleOperateFirm select last_insert_id(), FirmCode from HB_Firm where FirmCode between 'T950' and 'T952'; "
 				+ "insert into HB_Report (SampleID, ReportFirmCode, Period, State, STimeStamp, SampleData) values (@s,'T950','2024-04-01','3','s0',concat('" + cells("5", "0") + "')),"
@@ -69,6 +72,8 @@ namespace HBBB.Tests
 			string report = new ConsolidateSystem(Acc).GetConsolidateString("2024-04-01", ids[0], "", "", "C" + ids[2]);
 			Assert.Equal("45", Value(report, "C5"));
 			Assert.Equal("0", Value(report, "C6"));
+			// The formula cell 合计 is recalculated from the eliminated cells, not summed (5+100+120).
+			Assert.Equal("45", Value(report, "C7"));
 			Assert.Equal("-90", Value(new ConsolidateSystem(Acc).GetConsolidateString("2024-04-01", ids[0], "", "", "A" + ids[2]), "C5"));
 
 			string query = b.Get(C + "ConsolidateQuery.aspx");

@@ -129,6 +129,7 @@ namespace SELSARO.HBBB.BusinessFacade
 				target["Value"] = Text(value + change);
 				adjust.Rows.Add(arg.SampleID, target["SheetID"], target["CellCoor"], target["SName"], Text(change));
 			}
+			Recalculate(arg.SampleID, sum);
 			string period = arg.FisPeriod;
 			SqlHelper.Transaction(strConn, delegate(MySqlTransaction transaction)
 			{
@@ -141,6 +142,60 @@ namespace SELSARO.HBBB.BusinessFacade
 				SqlHelper.Execute(transaction, "update HB_ConsolidateInstance set IfConsolidated = 'Y' where ID = @p0", arg.InstanceID);
 			});
 			return true;
+		}
+
+		/// <summary>
+		/// 抵销后按样表的计算公式（HB_SampleFormula："左边=算式"，两边用单元别名或单元坐标）依次重算公式单元，
+		/// 合计等公式单元因此含抵销的影响。算不出的公式不改。
+		/// </summary>
+		private void Recalculate(int sampleID, DataTable sum)
+		{
+			DataTable aliases = new DataTable();
+			SqlHelper.Fill(strConn, aliases, "select SName, CellCoor from HB_SampleAlias where SampleAttribID = @p0", sampleID);
+			Hashtable coor = new Hashtable();
+			foreach (DataRow alias in aliases.Rows)
+			{
+				coor[HBBBString.ToString(alias["SName"]).Trim()] = HBBBString.ToString(alias["CellCoor"]).Trim().ToUpper();
+			}
+			Func<string, DataRow> cellOf = delegate(string name)
+			{
+				string cellCoor = coor.ContainsKey(name.Trim()) ? (string)coor[name.Trim()] : name.Trim().ToUpper();
+				foreach (DataRow cell in sum.Rows)
+				{
+					if (HBBBString.ToString(cell["CellCoor"]).Trim().ToUpper() == cellCoor)
+					{
+						return cell;
+					}
+				}
+				return null;
+			};
+			DataTable formulas = new DataTable();
+			SqlHelper.Fill(strConn, formulas, "select Content from HB_SampleFormula where SampleAttribID = @p0 order by FormulaID", sampleID);
+			foreach (DataRow formula in formulas.Rows)
+			{
+				string content = HBBBString.ToString(formula["Content"]);
+				int equals = content.IndexOf('=');
+				DataRow target = equals > 0 ? cellOf(content.Substring(0, equals)) : null;
+				if (target == null)
+				{
+					continue;
+				}
+				try
+				{
+					target["Value"] = Text(AuditExpression.Evaluate(content.Substring(equals + 1), delegate(string name)
+					{
+						DataRow cell = cellOf(name);
+						decimal value;
+						return cell != null && Number(cell["Value"], out value) ? value : 0m;
+					}));
+				}
+				catch (FormatException)
+				{
+				}
+				catch (DivideByZeroException)
+				{
+				}
+			}
 		}
 
 		private static DataTable NewCells()
