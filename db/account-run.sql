@@ -5,7 +5,8 @@
 --               (VersionHelper.GetVersion)
 --   ReportData  the cell data as HB_Report.SampleData (a DataSet XML, table CellData: SampleID, SheetID, CellCoor,
 --               SName, Value): the member firms' cells summed, plus the instance's valid elimination vouchers on the
---               cells the draft (HB_DraftDefine) gives a consolidation item
+--               cells the draft (HB_DraftDefine) gives a consolidation item, then the sample's formula cells
+--               (HB_SampleFormula) recalculated
 --   OperatorID, ModifyTime  who ran it and when
 CREATE TABLE IF NOT EXISTS HB_ConsolidateResult (
   ResultID int NOT NULL AUTO_INCREMENT PRIMARY KEY,
