@@ -134,7 +134,7 @@ namespace SELSARO.HBBB.BusinessFacade
 				if (match || (aliases.ContainsKey(name) && cells.Columns.Contains("SName") && HBBBString.ToString(row["SName"]) == name))
 				{
 					decimal number;
-					return decimal.TryParse(HBBBString.ToString(row["Value"]).Replace(",", ""), NumberStyles.Number, CultureInfo.InvariantCulture, out number) ? number : 0;
+					return ConsolidateSystem.Number(row["Value"], out number) ? number : 0;
 				}
 			}
 			return 0;

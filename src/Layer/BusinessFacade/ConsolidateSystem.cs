@@ -214,7 +214,8 @@ namespace SELSARO.HBBB.BusinessFacade
 			return HBBBString.ToString(cell["SheetID"]) + "|" + HBBBString.ToString(cell["CellCoor"]).Trim().ToUpper();
 		}
 
-		private static bool Number(object value, out decimal number)
+		/// <summary>单元值文本（可带千分位逗号）为数值时为真</summary>
+		internal static bool Number(object value, out decimal number)
 		{
 			return decimal.TryParse(HBBBString.ToString(value).Replace(",", ""), NumberStyles.Number, CultureInfo.InvariantCulture, out number);
 		}

@@ -314,7 +314,7 @@ namespace SELSARO.HBBB.BusinessFacade
 				if (match || (cells.Columns.Contains("SName") && HBBBString.ToString(row["SName"]) == name))
 				{
 					decimal number;
-					return decimal.TryParse(HBBBString.ToString(row["Value"]).Replace(",", ""), NumberStyles.Number, CultureInfo.InvariantCulture, out number) ? (object)number : null;
+					return ConsolidateSystem.Number(row["Value"], out number) ? (object)number : null;
 				}
 			}
 			return null;

@@ -114,7 +114,7 @@ namespace SELSARO.HBBB.BusinessFacade
 				foreach (DataRow cell in cells.Rows)
 				{
 					decimal value;
-					if (!decimal.TryParse(HBBBString.ToString(cell["Value"]).Replace(",", ""), NumberStyles.Number, CultureInfo.InvariantCulture, out value))
+					if (!ConsolidateSystem.Number(cell["Value"], out value))
 					{
 						continue;
 					}
@@ -160,7 +160,7 @@ namespace SELSARO.HBBB.BusinessFacade
 					foreach (DataRow cell in cells[i].Rows)
 					{
 						if (HBBBString.ToString(cell["SName"]) == table.Columns[c].ColumnName && Array.IndexOf(sheetIDs, HBBBString.ToString(cell["SheetID"])) >= 0 | HBBBString.ToString(cell["SheetID"]) == ""
-							&& decimal.TryParse(HBBBString.ToString(cell["Value"]).Replace(",", ""), NumberStyles.Number, CultureInfo.InvariantCulture, out value))
+							&& ConsolidateSystem.Number(cell["Value"], out value))
 						{
 							break;
 						}
