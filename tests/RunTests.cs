@@ -1,4 +1,8 @@
 using System;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using SELSARO.HBBB.BusinessFacade;
 using SELSARO.HBBB.QueueSystem;
@@ -59,6 +63,27 @@ namespace HBBB.Tests
 			return i < 0 ? null : xml.Substring(v, xml.IndexOf("</Value>", v) - v);
 		}
 
+		/// <summary>A value the page keeps in its assistant data (PageBase's hidden field), as the page's script reads it.</summary>
+		private static string Assistant(string html, string key)
+		{
+			return WebUtility.HtmlDecode(Regex.Match(html, "Key=&quot;" + key + "&quot;>(.*?)&lt;").Groups[1].Value);
+		}
+
+		/// <summary>Calls a method of ReportService by SOAP in the browser's session, as the pages' script does; returns its result.</summary>
+		private static string Soap(Browser b, string method, params string[] args)
+		{
+			StringBuilder body = new StringBuilder();
+			for (int i = 0; i < args.Length; i += 2)
+			{
+				body.Append("<" + args[i] + ">" + WebUtility.HtmlEncode(args[i + 1]) + "</" + args[i] + ">");
+			}
+			StringContent content = new StringContent("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><"
+				+ method + " xmlns=\"http://tempuri.org/\">" + body + "</" + method + "></soap:Body></soap:Envelope>", Encoding.UTF8, "text/xml");
+			content.Headers.Add("SOAPAction", "\"http://tempuri.org/" + method + "\"");
+			string reply = b.Client.PostAsync(b.BaseUrl + "service/ReportService.asmx", content).Result.Content.ReadAsStringAsync().Result;
+			return WebUtility.HtmlDecode(Regex.Match(reply, "<" + method + "Result>(.*?)</" + method + "Result>", RegexOptions.Singleline).Groups[1].Value);
+		}
+
 		[Fact]
 		public void TheConsolidationSumsTheFirmsLessEliminationsAndIsQueriedDraftedAndChecked()
 		{
@@ -76,15 +101,37 @@ namespace HBBB.Tests
 			Assert.Equal("45", Value(report, "C7"));
 			Assert.Equal("-90", Value(new ConsolidateSystem(Acc).GetConsolidateString("2024-04-01", ids[0], "", "", "A" + ids[2]), "C5"));
 
-			string query = b.Get(C + "ConsolidateQuery.aspx");
-			Assert.Contains(">BS<", query);
-			Assert.Contains("ConsolidateResult.aspx?SampleID=" + ids[0], b.Post(C + "ConsolidateQuery.aspx", "rptList", Browser.Sql("select SheetAttribID from HB_SheetAttrib where SampleAttribID=" + ids[0]) + "=BS", "drpRptStyle", "调整表", "btnAccept", "查询"));
-			Assert.Contains("AliasToCoor", b.Get(C + "CellForm.aspx?SampleID=" + ids[0] + "&ReportName=BS&Type=C&Period=2024-04-01&Version=C" + ids[2]));
+			// The result window frames CellForm with its query; CellForm's script shows the cells the service gives for the values it keeps.
+			foreach (string[] style in new string[][] { new string[] { "合并报表", "C", "45" }, new string[] { "调整表", "A", "-90" } })
+			{
+				Assert.Contains(">BS<", b.Get(C + "ConsolidateQuery.aspx"));
+				string query = b.Post(C + "ConsolidateQuery.aspx", "rptList", Browser.Sql("select SheetAttribID from HB_SheetAttrib where SampleAttribID=" + ids[0]) + "=BS", "drpRptStyle", style[0], "btnAccept", "查询");
+				string frame = Regex.Match(b.Get(C + Regex.Match(query, "window.open\\(\"(ConsolidateResult.aspx[^\"]*)").Groups[1].Value), "src=\"(CellForm.aspx[^\"]*)").Groups[1].Value;
+				string cellForm = b.Get(C + WebUtility.HtmlDecode(frame));
+				Assert.Equal(style[1] + ids[2], Assistant(cellForm, "Version"));
+				Assert.Equal(style[2], Value(Soap(b, "GetConsolidateString", "period", Assistant(cellForm, "Period"), "sampleID", Assistant(cellForm, "SampleID"),
+					"sheetIDString", Assistant(cellForm, "SheetID"), "aliaString", Assistant(cellForm, "Alias"), "version", Assistant(cellForm, "Version"), "strConnString", ""), "C5"));
+			}
 			Assert.Contains("DraftRpt.aspx?UserCode=demo&amp;Type=Complete", b.Get(C + "DraftQuery.aspx"));
 			string draft = b.Get(C + "DraftRpt.aspx?Type=Complete");
 			Assert.Contains("&lt;Name>Firm 91&lt;/Name>&lt;Value>100&lt;/Value>", draft);
 			Assert.Contains("&lt;Total>135&lt;/Total>&lt;Debtor>0&lt;/Debtor>&lt;Lender>90&lt;/Lender>&lt;Consolidate>45", draft);
-			Assert.Contains("长期投资帐面值", b.Get(C + "InvestRightTableQuery.aspx"));
+			// The investment fetch names item 1122 by code only: its column is headed by the firm's consolidation item name.
+			Browser.Sql("insert ignore into HB_ConsolidateItem (FirmCode, ConsolidateItemCode, ConsolidateItemName, ConsolidateItemType, Stamp) values ('T950','1122','应收账款','C','1'); "
+				+ "insert into HB_InvestFetch (SampleID, ConsolidateItemCode, AliasName, CellCoor, Type) values (" + ids[0] + ",'1122','应收账款','C5','1')");
+			Assert.Contains("&lt;col>长期投资帐面值&lt;/col>&lt;col>应收账款&lt;/col>", b.Get(C + "InvestRightTableQuery.aspx"));
+		}
+
+		[Fact]
+		public void ASampleWithoutDraftStopsTheConsolidationWithItsOwnError()
+		{
+			Browser.Sql("delete from HB_DraftDefine where SampleID=" + Seed().Split(',')[0]);
+			Browser b = new Browser(site);
+			b.SignInOn("T950");
+			b.Get(C + "Consolidation.aspx");
+			string error = b.Post(C + "Consolidation.aspx", "RadCalcType", "0", "btnConsolidate", "立即合并");
+			Assert.Contains("7001", error);
+			Assert.Contains("此样表不包含合并属性！", error);
 		}
 
 		[Fact]
@@ -139,11 +186,17 @@ namespace HBBB.Tests
 			Assert.Contains("Firm 92", b.Get(create));
 			Assert.Contains("保存成功", b.Post(create, "txtTotalSortName", "T9", "TreeListSelect1", "T951=Firm+91&T952=Firm+92", "btnAdd", "保存"));
 			string id = Browser.Sql("select max(ID) from HB_TotalSort where SampleID=" + ids[0]);
-			Assert.Contains("Firm 91", b.Get("aspx/Total/DefineTotalPara.aspx?ID=" + id));
+			string para = b.Get("aspx/Total/DefineTotalPara.aspx?ID=" + id);
+			Assert.Contains("Firm 91", para);
+			// The query script's period: the year typed (2024) with the value of the month chosen in the period control (4月).
+			string period = "2024-" + Regex.Match(para, "id=\"periodCtrl_drpMonth\"[\\s\\S]*?value=\"([0-9]+)\">4月<").Groups[1].Value + "-01";
 			string sheet = Browser.Sql("select SheetAttribID from HB_SheetAttrib where SampleAttribID=" + ids[0]);
-			Assert.Equal("130", Value(new TotalSystem(Acc).GetTotalDataByTotalID(id, "2024-04-01"), "C5"));
+			string total = b.Get("aspx/Total/QueryTotal.aspx?SampleID=" + ids[0] + "&TotalSortID=" + id + "&SampleType=M&SelectSheet=BS:" + sheet + "&Period=" + period);
+			Assert.Equal("2024年04月", Assistant(total, "ChinesePeriod"));
+			Assert.Equal("", Assistant(total, "CancelFirmList"));
+			Assert.Equal("130", Value(Soap(b, "GetTotalString", "totalSortID", Assistant(total, "TotalSortID"), "period", Assistant(total, "Period")), "C5"));
 			Browser.Sql("insert into HB_BasicIndex (SampleID, SheetID, BasicIndexName, BasicIndexCellCoor, BasicIndexAlias) values (" + ids[0] + "," + sheet + ",'应收','C5','应收账款')");
-			string expand = b.Get("aspx/Total/QueryExpandTotal.aspx?SampleID=" + ids[0] + "&TotalSortID=" + id + "&SampleType=M&SelectSheet=BS:" + sheet + "&Period=2024-04-01");
+			string expand = b.Get("aspx/Total/QueryExpandTotal.aspx?SampleID=" + ids[0] + "&TotalSortID=" + id + "&SampleType=M&SelectSheet=BS:" + sheet + "&Period=" + period);
 			Assert.Contains("IndexValue=&quot;30", expand);
 			Assert.Contains("TotalValue=&quot;130", expand);
 		}

@@ -553,3 +553,21 @@ function HbbbPickRemove(id, all) {
 function HbbbPickRemoveAll(id) {
 	HbbbPickRemove(id, true);
 }
+
+// 调 service/ReportService.asmx 的方法 method（参数 args：名称→值），把它给的单元数据（表 CellData）画成表格（单元、名称、数值）放进 areaId
+function HbbbReportCells(areaId, method, args) {
+	var text = function (s) { return String(s == null ? '' : s).replace(/&/g, '&amp;').replace(/</g, '&lt;').replace(/>/g, '&gt;'); };
+	var body = '<?xml version="1.0" encoding="utf-8"?><soap:Envelope xmlns:soap="http://schemas.xmlsoap.org/soap/envelope/"><soap:Body><' + method + ' xmlns="http://tempuri.org/">';
+	for (var key in args) { body += '<' + key + '>' + text(args[key]) + '</' + key + '>'; }
+	var req = new XMLHttpRequest();
+	req.open('POST', '../../service/ReportService.asmx', false);
+	req.setRequestHeader('Content-Type', 'text/xml; charset=utf-8');
+	req.setRequestHeader('SOAPAction', '"http://tempuri.org/' + method + '"');
+	req.send(body + '</' + method + '></soap:Body></soap:Envelope>');
+	var node = req.responseXML ? req.responseXML.getElementsByTagName(method + 'Result')[0] : null;
+	var cells = node ? new DOMParser().parseFromString(node.textContent, 'text/xml').getElementsByTagName('CellData') : [];
+	var item = function (cell, name) { var n = cell.getElementsByTagName(name)[0]; return '<td>' + (n ? text(n.textContent) : '') + '</td>'; };
+	var html = '<table border="1" cellspacing="0" cellpadding="2"><tr><td>单元</td><td>名称</td><td>数值</td></tr>';
+	for (var i = 0; i < cells.length; i++) { html += '<tr>' + item(cells[i], 'CellCoor') + item(cells[i], 'SName') + item(cells[i], 'Value') + '</tr>'; }
+	document.getElementById(areaId).innerHTML = html + '</table>';
+}

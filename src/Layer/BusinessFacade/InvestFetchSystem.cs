@@ -7,7 +7,7 @@ using MySqlConnector;
 namespace SELSARO.HBBB.BusinessFacade
 {
 	/// <summary>
-	/// 样表底稿的投资取数定义（表 HB_InvestFetch）。
+	/// 样表底稿的投资取数定义（表 HB_InvestFetch）；合并科目名称取自样表所属单位的合并科目。
 	/// </summary>
 	public class InvestFetchSystem
 	{
@@ -21,7 +21,9 @@ namespace SELSARO.HBBB.BusinessFacade
 		public InvestFetchData GetInvestFetchAndConItemDataBySampleID(int sampleID)
 		{
 			InvestFetchData data = new InvestFetchData();
-			SqlHelper.Fill(strConn, data.Tables["InvestFetch"], "select ItemID, SampleID, ConsolidateItemCode, ConsolidateItemName, AliasName, CellCoor, Type from HB_InvestFetch where SampleID = @p0 order by ItemID", sampleID);
+			SqlHelper.Fill(strConn, data.Tables["InvestFetch"], "select f.ItemID, f.SampleID, f.ConsolidateItemCode, coalesce(i.ConsolidateItemName, f.ConsolidateItemName) as ConsolidateItemName, f.AliasName, f.CellCoor, f.Type " +
+				"from HB_InvestFetch f join HB_SampleAttrib a on a.SampleAttribID = f.SampleID left join HB_ConsolidateItem i on i.FirmCode = a.FirmCode and i.ConsolidateItemCode = f.ConsolidateItemCode " +
+				"where f.SampleID = @p0 order by f.ItemID", sampleID);
 			return data;
 		}
 

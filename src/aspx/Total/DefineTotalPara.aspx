@@ -12,10 +12,12 @@ function TotalQuery() {
 	var v = function (id) { return document.getElementById(id).value; }, sheets = [];
 	var box = document.querySelector('select[id$="Right"]') || document.querySelectorAll('#sheetList select')[1];
 	for (var i = 0; box && i < box.options.length; i++) sheets.push(box.options[i].text + ':' + box.options[i].value);
-	var period = document.querySelector('input[id^="periodCtrl"][type="hidden"]') || document.querySelector('[id^="periodCtrl"]');
+	// The period as the period control gives it: the year with the start month of the half-year, quarter or month (January for a year), or the day.
+	var year = document.getElementById('periodCtrl_txtYear'), part = document.querySelector('select[id^="periodCtrl_drp"]'), day = document.getElementById('periodCtrl_txtDate');
+	var period = day ? day.value : year.value + '-' + (part ? part.value : '01') + '-01';
 	var kind = document.querySelector('input[name="queryKind"]:checked').value;
 	window.open((kind == 'E' ? 'QueryExpandTotal.aspx' : 'QueryTotal.aspx') + '?SampleID=' + v('txtSampleID_Hidden') + '&SampleGUID=' + v('txtSampleGuid_Hidden') + '&SampleType=' + v('txtSampleType_Hidden') +
-		'&TotalSortID=' + v('txtTotalSortID_Hidden') + '&SelectSheet=' + encodeURIComponent(sheets.join(',')) + '&Period=' + encodeURIComponent(period ? period.value : ''), '_blank');
+		'&TotalSortID=' + v('txtTotalSortID_Hidden') + '&SelectSheet=' + encodeURIComponent(sheets.join(',')) + '&Period=' + encodeURIComponent(period), '_blank');
 	return false;
 }
 </script>

@@ -4,6 +4,30 @@
 <head><title>展开汇总</title><meta http-equiv="Content-Type" content="text/html; charset=utf-8">
 <style>body{font-size:9pt} h3{margin:4px 0 8px 0}</style>
 <script src="../../js/hbbb.js"></script>
+<script>
+// The expanded totals (txtShowData: Sheet, Firm and Total with their Index values) as one table per sheet, or the firms that have not reported.
+window.addEventListener('load', function () {
+	var area = document.getElementById('TotalArea'), cancel = GetAssistantData('ExpandQuery', 'CancelFirmList'), html = '';
+	if (cancel) { area.textContent = '未上报的单位：' + cancel; return; }
+	var text = function (s) { return String(s).replace(/&/g, '&amp;').replace(/</g, '&lt;').replace(/>/g, '&gt;'); };
+	var sheets = document.getElementById('txtShowData').value ? new DOMParser().parseFromString(document.getElementById('txtShowData').value, 'text/xml').getElementsByTagName('Sheet') : [];
+	for (var i = 0; i < sheets.length; i++) {
+		var rows = sheets[i].children, head = '<tr><td>单位</td>';
+		html += '<p>' + text(sheets[i].getAttribute('SheetName')) + '</p><table border="1" cellspacing="0" cellpadding="2">';
+		for (var j = 0; j < rows.length; j++) {
+			var row = '<tr><td>' + (rows[j].nodeName == 'Total' ? '合计' : text(rows[j].getAttribute('FirmName'))) + '</td>';
+			for (var k = 0; k < rows[j].children.length; k++) {
+				var index = rows[j].children[k];
+				if (j == 0) head += '<td>' + text(index.getAttribute('IndexName')) + '</td>';
+				row += '<td>' + text(index.getAttribute('IndexValue') || index.getAttribute('TotalValue') || '') + '</td>';
+			}
+			html += (j == 0 ? head + '</tr>' : '') + row + '</tr>';
+		}
+		html += '</table>';
+	}
+	area.innerHTML = html;
+});
+</script>
 </head>
 <body>
 <form id="Form1" method="post" runat="server">
@@ -13,6 +37,7 @@
 <input id="ExportExcel" type="button" value="导出" runat="server"></p>
 <input id="txtShowData" type="hidden" runat="server"><input id="Hidden1" type="hidden" runat="server"><input id="txtOperFirmName" type="hidden" runat="server">
 <input id="txtTotalSortID" type="hidden" runat="server"><input id="txtChinesePeriod" type="hidden" runat="server">
+<div id="TotalArea"></div>
 </form>
 </body>
 </html>

@@ -106,14 +106,17 @@ namespace SELSARO.HBBB.SystemFramework.UserException
 			}
 		}
 
-		/// <summary>页面异常常被包装（HttpUnhandledException 等）：返回其中的 CommonException，没有则返回原异常</summary>
+		/// <summary>
+		/// 页面异常常被包装（HttpUnhandledException 等）：返回其中的 CommonException，没有则返回原异常。
+		/// 派生的异常（如 ConsolidateAttribNotDefined）交出其错误号的 CommonException：PageBase.OnError 按类型名认 CommonException。
+		/// </summary>
 		public static object GetException(Exception ex)
 		{
 			for (Exception inner = ex; inner != null; inner = inner.InnerException)
 			{
 				if (inner is CommonException)
 				{
-					return inner;
+					return inner.GetType() == typeof(CommonException) ? inner : new CommonException(((CommonException)inner).ErrorNumber);
 				}
 			}
 			return ex;

@@ -14,9 +14,9 @@ namespace SELSARO.HBBB.SystemFramework.UserException
 namespace SELSARO.HBBB.SystemFramework.ExceptionProcess
 {
 	/// <summary>样表没有定义合并属性（工作底稿）</summary>
-	public class ConsolidateAttribNotDefined : Exception
+	public class ConsolidateAttribNotDefined : UserException.CommonException
 	{
-		public ConsolidateAttribNotDefined() : base("此样表不包含合并属性！")
+		public ConsolidateAttribNotDefined() : base(7001)
 		{
 		}
 	}
