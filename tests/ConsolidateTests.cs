@@ -123,13 +123,16 @@ namespace HBBB.Tests
 			string sample = Scheme("CON1").Split(',')[0];
 			string create = "aspx/ConsolidateSort/CreateConsolidateSort.aspx?SampleID=" + sample;
 			Assert.Contains("value=\"CON1\"", b.Get(create));
+			// The button validates on the client, then posts btnSave as the test does (no double quotes inside its onclick).
+			string button = "onclick=\"if \\(typeof\\(Page_ClientValidate\\) == 'function' && !Page_ClientValidate\\(\\)\\) return;__doPostBack\\('btnSave',''\\)\"";
+			Assert.Matches(button, b.Html);
 			Assert.Contains("保存成功。", b.Post(create, "ConsolidateSortModule1$txtSortName", "年度合并", "ConsolidateSortModule1$txtMemo", "m", "__EVENTTARGET", "btnSave", "__EVENTARGUMENT", ""));
 			Assert.Contains("1079", Error(b.Post(create, "ConsolidateSortModule1$txtSortName", "年度合并", "__EVENTTARGET", "btnSave", "__EVENTARGUMENT", "")));
 			string id = Browser.Sql("select ID from HB_ConsolidateSort where SortName='年度合并' and SampleID=" + sample);
 			string stamp = Browser.Sql("select SortStamp from HB_ConsolidateSort where ID=" + id);
 
 			string modify = "aspx/ConsolidateSort/ModifyConsolidateSort.aspx?SampleID=" + sample + "&ID=" + id;
-			b.Get(modify);
+			Assert.Matches(button, b.Get(modify));
 			Assert.Contains("保存成功。", b.Post(modify, "ConsolidateSortModule1$txtMemo", "新说明", "__EVENTTARGET", "btnSave", "__EVENTARGUMENT", ""));
 			Assert.NotEqual(stamp, Browser.Sql("select SortStamp from HB_ConsolidateSort where ID=" + id));
 			Assert.Contains("1089", Error(b.Get("aspx/ConsolidateSort/ConsolidateSortDetail.aspx?SampleID=" + sample + "&ID=999999")));
