@@ -111,8 +111,9 @@ namespace HBBB.Tests
 
 			b.Get(list);
 			Assert.Contains("合并科目删除成功。", Click(b, list, "UC_ConsItemList", 2, 0));
-			Assert.Contains("1001 货币资金合计", b.Get("aspx/Ref/ConsolidateItemRef.aspx?SelectType=LeafTree&Status=A"));
-			Assert.Contains("tv_ondbclick", b.Html);
+			Assert.Contains("data-id=\"1001\" data-nodedata=\"货币资金合计&amp;资产表\"", b.Get("aspx/Ref/ConsolidateItemRef.aspx?SelectType=LeafTree&Status=A"));
+			// A double-click runs the page's last tv_ondbclick: "id&NodeData" of the selected node, in a LeafTree of a leaf only.
+			Assert.Matches("ondblclick=\"tv_ondbclick\\(\\)\"[\\s\\S]*function tv_ondbclick\\(\\) \\{[^}]*type = 'LeafTree'[^}]*HbbbRefReturn\\(li.getAttribute\\('data-id'\\) \\+ '&' \\+ li.getAttribute\\('data-nodedata'\\)\\)", b.Html);
 			Assert.Contains("没有可以选择的合并科目", b.Get("aspx/Ref/ConsolidateItemRef.aspx"));
 		}
 

@@ -13,5 +13,16 @@
 <uc1:WebTreeViewCtrl id="ConsolidateItemRefTree" runat="server"></uc1:WebTreeViewCtrl>
 <p>双击科目选择。<input type="button" value="关闭" onclick="window.close()"></p>
 </form>
+<script>
+// The tree control's tv_ondbclick (registered by the code) uses the old browser's tree behaviour; this later
+// definition does the same with the tree stand-in: "id&NodeData" of the chosen node, any node in a RefTree,
+// only a node without children in a LeafTree, only one with children in an UnLeafTree.
+function tv_ondbclick() {
+	var li = HbbbTreeSelected(document.querySelector('ul[data-hbbb-tree]')), type = '<%= ConsolidateItemRefTree.Type %>';
+	if (li && (type == 'RefTree' || type == (li.querySelector('li') ? 'UnLeafTree' : 'LeafTree'))) {
+		HbbbRefReturn(li.getAttribute('data-id') + '&' + li.getAttribute('data-nodedata'));
+	}
+}
+</script>
 </body>
 </html>
