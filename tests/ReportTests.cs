@@ -198,7 +198,9 @@ namespace HBBB.Tests
 		{
 			Browser owner = On("T600");
 			string id = Assigned(owner, "REP6", "T600", "T601");
-			Assert.Contains("SampleFetchFormula.aspx?SampleID=" + id, owner.Get("aspx/U8Fetch/SampleListForU8Fetch.aspx"));
+			// The row links open their pop-up by script run in the list's own window: no target.
+			Assert.Matches("<a title=\"取数公式定义\" href=\"javascript:window.open\\(&#39;../../aspx/U8Fetch/SampleFetchFormula.aspx\\?SampleID=" + id + "&amp;[^\"]*\">", owner.Get("aspx/U8Fetch/SampleListForU8Fetch.aspx"));
+			Assert.Matches("<a id=\"[^\"]*\" href=\"javascript:window.open\\([^\"]*\">REP6</a>", owner.Html);
 			Assert.Contains("src=\"SampleFetchFormulaForm.aspx?SampleID=" + id + "&amp;Type=A\"", owner.Get("aspx/U8Fetch/SampleFetchFormula.aspx?SampleID=" + id + "&Type=A"));
 			Assert.Contains("btnSaveTemplet", owner.Get("aspx/U8Fetch/SampleFetchFormulaForm.aspx?SampleID=" + id + "&Type=A"));
 			Assert.DoesNotContain("btnSaveTemplet", On("T601").Get("aspx/U8Fetch/SampleFetchFormulaForm.aspx?SampleID=" + id + "&Type=A"));

@@ -138,11 +138,10 @@ namespace SELSARO.HBBB.Web.modules.component
             }
 
             #region 弹出窗口
-            // In pop-up mode the target is forced to _blank. Otherwise the configured Target is
-            // used.
+            // In pop-up mode the link has no target, so its script runs in this page and opens the
+            // pop-up. Otherwise the configured Target is used.
             if (Features != null)
             {
-                hyperLink.Target = "_blank";
                 // The URL is JavaScript-string-encoded to survive inside the single-quoted
                 // window.open argument.
                 strNavigateUrl = "javascript:window.open('" + HttpUtility.JavaScriptStringEncode(strNavigateUrl) + "','_blank','" + features + "');";

@@ -208,10 +208,11 @@ namespace SELSARO.HBBB.Web.modules.component
 				}
 			}
 
-			// With Features set the link opens a new window through script; Target is then not
-			// used by the script.
+			// With Features set the link opens a new window through script, run in this page: the
+			// link has no target then.
 			if (Features != null)
 			{
+				aLink.Target = null;
 				// Only the URL is escaped; features is inserted as given.
 				aNavigateUrl = "javascript:window.open('" + EscapeScriptString(aNavigateUrl) + "','_blank','" + features +"');";
 			}
