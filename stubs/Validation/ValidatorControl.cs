@@ -1,6 +1,6 @@
 // Stands in for the third-party validator Ultra.Toolkit.Validation.ValidatorControl: a validator of
 // one text box that checks its length in bytes (a Chinese character counts two, as in the database's
-// original character set) and characters it must not contain.
+// original character set) and characters it must not contain, on the server only.
 using System;
 using System.Web.UI.WebControls;
 
@@ -26,6 +26,12 @@ namespace Ultra.Toolkit.Validation
 		protected override bool ControlPropertiesValid()
 		{
 			return ControlToValidate == "" || base.ControlPropertiesValid();
+		}
+
+		/// <summary>It checks on the server only: rendered as a client-side validator it would name no client function.</summary>
+		protected override bool DetermineRenderUplevel()
+		{
+			return false;
 		}
 
 		protected override bool EvaluateIsValid()
