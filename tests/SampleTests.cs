@@ -174,6 +174,21 @@ namespace HBBB.Tests
 		}
 
 		[Fact]
+		public void ANewSampleWithoutAFormatPreviewsOpensAndExports()
+		{
+			Browser browser = OnNewFirm("S09");
+			AddSample(browser, "利润表", "Y");
+			string id = Id("S09", "利润表");
+			Soap(browser, "SampleAttribService", "GetCellFormatXmlString", "sampleAttribID", id);
+			Assert.EndsWith("TimeStamp" + Sample(id, "SampleAttribStamp"), Soap(browser, "SampleAttribService", "GetSampleEditData", "sampleAttribID", id, "connectionString", ""));
+			browser.Get("aspx/Sample/SampleAttribList.aspx");
+			Click(browser, "aspx/Sample/SampleAttribList.aspx", "SampleAttribTable", 1, 3);
+			browser.Get("aspx/OffLineClient/ExportFile.aspx");
+			browser.Post("aspx/OffLineClient/ExportFile.aspx", "DDLSample", id, "Button1", "导出");
+			Assert.Contains("/HBBB/HBBBClient/", browser.Url);
+		}
+
+		[Fact]
 		public void DefineDraftIndexesAndFormulasThroughTheServices()
 		{
 			Browser browser = OnNewFirm("S05");

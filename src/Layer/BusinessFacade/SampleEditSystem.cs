@@ -29,10 +29,10 @@ namespace SELSARO.HBBB.BusinessFacade
 			return DateTime.Now.Ticks.ToString();
 		}
 
-		/// <summary>样表的表格文件和时间戳：样表存在时正好一行（尚未保存过格式时 Content 为空）</summary>
+		/// <summary>样表的表格文件和时间戳：样表存在时正好一行（尚未保存过格式时 Content 是空文件）</summary>
 		internal static void FillCellContent(string connStr, DataTable table, int sampleAttribID)
 		{
-			SqlHelper.Fill(connStr, table, "select a.SampleAttribID, c.Content, a.SampleAttribStamp as CellContentStamp from HB_SampleAttrib a " +
+			SqlHelper.Fill(connStr, table, "select a.SampleAttribID, coalesce(c.Content, x'') as Content, a.SampleAttribStamp as CellContentStamp from HB_SampleAttrib a " +
 				"left join HB_CellContent c on c.SampleAttribID = a.SampleAttribID where a.SampleAttribID = @p0", sampleAttribID);
 		}
 
