@@ -166,11 +166,20 @@ namespace HBBB.Tests
 			SaveFormat(browser, id, "cell");
 			browser.Get("aspx/Sample/SampleAttribList.aspx");
 			Click(browser, "aspx/Sample/SampleAttribList.aspx", "SampleAttribTable", 1, 3);
+			Browser.Sql("insert into HB_SampleOperate (SampleID, AssignFirmCode, OwnerFirmCode, AssignTime, TableStamp) values (" + id + ", 'S04', 'S04', now(), '1');"
+				+ "insert into HB_SampleOperateFirm values (last_insert_id(), 'S04');"
+				+ "insert into HB_Report (SampleID, ReportFirmCode, Period, STimeStamp) values (" + id + ", 'S04', '2023-01-01', '1'), (" + id + ", 'S04', '2024-01-01', '1');"
+				+ "insert into HB_AuditFormula (SampleID, FormulaName, Stamp) values (" + id + ", '收入=成本', '1');"
+				+ "insert into HB_AuditResult (SampleID, Period, FirmCode, FormulaID, IsPass, AuditDate) values (" + id + ", '2024-01-01', 'S04', last_insert_id(), 'N', now())");
+			string operate = Browser.Sql("select SampleOperateID from HB_SampleOperate where SampleID=" + id);
 
 			Assert.Contains("利润表", browser.Get("aspx/Sample/DeleteUsedSample.aspx"));
 			Assert.DoesNotContain("利润表", Click(browser, "aspx/Sample/DeleteUsedSample.aspx", "UsedSampleList", 1, 0));
 			Assert.Equal("0", Browser.Sql("select count(*) from HB_SampleAttrib where SampleAttribID=" + id));
-			Assert.Equal("0", Browser.Sql("select (select count(*) from HB_SheetAttrib where SampleAttribID=" + id + ") + (select count(*) from HB_CellContent where SampleAttribID=" + id + ")"));
+			Assert.Equal("0", Browser.Sql("select (select count(*) from HB_SheetAttrib where SampleAttribID=" + id + ") + (select count(*) from HB_CellContent where SampleAttribID=" + id + ")"
+				+ " + (select count(*) from HB_SampleOperate where SampleID=" + id + ") + (select count(*) from HB_SampleOperateFirm where SampleOperateID=" + operate + ")"
+				+ " + (select count(*) from HB_Report where SampleID=" + id + ") + (select count(*) from HB_AuditFormula where SampleID=" + id + ")"
+				+ " + (select count(*) from HB_AuditResult where SampleID=" + id + ")"));
 		}
 
 		[Fact]

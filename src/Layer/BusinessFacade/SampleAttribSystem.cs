@@ -18,7 +18,8 @@ namespace SELSARO.HBBB.BusinessFacade
 
 		/// <summary>删除样表时一并删除的、以样表号关联的表和列</summary>
 		private static readonly string[] sampleTables = { "HB_CellContent.SampleAttribID", "HB_SheetAttrib.SampleAttribID", "HB_SampleAlias.SampleAttribID",
-			"HB_SampleFormula.SampleAttribID", "HB_BasicIndex.SampleID", "HB_ComplexIndex.SampleID", "HB_DraftDefine.SampleID", "HB_InvestFetch.SampleID" };
+			"HB_SampleFormula.SampleAttribID", "HB_BasicIndex.SampleID", "HB_ComplexIndex.SampleID", "HB_DraftDefine.SampleID", "HB_InvestFetch.SampleID",
+			"HB_SampleOperate.SampleID", "HB_Report.SampleID", "HB_AuditFormula.SampleID", "HB_AuditResult.SampleID" };
 
 		private string strConn;
 
@@ -128,6 +129,7 @@ namespace SELSARO.HBBB.BusinessFacade
 				deleted = SqlHelper.Execute(transaction, "delete from HB_SampleAttrib where SampleAttribID = @p0 and SampleAttribStamp = @p1 and " + applyCondition, sampleAttribID, stamp) == 1;
 				if (deleted)
 				{
+					SqlHelper.Execute(transaction, "delete f from HB_SampleOperateFirm f join HB_SampleOperate o on o.SampleOperateID = f.SampleOperateID where o.SampleID = @p0", sampleAttribID);
 					foreach (string tableColumn in sampleTables)
 					{
 						string[] parts = tableColumn.Split('.');
