@@ -75,6 +75,15 @@ namespace HBBB.Tests
 			return WebUtility.HtmlDecode(Regex.Match(html, "name=\"" + name + "\"[^>]*value=\"([^\"]*)\"").Groups[1].Value);
 		}
 
+		/// <summary>Requests what an editor page requests on closing (hbbb.js): ClearSampleLock.aspx with the function code the page
+		/// names and the sample's GUID from its assistant data.</summary>
+		private static void CloseEditor(Browser browser, string html)
+		{
+			Assert.Contains("onclick=\"HbbbSampleEditorClose();\"", html);
+			browser.Get("ClearSampleLock.aspx?FuncCode=" + Regex.Match(html, "HbbbSampleEditor\\('([^']*)'\\)").Groups[1].Value
+				+ "&FuncData=" + Regex.Match(Hidden(html, "txtPageBaseHideInput"), "Key=\"SampleGUID\">([^<]*)<").Groups[1].Value);
+		}
+
 		/// <summary>Saves a sheet, two aliases and a formula of a sample through SampleAttribService; returns the new stamp.</summary>
 		private static string SaveFormat(Browser browser, string id, string cell, string stamp = null)
 		{
@@ -158,6 +167,21 @@ namespace HBBB.Tests
 		}
 
 		[Fact]
+		public void ANewSampleWithoutAFormatPreviewsOpensAndExports()
+		{
+			Browser browser = OnNewFirm("S09");
+			AddSample(browser, "利润表", "Y");
+			string id = Id("S09", "利润表");
+			Soap(browser, "SampleAttribService", "GetCellFormatXmlString", "sampleAttribID", id);
+			Assert.EndsWith("TimeStamp" + Sample(id, "SampleAttribStamp"), Soap(browser, "SampleAttribService", "GetSampleEditData", "sampleAttribID", id, "connectionString", ""));
+			browser.Get("aspx/Sample/SampleAttribList.aspx");
+			Click(browser, "aspx/Sample/SampleAttribList.aspx", "SampleAttribTable", 1, 3);
+			browser.Get("aspx/OffLineClient/ExportFile.aspx");
+			browser.Post("aspx/OffLineClient/ExportFile.aspx", "DDLSample", id, "Button1", "导出");
+			Assert.Contains("/HBBB/HBBBClient/", browser.Url);
+		}
+
+		[Fact]
 		public void DeleteAUsedSampleWithItsData()
 		{
 			Browser browser = OnNewFirm("S04");
@@ -180,21 +204,6 @@ namespace HBBB.Tests
 				+ " + (select count(*) from HB_SampleOperate where SampleID=" + id + ") + (select count(*) from HB_SampleOperateFirm where SampleOperateID=" + operate + ")"
 				+ " + (select count(*) from HB_Report where SampleID=" + id + ") + (select count(*) from HB_AuditFormula where SampleID=" + id + ")"
 				+ " + (select count(*) from HB_AuditResult where SampleID=" + id + ")"));
-		}
-
-		[Fact]
-		public void ANewSampleWithoutAFormatPreviewsOpensAndExports()
-		{
-			Browser browser = OnNewFirm("S09");
-			AddSample(browser, "利润表", "Y");
-			string id = Id("S09", "利润表");
-			Soap(browser, "SampleAttribService", "GetCellFormatXmlString", "sampleAttribID", id);
-			Assert.EndsWith("TimeStamp" + Sample(id, "SampleAttribStamp"), Soap(browser, "SampleAttribService", "GetSampleEditData", "sampleAttribID", id, "connectionString", ""));
-			browser.Get("aspx/Sample/SampleAttribList.aspx");
-			Click(browser, "aspx/Sample/SampleAttribList.aspx", "SampleAttribTable", 1, 3);
-			browser.Get("aspx/OffLineClient/ExportFile.aspx");
-			browser.Post("aspx/OffLineClient/ExportFile.aspx", "DDLSample", id, "Button1", "导出");
-			Assert.Contains("/HBBB/HBBBClient/", browser.Url);
 		}
 
 		[Fact]
@@ -246,17 +255,22 @@ namespace HBBB.Tests
 			string id = Id("S06", "利润表");
 			browser.Get("aspx/Sample/SampleAttribList.aspx");
 			Click(browser, "aspx/Sample/SampleAttribList.aspx", "SampleAttribTable", 1, 3);
-			string url = "aspx/DefineFormula/DefineFormula.aspx?SampleID=" + id;
-			browser.Get(url);
-
+			string query = "?SampleID=" + id + "&SampleAttribID=" + id + "&SampleGUID=" + Sample(id, "SampleGuid");
 			Browser other = new Browser(site);
 			other.SignIn();
-			Assert.Contains("正在定义此样表的计算公式", other.Get(url));
-			Assert.Contains("SampleLockError.aspx", other.Url);
-			browser.Get("ClearSampleLock.aspx?FuncCode=DefineFormula&FuncData=" + Sample(id, "SampleGuid"));
-			other.Get(url);
-			Assert.Contains("DefineFormula.aspx", other.Url);
-			other.Get("ClearSampleLock.aspx?FuncCode=DefineFormula&FuncData=" + Sample(id, "SampleGuid"));
+
+			// Each editor keeps the sample from the other user until it is closed.
+			foreach (string url in new string[] { "aspx/DefineFormula/DefineFormula.aspx", "aspx/Sample/DefineSampleDraft.aspx",
+				"aspx/Sample/DefineBasicIndex.aspx", "aspx/Sample/DefineComplexIndex.aspx" })
+			{
+				string page = browser.Get(url + query);
+				Assert.Contains("正在定义此样表的", other.Get(url + query));
+				Assert.Contains("SampleLockError.aspx", other.Url);
+				CloseEditor(browser, page);
+				page = other.Get(url + query);
+				Assert.Contains(url, other.Url);
+				CloseEditor(other, page);
+			}
 		}
 
 		[Fact]

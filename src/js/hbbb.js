@@ -372,6 +372,34 @@ function GetSystemData(section, key) { return HbbbGetData('System', section, key
 function SetSystemData(section, key, value) { return HbbbSetData('System', section, key, value); }
 
 // ---------------------------------------------------------------------------------------------
+// The sample editors (draft, indexes, formulas) lock their sample on the server while they are open.
+// HbbbSampleEditor(funcCode) is called by such a page; closing it (HbbbSampleEditorClose, its close
+// button) or leaving it releases the lock once through ClearSampleLock.aspx with the function code
+// and the sample's GUID from the page's assistant data. A postback of the page keeps the lock: the page
+// comes back and holds it again.
+
+var HbbbSampleLock = null;
+
+function HbbbSampleEditor(funcCode) {
+	HbbbSampleLock = funcCode;
+	window.addEventListener('pagehide', HbbbSampleLockRelease);
+	document.addEventListener('submit', function () { HbbbSampleLock = null; });
+}
+
+function HbbbSampleLockRelease() {
+	if (HbbbSampleLock) {
+		fetch(HbbbScriptBase + '../ClearSampleLock.aspx?FuncCode=' + encodeURIComponent(HbbbSampleLock)
+			+ '&FuncData=' + encodeURIComponent(GetAssistantData('SampleAttrib', 'SampleGUID')), { keepalive: true });
+		HbbbSampleLock = null;
+	}
+}
+
+function HbbbSampleEditorClose() {
+	HbbbSampleLockRelease();
+	window.close();
+}
+
+// ---------------------------------------------------------------------------------------------
 // Trees of the TreeView stand-in (<ul data-hbbb-tree="<hidden field id>">): a click on a node's
 // label selects it and writes its position ("0.1.2") into the hidden field the server reads as
 // SelectedNodeIndex. Runs before the tree's own onclick handler. While the tree carries

@@ -12,7 +12,8 @@
 <asp:Label id="Label4" runat="server">样表</asp:Label>：<asp:TextBox id="txtSample" runat="server" ReadOnly="True"></asp:TextBox></p>
 <input type="hidden" id="txtIndexData" runat="server">
 <p>样表格式在表格控件中编辑；此浏览器中没有表格控件，页面只带着编辑所需的数据。</p>
-<p><input type="button" value="关闭" onclick="window.close();"></p>
+<p><input type="button" value="关闭" onclick="HbbbSampleEditorClose();"></p>
 </form>
+<script>HbbbSampleEditor('DefineComplexIndex');</script>
 </body>
 </html>

@@ -17,7 +17,8 @@
 <input type="hidden" id="txtInvestFetchList" runat="server">
 <input type="hidden" id="txtAllAliasData" runat="server">
 <p>样表格式在表格控件中编辑；此浏览器中没有表格控件，页面只带着编辑所需的数据。</p>
-<p><input type="button" value="关闭" onclick="window.close();"></p>
+<p><input type="button" value="关闭" onclick="HbbbSampleEditorClose();"></p>
 </form>
+<script>HbbbSampleEditor('DefineSampleDraft');</script>
 </body>
 </html>
