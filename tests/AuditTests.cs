@@ -131,6 +131,8 @@ namespace HBBB.Tests
 
 			string[] period = { "periodCtrl$txtYear", "2024", "periodCtrl$drpMonth", "03", "DDLSampleName", id };
 			Choose(owner, "aspx/Audit/ExecAudit.aspx", id);
+			// An empty year is refused as a malformed one is (the page never sets the period control's CurrentTime).
+			Assert.Contains("请输入正确的年份！", owner.Post("aspx/Audit/ExecAudit.aspx", "periodCtrl$txtYear", "", "DDLSampleName", id, "DDLReportType", "0", "btnAudit", "下一步"));
 			owner.Post("aspx/Audit/ExecAudit.aspx", Fields(period, "DDLReportType", "0", "btnAudit", "下一步"));
 			Assert.EndsWith("SelectFirms.aspx?SampleID=" + id + "&Period=2024-03-01&ReportType=0", owner.Url);
 			Assert.Contains("Firm 93", owner.Html);

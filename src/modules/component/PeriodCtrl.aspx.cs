@@ -205,14 +205,15 @@ namespace SELSARO.HBBB.Web.modules.component
 			else
 			{
 				// With no year text, the date text is checked instead. Failing that, the year part
-				// of CurrentTime is checked, which must have exactly three dash-separated parts.
+				// of CurrentTime is checked, which must have exactly three dash-separated parts
+				// (a host that never set CurrentTime has none).
 				if(txtDate.Text!=null && !"".Equals(txtDate.Text))
 				{
 					return IsRightDate(txtDate.Text);
 				}
 				else
 				{
-					strTime=currentTime.Split('-');
+					strTime=(currentTime==null?"":currentTime).Split('-');
 					if(strTime.Length!=3)
 					{
 						return false;
