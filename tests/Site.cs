@@ -120,7 +120,7 @@ namespace HBBB.Tests
 		public void SignIn()
 		{
 			Get("common/Login.aspx");
-			Post("common/Login.aspx", "txtDBServer", "127.0.0.1", "txtPWD", "HBBBSA", "TxtAcc", SiteFixture.Account, "BtnOK", "OK");
+			Post("common/Login.aspx", "txtDBServer", "localhost", "txtPWD", "HBBBSA", "TxtAcc", SiteFixture.Account, "BtnOK", "OK");
 		}
 
 		/// <summary>Signs in and makes the firm the session's operating firm.</summary>

@@ -16,7 +16,7 @@ namespace HBBB.Tests
 		}
 
 		private static readonly string SignOn = "<Root><UserCode>u1</UserCode><UserName>张三</UserName><IsAdmin>true</IsAdmin>"
-			+ "<AccConnStr>Provider=SQLOLEDB;Data Source=127.0.0.1;User ID=sa;Password=HBBBSA;Initial Catalog=" + SiteFixture.Account + "</AccConnStr></Root>";
+			+ "<AccConnStr>Provider=SQLOLEDB;Data Source=localhost;User ID=sa;Password=HBBBSA;Initial Catalog=" + SiteFixture.Account + "</AccConnStr></Root>";
 
 		[Fact]
 		public void SignInShowsTheFrameAndTheMenuFromHB_FuncInfo()
