@@ -26,6 +26,10 @@ INSERT IGNORE INTO HB_Firm (FirmCode, FirmName) VALUES ('001', '示例集团');
 INSERT IGNORE INTO HB_FirmDB (FirmCode, DbRegisterCode, Status) VALUES ('001', 'HBBB_001', 'O');
 INSERT IGNORE INTO HB_UserFirm (UserCode, FirmCode, IsDefault) VALUES ('demo', '001', '1');
 INSERT IGNORE INTO HB_Firm (FirmCode, FirmName) VALUES ('002', '示例分析账套');
+-- Three reporting firms beside 001, each an operating firm as 001 is.
+INSERT IGNORE INTO HB_Firm (FirmCode, FirmName) VALUES ('101', '示例子公司一'), ('102', '示例子公司二'), ('103', '示例子公司三');
+INSERT IGNORE INTO HB_FirmDB (FirmCode, DbRegisterCode, Status) VALUES ('101', 'HBBB_001', 'O'), ('102', 'HBBB_001', 'O'), ('103', 'HBBB_001', 'O');
+INSERT IGNORE INTO HB_UserFirm (UserCode, FirmCode, IsDefault) VALUES ('demo', '101', '0'), ('demo', '102', '0'), ('demo', '103', '0');
 
 -- System parameters of the account.
 CREATE TABLE IF NOT EXISTS HB_SysPara (
