@@ -13,7 +13,7 @@
 			<input type="button" id="DelSelected" runat="server" value=" &lt; " title="移出所选项" style="width:40px;"><br>
 			<input type="button" id="DelAll" runat="server" value="&lt;&lt;" title="全部移出" style="width:40px;">
 		</td>
-		<td valign="top"><asp:ListBox id="ls" runat="server" SelectionMode="Multiple" Rows="18" Width="200px"></asp:ListBox></td>
+		<td valign="top"><asp:ListBox id="ls" runat="server" SelectionMode="Multiple" Rows="18" Width="200px" EnableViewState="False"></asp:ListBox></td>
 	</tr>
 </table>
 <input type="hidden" id="txt" runat="server">
