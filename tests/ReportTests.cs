@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -109,6 +110,27 @@ namespace HBBB.Tests
 			owner.Get(firms);
 			Click(owner, firms, "UC_AssignFirmDetailList", 3, 0);
 			Assert.Equal("T601 T602 T604", Browser.Sql("select group_concat(ReportFirmCode order by ReportFirmCode separator ' ') from HB_SampleOperateFirm where SampleOperateID=" + op));
+		}
+
+		[Fact]
+		public void TheAssignedFirmsListTurnsItsPages()
+		{
+			Browser.Sql("insert ignore into HB_Firm (FirmCode, FirmName) select concat('T6P', lpad(seq, 2, '0')), concat('Paged ', lpad(seq, 2, '0')) from seq_1_to_45");
+			Browser owner = On("T600");
+			string id = Assigned(owner, "REP8", Enumerable.Range(1, 45).Select(i => "T6P" + i.ToString("00")).ToArray());
+			string firms = "aspx/Report/AssignFirmDetailList.aspx?SampleID=" + id + "&&url=x";
+			owner.Get(firms);
+			// 45 firms at 20 a page: 下一页 (ImageButton3) twice, then 上一页 (ImageButton2).
+			string bar = "UC_AssignFirmDetailList$NavBarTop$ImageButton";
+			string page = owner.Post(firms, bar + "3.x", "1", bar + "3.y", "1");
+			Assert.Matches("第 <span[^>]*>2</span> 页 / 共 <span[^>]*>3</span> 页", page);
+			Assert.Matches("(?s)Paged 21<.*Paged 40<", page);
+			Assert.DoesNotContain("Paged 20<", page);
+			page = owner.Post(firms, bar + "3.x", "1", bar + "3.y", "1");
+			Assert.Matches("第 <span[^>]*>3</span> 页 / 共 <span[^>]*>3</span> 页", page);
+			Assert.Matches("(?s)Paged 41<.*Paged 45<", page);
+			Assert.DoesNotContain("Paged 40<", page);
+			Assert.Matches("(?s)第 <span[^>]*>2</span> 页.*Paged 21<", owner.Post(firms, bar + "2.x", "1", bar + "2.y", "1"));
 		}
 
 		[Fact]

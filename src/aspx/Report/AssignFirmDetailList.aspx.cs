@@ -198,9 +198,11 @@ namespace SELSARO.HBBB.Web.aspx.Report
                 string assignFirmCode = GetSessionStringValue(SESSION_FIRMCODE);
 				String SampleOperateID = GetAssistantData("AssignFirmDetailList","SampleOperateID");
                 // Decrements the page before fetching, so leaving page 3 requests index 1, which
-                // is page 2; SetPageCount then resets the number to 1 on the next line.
+                // is page 2.
                 SELSARO.HBBB.Common.Data.SampleAssignData sampleOperateData = sampleAssignSystem.RetrieveAssignFirmList(sampleID, SampleOperateID, assignFirmCode, (--UC_AssignFirmDetailList.CurrentPageNo) - 1, out intRowCount);
+				int currentPageNo = UC_AssignFirmDetailList.CurrentPageNo;
 				SetPageCount(intRowCount);
+				SetPageNo(currentPageNo);
 				//绑定数据到控件中
 				UC_AssignFirmDetailList.DataSource = sampleOperateData;
 				UC_AssignFirmDetailList.DataMember = SELSARO.HBBB.Common.Data.Tables.SampleOperateTable.TABLE_NAME;
@@ -224,7 +226,9 @@ namespace SELSARO.HBBB.Web.aspx.Report
 				String SampleOperateID = GetAssistantData("AssignFirmDetailList","SampleOperateID");
                 // Increments first, so moving from page 1 to page 2 requests index 1.
                 SELSARO.HBBB.Common.Data.SampleAssignData sampleOperateData = sampleAssignSystem.RetrieveAssignFirmList(sampleID, SampleOperateID, assignFirmCode, (++UC_AssignFirmDetailList.CurrentPageNo) - 1, out intRowCount);
+				int currentPageNo = UC_AssignFirmDetailList.CurrentPageNo;
 				SetPageCount(intRowCount);
+				SetPageNo(currentPageNo);
 				//绑定数据到控件中
 				UC_AssignFirmDetailList.DataSource = sampleOperateData;
 				UC_AssignFirmDetailList.DataMember = SELSARO.HBBB.Common.Data.Tables.SampleOperateTable.TABLE_NAME;
