@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -88,6 +89,11 @@ namespace HBBB.Tests
 		private const string TemplateItems = "<VoucherItemTemplateData><VoucherItemTemplate Summary=\"s\" ConsolidateItemCode=\"2202\" DebtorMoney=\"{0}\" LenderMoney=\"0\"/>"
 			+ "<VoucherItemTemplate Summary=\"s\" ConsolidateItemCode=\"1122\" DebtorMoney=\"0\" LenderMoney=\"{0}\"/></VoucherItemTemplateData>";
 
+		/// <summary>A manual voucher's head (instance {0}) and lines as the manual voucher page sends them: item codes without names, Dr 6001 5, Cr 6401 {0}.</summary>
+		private const string ManualHead = "<EliminationVoucherData><EliminationVoucher EliminationVoucherID=\"1\" ConsolidateInstanceID=\"{0}\" VoucherCode=\"\" Status=\"T\" Filler=\"u\" FirmCode=\"T800\" FirmName=\"g\"/></EliminationVoucherData>";
+		private const string ManualItems = "<EliminationVoucherItemData><EliminationVoucherItem EliminationVoucherID=\"1\" ConsolidateItemCode=\"6001\" DebtorMoney=\"5\" LenderMoney=\"0\"/>"
+			+ "<EliminationVoucherItem EliminationVoucherID=\"1\" ConsolidateItemCode=\"6401\" DebtorMoney=\"0\" LenderMoney=\"{0}\"/></EliminationVoucherItemData>";
+
 		[Fact]
 		public void RelationsAreCreatedAppliedEditedExportedAndDeletedUnlessInUse()
 		{
@@ -95,8 +101,11 @@ namespace HBBB.Tests
 			Browser b = On();
 			string create = "aspx/EliminationRelate/CreateEliminationRelate.aspx", m = "EliminationRelateModule$";
 			b.Get(create);
-			Assert.Contains("保存成功。", b.Post(create, m + "txtNameC", "销售", m + "txtDebtorC", "6001", m + "txtLenderC", "6401", "BtnSave", "保存"));
-			Assert.Contains("名称重复", b.Post(create, m + "txtNameC", "往来", m + "txtDebtorC", "6001", m + "txtLenderC", "6401", "BtnSave", "保存"));
+			// ELI-1: the form's required-field validators refuse an empty relation.
+			Assert.DoesNotContain("保存成功。", b.Post(create, m + "txtNameC", "", m + "showDebtorC", "", m + "showLenderC", "", "BtnSave", "保存"));
+			Assert.Equal("0", Browser.Sql("select count(*) from HB_EliminationRelate where FirmCode='T800' and EliminationRelateName=''"));
+			Assert.Contains("保存成功。", b.Post(create, m + "txtNameC", "销售", m + "showDebtorC", "6001营业收入", m + "txtDebtorC", "6001", m + "showLenderC", "6401营业成本", m + "txtLenderC", "6401", "BtnSave", "保存"));
+			Assert.Contains("名称重复", b.Post(create, m + "txtNameC", "往来", m + "showDebtorC", "6001", m + "txtDebtorC", "6001", m + "showLenderC", "6401", m + "txtLenderC", "6401", "BtnSave", "保存"));
 			string list = "aspx/EliminationRelate/EliminationRelateList.aspx";
 			Assert.Contains("应付账款", b.Get(list));
 			Assert.Contains("相关的科目没有完全启用", Click(b, list, "TableControl", 2, 2));
@@ -174,10 +183,17 @@ namespace HBBB.Tests
 			Assert.Contains("VoucherCode=\"2\"", Soap(b, "GetBottomEliminationVoucherByInstanceAndSort", "sampleID", ids[0], "instanceID", ids[1], "firmCode", "T800", "voucherSort", "A"));
 
 			Assert.Contains("ConsolidateItemCode=\"1122\" ConsolidateItemName=\"应收账款\" LenderMoney=\"100.00\" DebtorMoney=\"0.00\" Direction=\"贷\"", Hidden(b.Get(E + "EliminationVoucherSum.aspx"), "txtXmlData"));
-			Assert.Contains("ItemName=\"合计\" Debtor=\"0\"", Hidden(b.Get(E + "EliminationVoucherSchedule.aspx"), "txtVoucherData"));
+			// ELI-8: a manual voucher's lines join the generated ones' groups, one subtotal per item.
+			Soap(b, "InsertSingleManualEliminationVoucher", "sampleID", ids[0], "voucherList", string.Format(ManualHead, ids[1]), "voucherItemList", string.Format(ManualItems, 5));
+			string schedule = Hidden(b.Get(E + "EliminationVoucherSchedule.aspx"), "txtVoucherData");
+			Assert.Equal("-100 90 55 -55 10", string.Join(" ", Regex.Matches(schedule, "ItemName=\"小计\" Debtor=\"([^\"]*)\"").Cast<Match>().Select(x => x.Groups[1].Value)));
+			Assert.Contains("ItemName=\"合计\" Debtor=\"0\"", schedule);
 			string rules = b.Get(E + "BalanceDealRuleDetail.aspx?ID=" + ids[1] + "&SortID=0&SampleID=" + ids[0]);
 			Assert.Contains("不处理", rules);
-			Assert.Contains("往来", rules);
+			// ELI-10: the relation's name links its reconciliation result.
+			string trade = WebUtility.HtmlDecode(Regex.Match(rules, "href=\"(TradeResultItem.aspx[^\"]*)\">往来<").Groups[1].Value);
+			Assert.Equal("TradeResultItem.aspx?EliminationRelateID=" + ids[2] + "&InstanceID=" + ids[1] + "&SampleID=" + ids[0] + "&Period=2024-03-01", trade);
+			Assert.Contains("<DebtorFirmCode>T802</DebtorFirmCode>", WebUtility.HtmlDecode(b.Get(E + trade)));
 
 			b.Get(page);
 			Assert.Contains("抵销分录提交成功！", b.Post(page, "CBNbwl", "on", "ReturnValue", ids[2] + ",T802,N,T", "TBMobil", "", "TBMail", "", "btnAddToQueue", "提交"));
@@ -190,13 +206,13 @@ namespace HBBB.Tests
 			string[] ids = Seed().Split(',');
 			Browser b = On();
 			Assert.Contains("HasManualVoucher&quot;>F", b.Get(E + "EliminationVoucherManual.aspx"));
-			string head = "<EliminationVoucherData><EliminationVoucher EliminationVoucherID=\"1\" ConsolidateInstanceID=\"" + ids[1] + "\" VoucherCode=\"\" Status=\"T\" Filler=\"u\" FirmCode=\"T800\" FirmName=\"g\"/></EliminationVoucherData>";
-			string items = "<EliminationVoucherItemData><EliminationVoucherItem EliminationVoucherID=\"1\" ConsolidateItemCode=\"6001\" DebtorMoney=\"5\" LenderMoney=\"0\"/>"
-				+ "<EliminationVoucherItem EliminationVoucherID=\"1\" ConsolidateItemCode=\"6401\" DebtorMoney=\"0\" LenderMoney=\"{0}\"/></EliminationVoucherItemData>";
+			string head = string.Format(ManualHead, ids[1]), items = ManualItems;
 			Assert.Contains("借方合计与贷方合计不相等", Soap(b, "InsertSingleManualEliminationVoucher", "sampleID", ids[0], "voucherList", head, "voucherItemList", string.Format(items, 4)));
 			string saved = Soap(b, "InsertSingleManualEliminationVoucher", "sampleID", ids[0], "voucherList", head, "voucherItemList", string.Format(items, 5));
 			string id = Regex.Match(saved, "EliminationVoucherID=\"(\\d+)\"").Groups[1].Value, stamp = Regex.Match(saved, "VoucherTimeStamp=\"(\\d+)\"").Groups[1].Value;
 			Assert.Contains("VoucherCode=\"1\"", saved);
+			// ELI-7: the lines are stored with the names of the sample firm's consolidation items (the page sends codes alone).
+			Assert.Contains("ConsolidateItemCode=\"6401\" ConsolidateItemName=\"营业成本\"", Soap(b, "GetSingleEliminationVoucherBySortCodeAndInstance", "sampleID", ids[0], "instanceID", ids[1], "firmCode", "T800", "voucherSort", "M", "voucherCode", "1"));
 			Assert.Contains("HasManualVoucher&quot;>T", b.Get(E + "EliminationVoucherManual.aspx"));
 			string next = Soap(b, "UpdateSingleManualEliminationVoucherStatus", "sampleID", ids[0], "eliminationVoucherID", id, "status", "F", "voucherTimeStamp", stamp, "connectionString", "");
 			Assert.Matches("^\\d+$", next);

@@ -10,7 +10,7 @@ namespace SELSARO.HBBB.BusinessFacade
 {
 	/// <summary>
 	/// 合并实例的抵销分录（HB_EliminationVoucher、HB_EliminationVoucherItem）：自动生成的（A，EliminationArithmatic）和手工的（M）。
-	/// 手工分录借方合计须等于贷方合计；编码为空或 "0" 时取实例中同类分录的下一个号。汇总和明细只计有效（Status T）的分录。
+	/// 手工分录借方合计须等于贷方合计，分录行的科目名称取样表所属单位的合并科目；编码为空或 "0" 时取实例中同类分录的下一个号。汇总和明细只计有效（Status T）的分录。
 	/// 每次修改都换新的时间戳，带旧时间戳的修改不做。
 	/// </summary>
 	public class EliminationVoucherSystem
@@ -78,10 +78,12 @@ namespace SELSARO.HBBB.BusinessFacade
 			return data.Tables["EliminationVoucherItem"].Select("EliminationVoucherID = " + Convert.ToInt32(voucherID));
 		}
 
-		private static void InsertItems(MySqlTransaction transaction, DataRow[] items, object voucherID)
+		private static void InsertItems(MySqlTransaction transaction, int sampleID, DataRow[] items, object voucherID)
 		{
 			foreach (DataRow item in items)
 			{
+				item["ConsolidateItemName"] = SqlHelper.Scalar(transaction, "select (select ConsolidateItemName from HB_ConsolidateItem where ConsolidateItemCode = @p0 and FirmCode = " +
+					"(select FirmCode from HB_SampleAttrib where SampleAttribID = @p1))", item["ConsolidateItemCode"], sampleID);
 				SqlHelper.Execute(transaction, "insert into HB_EliminationVoucherItem (EliminationVoucherID, VoucherSummary, ConsolidateItemCode, ConsolidateItemName, DebtorMoney, LenderMoney) " +
 					"values (@p0, @p1, @p2, @p3, @p4, @p5)", voucherID, item["VoucherSummary"], item["ConsolidateItemCode"], item["ConsolidateItemName"],
 					VoucherTemplateSystem.Money(item["DebtorMoney"]), VoucherTemplateSystem.Money(item["LenderMoney"]));
@@ -124,7 +126,7 @@ namespace SELSARO.HBBB.BusinessFacade
 						"Filler, FirmCode, FirmName, VoucherTimeStamp) values (@p0, @p1, @p2, 'M', 0, @p3, @p4, @p5, @p6, @p7, @p8)", sampleID, row["ConsolidateInstanceID"], code,
 						row["Status"], row["DateFill"], row["Filler"], row["FirmCode"], row["FirmName"], row["VoucherTimeStamp"]);
 					int id = Convert.ToInt32(SqlHelper.Scalar(transaction, "select last_insert_id()"));
-					InsertItems(transaction, items[i], id);
+					InsertItems(transaction, sampleID, items[i], id);
 					foreach (DataRow item in items[i])
 					{
 						item["EliminationVoucherID"] = id;
@@ -160,7 +162,7 @@ namespace SELSARO.HBBB.BusinessFacade
 					return false;
 				}
 				SqlHelper.Execute(transaction, "delete from HB_EliminationVoucherItem where EliminationVoucherID = @p0", row["EliminationVoucherID"]);
-				InsertItems(transaction, items, row["EliminationVoucherID"]);
+				InsertItems(transaction, sampleID, items, row["EliminationVoucherID"]);
 				return true;
 			});
 			if (!done)

@@ -22,6 +22,7 @@ namespace SELSARO.HBBB.Web.aspx.EliminationVoucher
 	{
 		protected TableCtlNoNavi BalanceDealRuleList;
 		protected Label Label1;
+		private HyperLinkDataColumnTemplate relateLink;
 		#region Resource
 		private ResourceManager resMgr = HBBBResources.HBBBRes().HBBBResMgr;
 		#endregion
@@ -39,6 +40,9 @@ namespace SELSARO.HBBB.Web.aspx.EliminationVoucher
 				string ConsolidateFirmCode=GetSessionStringValue(SESSION_FIRMCODE);
 				BalanceDealRuleSystem dealRuleSys = new BalanceDealRuleSystem(GetSessionStringValue(SESSION_ACCCONNSTR));
 				BalanceDealRuleData dealRuleData = dealRuleSys.GetBalanceDealRuleDataBySampleAndInstanceID(SampleID,InstanceID,ConsolidateFirmCode);
+				string period = HBBBString.ToString(new ConsolidateInstanceSystem(GetSessionStringValue(SESSION_ACCCONNSTR)).GetConsolidateInstanceByID(ConsolidateFirmCode,
+					Request.QueryString["ID"]).Tables[ConsolidateInstanceData.CONSOLIDATEINSTANCE].Rows[0]["During"]);
+				relateLink.AppendArgument = "InstanceID=" + InstanceID + "&SampleID=" + SampleID + "&Period=" + period;
 				BalanceDealRuleList.DataSource = dealRuleData;
 				BalanceDealRuleList.DataMember = "BalanceDealRule";
 				BalanceDealRuleList.DataBind();
@@ -59,8 +63,11 @@ namespace SELSARO.HBBB.Web.aspx.EliminationVoucher
 			TemplateColumn tc=BalanceDealRuleList.AddDataColumn("");
 			tc.Visible = false;
 			((DataColumnTemplate)tc.ItemTemplate).BindColumnCaption = "RuleID";
-			tc = BalanceDealRuleList.AddDataColumn(resMgr.GetString("Content.EliminationRelateName"));
-			((DataColumnTemplate)tc.ItemTemplate).BindColumnCaption = "EliminationRelateName";
+			// The relation's name links its reconciliation result (TradeResultItem); Page_Load appends the instance, sample and period.
+			tc = BalanceDealRuleList.AddHyperLinkDataColumn(resMgr.GetString("Content.EliminationRelateName"), "../../aspx/EliminationVoucher/TradeResultItem.aspx");
+			relateLink = (HyperLinkDataColumnTemplate)tc.ItemTemplate;
+			relateLink.BindColumnCaption = "EliminationRelateName";
+			relateLink.IdentityColumnCaption = "EliminationRelateID";
 			tc = BalanceDealRuleList.AddDataColumn(resMgr.GetString("Content.PriorityFirm"));
 			((DataColumnTemplate)tc.ItemTemplate).BindColumnCaption = "PriorityFirmName";
 			string[] arr1 = new string[]

@@ -19,11 +19,14 @@ function HbbbItemRef(show, hidden) {
 }
 </script>
 <table cellspacing="0" cellpadding="4" border="0" style="font-size:9pt;">
-	<tr><td align="right"><asp:Label id="lblTradeName" runat="server">抵销关系名称：</asp:Label></td><td><asp:TextBox id="txtNameC" runat="server" Columns="40" MaxLength="50"></asp:TextBox></td></tr>
+	<tr><td align="right"><asp:Label id="lblTradeName" runat="server">抵销关系名称：</asp:Label></td><td><asp:TextBox id="txtNameC" runat="server" Columns="40" MaxLength="50"></asp:TextBox>
+		<asp:RequiredFieldValidator id="reqNameC" runat="server" ControlToValidate="txtNameC" Display="Dynamic" ErrorMessage="请输入抵销关系名称。">*</asp:RequiredFieldValidator></td></tr>
 	<tr><td align="right"><asp:Label id="lblDebtorItem" runat="server">借方科目：</asp:Label></td><td><asp:TextBox id="showDebtorC" runat="server" Columns="30" ReadOnly="True"></asp:TextBox>
-		<input id="txtDebtorC" type="hidden" runat="server"><input id="btnRef1" type="button" value="参照" runat="server" onclick="HbbbItemRef('EliminationRelateModule_showDebtorC','EliminationRelateModule_txtDebtorC')"></td></tr>
+		<input id="txtDebtorC" type="hidden" runat="server"><input id="btnRef1" type="button" value="参照" runat="server" onclick="HbbbItemRef('EliminationRelateModule_showDebtorC','EliminationRelateModule_txtDebtorC')">
+		<asp:RequiredFieldValidator id="reqDebtorC" runat="server" ControlToValidate="showDebtorC" Display="Dynamic" ErrorMessage="请选择借方科目。">*</asp:RequiredFieldValidator></td></tr>
 	<tr><td align="right"><asp:Label id="lblLenderItem" runat="server">贷方科目：</asp:Label></td><td><asp:TextBox id="showLenderC" runat="server" Columns="30" ReadOnly="True"></asp:TextBox>
-		<input id="txtLenderC" type="hidden" runat="server"><input id="btnRef2" type="button" value="参照" runat="server" onclick="HbbbItemRef('EliminationRelateModule_showLenderC','EliminationRelateModule_txtLenderC')"></td></tr>
+		<input id="txtLenderC" type="hidden" runat="server"><input id="btnRef2" type="button" value="参照" runat="server" onclick="HbbbItemRef('EliminationRelateModule_showLenderC','EliminationRelateModule_txtLenderC')">
+		<asp:RequiredFieldValidator id="reqLenderC" runat="server" ControlToValidate="showLenderC" Display="Dynamic" ErrorMessage="请选择贷方科目。">*</asp:RequiredFieldValidator></td></tr>
 </table>
 <table id="Table2" cellspacing="0" cellpadding="4" border="0" style="font-size:9pt;" runat="server">
 	<tr><td align="right"><asp:Label id="lblRateName" runat="server">替代关系名称：</asp:Label></td><td><asp:TextBox id="txtNameR" runat="server" Columns="40" MaxLength="50"></asp:TextBox></td></tr>
