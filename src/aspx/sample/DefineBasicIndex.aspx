@@ -1,0 +1,1 @@
+../Sample/DefineBasicIndex.aspx
