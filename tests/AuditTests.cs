@@ -1,7 +1,5 @@
 using System;
 using System.Net;
-using System.Net.Http;
-using System.Text;
 using System.Text.RegularExpressions;
 using SELSARO.HBBB.BusinessFacade;
 using Xunit;
@@ -29,24 +27,11 @@ namespace HBBB.Tests
 			return browser;
 		}
 
-		private static string Soap(Browser browser, string service, string method, params string[] args)
-		{
-			StringBuilder body = new StringBuilder();
-			for (int i = 0; i < args.Length; i += 2)
-			{
-				body.Append("<" + args[i] + ">" + WebUtility.HtmlEncode(args[i + 1]) + "</" + args[i] + ">");
-			}
-			StringContent content = new StringContent("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><"
-				+ method + " xmlns=\"http://tempuri.org/\">" + body + "</" + method + "></soap:Body></soap:Envelope>", Encoding.UTF8, "text/xml");
-			content.Headers.Add("SOAPAction", "\"http://tempuri.org/" + method + "\"");
-			string reply = browser.Client.PostAsync(browser.BaseUrl + "service/" + service + ".asmx", content).Result.Content.ReadAsStringAsync().Result;
-			return WebUtility.HtmlDecode(Regex.Match(reply, "<" + method + "Result>(.*?)</" + method + "Result>", RegexOptions.Singleline).Groups[1].Value);
-		}
 
 		/// <summary>Creates an audit formula through the service; returns its reply.</summary>
 		private static string Define(Browser owner, string id, string condition, string level)
 		{
-			return Soap(owner, "DefineAuditFormula", "UpdateDefineAuditData", "auditDataXml", string.Format(Formula, "", id, WebUtility.HtmlEncode(condition), level), "state", "c");
+			return owner.Soap("DefineAuditFormula", "UpdateDefineAuditData", "auditDataXml", string.Format(Formula, "", id, WebUtility.HtmlEncode(condition), level), "state", "c");
 		}
 
 		/// <summary>
@@ -70,7 +55,7 @@ namespace HBBB.Tests
 		/// <summary>The firm saves its March report (收入, 成本, 利润); returns the surface number.</summary>
 		private string Report(string firmCode, string id, int income, int cost, int profit)
 		{
-			Soap(On(firmCode), "ReportService", "UpdateSampleData", "xmlDataSet", "<NewDataSet>" + Cell(id, "C5", income) + Cell(id, "C6", cost) + Cell(id, "C7", profit) + "</NewDataSet>",
+			On(firmCode).Soap("ReportService", "UpdateSampleData", "xmlDataSet", "<NewDataSet>" + Cell(id, "C5", income) + Cell(id, "C6", cost) + Cell(id, "C7", profit) + "</NewDataSet>",
 				"incidentXml", "", "reportNote", "", "consolidateString", firmCode + ",2024-03-01,0,U", "strConnString", "", "reportFirmName", "");
 			return Browser.Sql("select SurfaceID from HB_Report where SampleID=" + id + " and ReportFirmCode='" + firmCode + "'");
 		}
@@ -108,8 +93,8 @@ namespace HBBB.Tests
 			Assert.Contains("value=\"利润=收入-成本\"", form);
 			Assert.Contains("Stamp>" + stamp + "&lt;/Stamp>", form);
 			string changed = string.Format(Formula, "<FormulaID>" + formula + "</FormulaID><Stamp>" + stamp + "</Stamp>", id, "利润&gt;=0", "1");
-			Assert.Matches("^" + formula + ",[0-9]+$", Soap(owner, "DefineAuditFormula", "UpdateDefineAuditData", "auditDataXml", changed, "state", "u"));
-			Assert.Contains("已被其他用户修改", Soap(owner, "DefineAuditFormula", "UpdateDefineAuditData", "auditDataXml", changed, "state", "u"));
+			Assert.Matches("^" + formula + ",[0-9]+$", owner.Soap("DefineAuditFormula", "UpdateDefineAuditData", "auditDataXml", changed, "state", "u"));
+			Assert.Contains("已被其他用户修改", owner.Soap("DefineAuditFormula", "UpdateDefineAuditData", "auditDataXml", changed, "state", "u"));
 
 			owner.Get("aspx/Audit/AuditFormulaList.aspx");
 			Browser.Sql("update HB_AuditFormula set Stamp='old' where FormulaID=" + formula);

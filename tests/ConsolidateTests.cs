@@ -1,7 +1,5 @@
 using System;
 using System.Net;
-using System.Net.Http;
-using System.Text;
 using System.Text.RegularExpressions;
 using SELSARO.HBBB.Common.Data;
 using SELSARO.HBBB.GenerateEliminationItem;
@@ -259,16 +257,7 @@ namespace HBBB.Tests
 
 		private static string Soap(Browser b, params string[] args)
 		{
-			StringBuilder body = new StringBuilder();
-			for (int i = 0; i < args.Length; i += 2)
-			{
-				body.Append("<" + args[i] + ">" + WebUtility.HtmlEncode(args[i + 1]) + "</" + args[i] + ">");
-			}
-			StringContent content = new StringContent("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
-				+ "<UpDateConsolidateReportData xmlns=\"http://tempuri.org/\">" + body + "</UpDateConsolidateReportData></soap:Body></soap:Envelope>", Encoding.UTF8, "text/xml");
-			content.Headers.Add("SOAPAction", "\"http://tempuri.org/UpDateConsolidateReportData\"");
-			string reply = b.Client.PostAsync(b.BaseUrl + "service/ConsolidateReportService.asmx", content).Result.Content.ReadAsStringAsync().Result;
-			return Regex.Match(reply, "<UpDateConsolidateReportDataResult>(.*?)</UpDateConsolidateReportDataResult>").Groups[1].Value;
+			return b.Soap("ConsolidateReportService", "UpDateConsolidateReportData", args);
 		}
 	}
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Net;
-using System.Net.Http;
-using System.Text;
 using System.Text.RegularExpressions;
 using SELSARO.HBBB.BusinessFacade;
 using Xunit;
@@ -67,17 +65,7 @@ namespace HBBB.Tests
 		/// <summary>Calls a method of EliminationVoucherService in the browser's session and returns its result text.</summary>
 		private static string Soap(Browser b, string method, params string[] args)
 		{
-			StringBuilder body = new StringBuilder("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><" + method + " xmlns=\"http://tempuri.org/\">");
-			for (int i = 0; i < args.Length; i += 2)
-			{
-				body.Append("<" + args[i] + ">" + WebUtility.HtmlEncode(args[i + 1]) + "</" + args[i] + ">");
-			}
-			body.Append("</" + method + "></soap:Body></soap:Envelope>");
-			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, b.BaseUrl + "service/EliminationVoucherService.asmx");
-			request.Content = new StringContent(body.ToString(), Encoding.UTF8, "text/xml");
-			request.Headers.Add("SOAPAction", "\"http://tempuri.org/" + method + "\"");
-			Match m = Regex.Match(b.Client.SendAsync(request).Result.Content.ReadAsStringAsync().Result, "<" + method + "Result>(.*)</" + method + "Result>", RegexOptions.Singleline);
-			return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : "";
+			return b.Soap("EliminationVoucherService", method, args);
 		}
 
 		private static string Hidden(string html, string id)

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Net;
-using System.Net.Http;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -66,17 +64,7 @@ namespace HBBB.Tests
 
 		private static string Soap(Browser browser, string method, params string[] args)
 		{
-			StringBuilder body = new StringBuilder();
-			for (int i = 0; i < args.Length; i += 2)
-			{
-				body.Append("<" + args[i] + ">" + WebUtility.HtmlEncode(args[i + 1]) + "</" + args[i] + ">");
-			}
-			StringContent content = new StringContent("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><"
-				+ method + " xmlns=\"http://tempuri.org/\">" + body + "</" + method + "></soap:Body></soap:Envelope>", Encoding.UTF8, "text/xml");
-			content.Headers.Add("SOAPAction", "\"http://tempuri.org/" + method + "\"");
-			string reply = browser.Client.PostAsync(browser.BaseUrl + "service/ReportService.asmx", content).Result.Content.ReadAsStringAsync().Result;
-			Assert.DoesNotContain("soap:Fault", reply);
-			return WebUtility.HtmlDecode(Regex.Match(reply, "<" + method + "Result>(.*?)</" + method + "Result>", RegexOptions.Singleline).Groups[1].Value);
+			return browser.Soap("ReportService", method, args);
 		}
 
 		/// <summary>The firm saves its March report of the sample through ReportService.</summary>

@@ -1,7 +1,5 @@
 using System;
 using System.Net;
-using System.Net.Http;
-using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using SELSARO.HBBB.BusinessFacade;
@@ -69,20 +67,6 @@ namespace HBBB.Tests
 			return WebUtility.HtmlDecode(Regex.Match(html, "Key=&quot;" + key + "&quot;>(.*?)&lt;").Groups[1].Value);
 		}
 
-		/// <summary>Calls a method of ReportService by SOAP in the browser's session, as the pages' script does; returns its result.</summary>
-		private static string Soap(Browser b, string method, params string[] args)
-		{
-			StringBuilder body = new StringBuilder();
-			for (int i = 0; i < args.Length; i += 2)
-			{
-				body.Append("<" + args[i] + ">" + WebUtility.HtmlEncode(args[i + 1]) + "</" + args[i] + ">");
-			}
-			StringContent content = new StringContent("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><"
-				+ method + " xmlns=\"http://tempuri.org/\">" + body + "</" + method + "></soap:Body></soap:Envelope>", Encoding.UTF8, "text/xml");
-			content.Headers.Add("SOAPAction", "\"http://tempuri.org/" + method + "\"");
-			string reply = b.Client.PostAsync(b.BaseUrl + "service/ReportService.asmx", content).Result.Content.ReadAsStringAsync().Result;
-			return WebUtility.HtmlDecode(Regex.Match(reply, "<" + method + "Result>(.*?)</" + method + "Result>", RegexOptions.Singleline).Groups[1].Value);
-		}
 
 		[Fact]
 		public void TheConsolidationSumsTheFirmsLessEliminationsAndIsQueriedDraftedAndChecked()
@@ -109,7 +93,7 @@ namespace HBBB.Tests
 				string frame = Regex.Match(b.Get(C + Regex.Match(query, "window.open\\(\"(ConsolidateResult.aspx[^\"]*)").Groups[1].Value), "src=\"(CellForm.aspx[^\"]*)").Groups[1].Value;
 				string cellForm = b.Get(C + WebUtility.HtmlDecode(frame));
 				Assert.Equal(style[1] + ids[2], Assistant(cellForm, "Version"));
-				Assert.Equal(style[2], Value(Soap(b, "GetConsolidateString", "period", Assistant(cellForm, "Period"), "sampleID", Assistant(cellForm, "SampleID"),
+				Assert.Equal(style[2], Value(b.Soap("ReportService", "GetConsolidateString", "period", Assistant(cellForm, "Period"), "sampleID", Assistant(cellForm, "SampleID"),
 					"sheetIDString", Assistant(cellForm, "SheetID"), "aliaString", Assistant(cellForm, "Alias"), "version", Assistant(cellForm, "Version"), "strConnString", ""), "C5"));
 			}
 			Assert.Contains("DraftRpt.aspx?UserCode=demo&amp;Type=Complete", b.Get(C + "DraftQuery.aspx"));
@@ -194,7 +178,7 @@ namespace HBBB.Tests
 			string total = b.Get("aspx/Total/QueryTotal.aspx?SampleID=" + ids[0] + "&TotalSortID=" + id + "&SampleType=M&SelectSheet=BS:" + sheet + "&Period=" + period);
 			Assert.Equal("2024年04月", Assistant(total, "ChinesePeriod"));
 			Assert.Equal("", Assistant(total, "CancelFirmList"));
-			Assert.Equal("130", Value(Soap(b, "GetTotalString", "totalSortID", Assistant(total, "TotalSortID"), "period", Assistant(total, "Period")), "C5"));
+			Assert.Equal("130", Value(b.Soap("ReportService", "GetTotalString", "totalSortID", Assistant(total, "TotalSortID"), "period", Assistant(total, "Period")), "C5"));
 			Browser.Sql("insert into HB_BasicIndex (SampleID, SheetID, BasicIndexName, BasicIndexCellCoor, BasicIndexAlias) values (" + ids[0] + "," + sheet + ",'应收','C5','应收账款')");
 			string expand = b.Get("aspx/Total/QueryExpandTotal.aspx?SampleID=" + ids[0] + "&TotalSortID=" + id + "&SampleType=M&SelectSheet=BS:" + sheet + "&Period=" + period);
 			Assert.Contains("IndexValue=&quot;30", expand);

@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -52,23 +51,6 @@ namespace HBBB.Tests
 			return browser.Post(page, name + ".x", "1", name + ".y", "1");
 		}
 
-		/// <summary>Calls a web service method by SOAP with the browser's session; null for a null reply.</summary>
-		private static string Soap(Browser browser, string service, string method, params string[] args)
-		{
-			StringBuilder body = new StringBuilder();
-			for (int i = 0; i < args.Length; i += 2)
-			{
-				body.Append("<" + args[i] + ">" + WebUtility.HtmlEncode(args[i + 1]) + "</" + args[i] + ">");
-			}
-			string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><"
-				+ method + " xmlns=\"http://tempuri.org/\">" + body + "</" + method + "></soap:Body></soap:Envelope>";
-			StringContent content = new StringContent(envelope, Encoding.UTF8, "text/xml");
-			content.Headers.Add("SOAPAction", "\"http://tempuri.org/" + method + "\"");
-			string reply = browser.Client.PostAsync(browser.BaseUrl + "service/" + service + ".asmx", content).Result.Content.ReadAsStringAsync().Result;
-			Match result = Regex.Match(reply, "<" + method + "Result>(.*?)</" + method + "Result>", RegexOptions.Singleline);
-			Assert.DoesNotContain("soap:Fault", reply);
-			return result.Success ? WebUtility.HtmlDecode(result.Groups[1].Value) : null;
-		}
 
 		private static string Hidden(string html, string name)
 		{
@@ -87,8 +69,8 @@ namespace HBBB.Tests
 		/// <summary>Saves a sheet, two aliases and a formula of a sample through SampleAttribService; returns the new stamp.</summary>
 		private static string SaveFormat(Browser browser, string id, string cell, string stamp = null)
 		{
-			stamp = stamp ?? Soap(browser, "SampleAttribService", "GetSampleEditData", "sampleAttribID", id, "connectionString", "").Split(new string[] { "TimeStamp" }, StringSplitOptions.None)[1];
-			return Soap(browser, "SampleAttribService", "UpdateSampleEditDataByList", "sampleID", id, "xmlData", Convert.ToBase64String(Encoding.UTF8.GetBytes(cell)),
+			stamp = stamp ?? browser.Soap("SampleAttribService", "GetSampleEditData", "sampleAttribID", id, "connectionString", "").Split(new string[] { "TimeStamp" }, StringSplitOptions.None)[1];
+			return browser.Soap("SampleAttribService", "UpdateSampleEditDataByList", "sampleID", id, "xmlData", Convert.ToBase64String(Encoding.UTF8.GetBytes(cell)),
 				"timeStamp", stamp, "sheetList", "<SheetAttribData><SheetAttrib SheetAttribID=\"\" SName=\"利润表\" SOrder=\"1\" Symbol=\"H\" CaleOrder=\"1\"/></SheetAttribData>",
 				"aliasList", "<AliasData><Alias SName=\"收入\" CellCoor=\"C5\" SType=\"D\"/><Alias SName=\"成本\" CellCoor=\"C6\" SType=\"D\"/></AliasData>",
 				"formulaList", "<SampleFormulaData><SampleFormula FType=\"A\" Content=\"成本=收入*0.6\"/></SampleFormulaData>");
@@ -153,17 +135,17 @@ namespace HBBB.Tests
 			string first = Sample(id, "SampleAttribStamp");
 			string stamp = SaveFormat(browser, id, "cell file", first);
 			Assert.Equal(stamp, Sample(id, "SampleAttribStamp"));
-			string loaded = Soap(browser, "SampleAttribService", "GetSampleEditData", "sampleAttribID", id, "connectionString", "");
+			string loaded = browser.Soap("SampleAttribService", "GetSampleEditData", "sampleAttribID", id, "connectionString", "");
 			Assert.Contains("SName=\"利润表\" SOrder=\"1\" Symbol=\"H\"", loaded);
 			Assert.EndsWith("|" + Convert.ToBase64String(Encoding.UTF8.GetBytes("cell file")) + "TimeStamp" + stamp, loaded);
 			Assert.Equal("A\t成本=收入*0.6", Browser.Sql("select FType, Content from HB_SampleFormula where SampleAttribID=" + id));
 
 			// A save with the old stamp changes nothing; the cell alone saves with the new one.
 			Assert.Null(SaveFormat(browser, id, "other", first));
-			string cellStamp = Soap(browser, "SampleAttribService", "UpdateSampleCellByCellDataAndTimeStamp", "sampleID", id,
+			string cellStamp = browser.Soap("SampleAttribService", "UpdateSampleCellByCellDataAndTimeStamp", "sampleID", id,
 				"xmlData", Convert.ToBase64String(Encoding.UTF8.GetBytes("cell two")), "timeStamp", stamp);
 			Assert.Equal(Convert.ToBase64String(Encoding.UTF8.GetBytes("cell two")) + "TimeStamp" + cellStamp,
-				Soap(browser, "SampleAttribService", "GetSampleCellAndTimeStampData", "sampleAttribID", id));
+				browser.Soap("SampleAttribService", "GetSampleCellAndTimeStampData", "sampleAttribID", id));
 		}
 
 		[Fact]
@@ -172,8 +154,8 @@ namespace HBBB.Tests
 			Browser browser = OnNewFirm("S09");
 			AddSample(browser, "利润表", "Y");
 			string id = Id("S09", "利润表");
-			Soap(browser, "SampleAttribService", "GetCellFormatXmlString", "sampleAttribID", id);
-			Assert.EndsWith("TimeStamp" + Sample(id, "SampleAttribStamp"), Soap(browser, "SampleAttribService", "GetSampleEditData", "sampleAttribID", id, "connectionString", ""));
+			browser.Soap("SampleAttribService", "GetCellFormatXmlString", "sampleAttribID", id);
+			Assert.EndsWith("TimeStamp" + Sample(id, "SampleAttribStamp"), browser.Soap("SampleAttribService", "GetSampleEditData", "sampleAttribID", id, "connectionString", ""));
 			browser.Get("aspx/Sample/SampleAttribList.aspx");
 			Click(browser, "aspx/Sample/SampleAttribList.aspx", "SampleAttribTable", 1, 3);
 			browser.Get("aspx/OffLineClient/ExportFile.aspx");
@@ -220,11 +202,11 @@ namespace HBBB.Tests
 			// SAM-4: the draft is saved and handed back; the editor page gets it with the sheet and the aliases.
 			string draft = "<DraftDefineData><DraftDefine DraftDefineID=\"\" DraftItemName=\"收入\" AliasName=\"收入\" SName=\"利润表\" CellCoor=\"C5\" ShowType=\"Y\""
 				+ " ColidateItemCode=\"6001\" ColidateItemName=\"营业收入\" ColidateDirection=\"D\" IsFormulaCell=\"N\"/></DraftDefineData>";
-			Assert.Equal("true", Soap(browser, "DefineDraftService", "UpdateSampleDefineDraftAndInvestFetchData", "sampleID", id, "defineDraftList", draft,
+			Assert.Equal("true", browser.Soap("DefineDraftService", "UpdateSampleDefineDraftAndInvestFetchData", "sampleID", id, "defineDraftList", draft,
 				"investFetchList", "<InvestFetchData><InvestFetch ItemID=\"\" SampleID=\"" + id + "\" ConsolidateItemCode=\"1511\" AliasName=\"收入\" CellCoor=\"C5\" Type=\"I\"/></InvestFetchData>"));
-			Assert.StartsWith("<DraftDefineData><DraftDefine DraftDefineID=", Soap(browser, "DefineDraftService", "GetSampleDefinedDraftDataBySampleID", "sampleID", id));
+			Assert.StartsWith("<DraftDefineData><DraftDefine DraftDefineID=", browser.Soap("DefineDraftService", "GetSampleDefinedDraftDataBySampleID", "sampleID", id));
 			Assert.Contains("DraftItemName=\"收入\" AliasName=\"收入\" SName=\"利润表\" CellCoor=\"C5\" ShowType=\"Y\" ColidateItemCode=\"6001\"",
-				Soap(browser, "DefineDraftService", "GetSampleDefinedDraftDataBySampleID", "sampleID", id));
+				browser.Soap("DefineDraftService", "GetSampleDefinedDraftDataBySampleID", "sampleID", id));
 			string page = browser.Get("aspx/Sample/DefineSampleDraft.aspx?SampleAttribID=" + id + "&SampleName=x&SampleGUID=" + guid);
 			Assert.Contains("<DraftDefine DraftItemName=\"收入\" CellCoor=\"C5\" ShowType=\"1\" ColidateItem=\"6001 营业收入\" ColidateDirection=\"贷\" />", Hidden(page, "txtXmlData"));
 			Assert.Equal("C6&", Hidden(page, "txtFormulaList"));
@@ -232,14 +214,14 @@ namespace HBBB.Tests
 			browser.Get("ClearSampleLock.aspx?FuncCode=DefineSampleDraft&FuncData=" + guid);
 
 			// SAM-5: a basic index.
-			Assert.Equal("true", Soap(browser, "SampleAttribService", "UpdateSampleDefinedIndexData", "sampleID", id, "operateType", "Basic",
+			Assert.Equal("true", browser.Soap("SampleAttribService", "UpdateSampleDefinedIndexData", "sampleID", id, "operateType", "Basic",
 				"definedIndexList", "<BasicIndexData><BasicIndex SheetID=\"1\" BasicIndexName=\"营业收入\" BasicIndexCellCoor=\"C5\" BasicIndexAlias=\"收入\"/></BasicIndexData>"));
 			page = browser.Get("aspx/Sample/DefineBasicIndex.aspx?SampleID=" + id + "&SampleName=x&SampleGUID=" + guid);
 			Assert.Contains("BasicIndexName=\"营业收入\" BasicIndexCellCoor=\"C5\" BasicIndexAlias=\"收入\"", Hidden(page, "txtIndexData"));
 			browser.Get("ClearSampleLock.aspx?FuncCode=DefineBasicIndex&FuncData=" + guid);
 
 			// SAM-7: the formulas, with their type worked out on saving.
-			Assert.Equal("true", Soap(browser, "SampleAttribService", "UpdateSampleFormula", "sampleID", id,
+			Assert.Equal("true", browser.Soap("SampleAttribService", "UpdateSampleFormula", "sampleID", id,
 				"xmlFormulaStr", "<SampleFormulaData><SampleFormula><Content>收入=成本+利润</Content></SampleFormula></SampleFormulaData>"));
 			page = browser.Get("aspx/DefineFormula/DefineFormula.aspx?SampleID=" + id + "&SampleGUID=" + guid);
 			Assert.Contains("<FType>A</FType>", Hidden(page, "txtFormulaData"));
@@ -286,12 +268,12 @@ namespace HBBB.Tests
 			string rename = WebUtility.HtmlDecode(Regex.Match(list, "window.open\\(&#39;(AddSampleTemplate.aspx\\?TemplateID=" + id + "[^,]*)&#39;,").Groups[1].Value);
 			browser.Get("aspx/SampleTemplate/" + rename);
 			Assert.Contains("保存成功。", browser.Post(browser.Url, "txtName", "模板二", "BtnSave", "保存"));
-			string stamp = Soap(browser, "SampleAttribService", "GetSampleTemplateCellFormatXmlString", "sampleTemplateID", id).Split('&')[1];
+			string stamp = browser.Soap("SampleAttribService", "GetSampleTemplateCellFormatXmlString", "sampleTemplateID", id).Split('&')[1];
 			string cell = Convert.ToBase64String(Encoding.UTF8.GetBytes("template cells"));
-			string newStamp = Soap(browser, "SampleAttribService", "UpdateSampleTemplateCellContent", "sampleTemplateID", id, "cellContent", cell, "templateStamp", stamp);
-			Assert.Equal(cell + "&" + newStamp, Soap(browser, "SampleAttribService", "GetSampleTemplateCellFormatXmlString", "sampleTemplateID", id));
-			Assert.StartsWith("Exception&", Soap(browser, "SampleAttribService", "UpdateSampleTemplateCellContent", "sampleTemplateID", id, "cellContent", cell, "templateStamp", stamp));
-			Assert.Equal("true", Soap(browser, "SampleAttribService", "InsertSampleTemplateData", "tName", "另存", "cellContent", cell, "firmCode", "S07"));
+			string newStamp = browser.Soap("SampleAttribService", "UpdateSampleTemplateCellContent", "sampleTemplateID", id, "cellContent", cell, "templateStamp", stamp);
+			Assert.Equal(cell + "&" + newStamp, browser.Soap("SampleAttribService", "GetSampleTemplateCellFormatXmlString", "sampleTemplateID", id));
+			Assert.StartsWith("Exception&", browser.Soap("SampleAttribService", "UpdateSampleTemplateCellContent", "sampleTemplateID", id, "cellContent", cell, "templateStamp", stamp));
+			Assert.Equal("true", browser.Soap("SampleAttribService", "InsertSampleTemplateData", "tName", "另存", "cellContent", cell, "firmCode", "S07"));
 
 			// The picker leaves out the given template and hands back the chosen one.
 			string picker = browser.Get("aspx/SampleTemplate/SelectSampleTemplate.aspx?TemplateID=" + id);

@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -114,6 +115,24 @@ namespace HBBB.Tests
 			Url = response.RequestMessage.RequestUri.ToString();
 			Html = response.Content.ReadAsStringAsync().Result;
 			return Html;
+		}
+
+		/// <summary>Calls a method of service/&lt;service&gt;.asmx by SOAP in this browser's session, as the pages' script does;
+		/// the reply must be no fault. Returns the method's result text, null when the reply has none.</summary>
+		public string Soap(string service, string method, params string[] args)
+		{
+			StringBuilder body = new StringBuilder();
+			for (int i = 0; i < args.Length; i += 2)
+			{
+				body.Append("<" + args[i] + ">" + WebUtility.HtmlEncode(args[i + 1]) + "</" + args[i] + ">");
+			}
+			StringContent content = new StringContent("<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><"
+				+ method + " xmlns=\"http://tempuri.org/\">" + body + "</" + method + "></soap:Body></soap:Envelope>", Encoding.UTF8, "text/xml");
+			content.Headers.Add("SOAPAction", "\"http://tempuri.org/" + method + "\"");
+			string reply = client.PostAsync(baseUrl + "service/" + service + ".asmx", content).Result.Content.ReadAsStringAsync().Result;
+			Assert.DoesNotContain("soap:Fault", reply);
+			Match result = Regex.Match(reply, "<" + method + "Result>(.*?)</" + method + "Result>", RegexOptions.Singleline);
+			return result.Success ? WebUtility.HtmlDecode(result.Groups[1].Value) : null;
 		}
 
 		/// <summary>Signs in through the login page with the values the start script prints.</summary>
