@@ -582,19 +582,29 @@ function HbbbPickRemoveAll(id) {
 	HbbbPickRemove(id, true);
 }
 
-// 调 service/ReportService.asmx 的方法 method（参数 args：名称→值），把它给的单元数据（表 CellData）画成表格（单元、名称、数值）放进 areaId
-function HbbbReportCells(areaId, method, args) {
-	var text = function (s) { return String(s == null ? '' : s).replace(/&/g, '&amp;').replace(/</g, '&lt;').replace(/>/g, '&gt;'); };
+// 文字在 HTML/XML 中的写法（元素内容和带引号的属性值）
+function HbbbHtml(text) {
+	return String(text == null ? '' : text).replace(/&/g, '&amp;').replace(/</g, '&lt;').replace(/>/g, '&gt;').replace(/"/g, '&quot;');
+}
+
+// 以 SOAP 调 service/<service>.asmx 的方法 method（参数 args：名称→值），返回结果文字（null 为没有结果）
+function HbbbService(service, method, args) {
 	var body = '<?xml version="1.0" encoding="utf-8"?><soap:Envelope xmlns:soap="http://schemas.xmlsoap.org/soap/envelope/"><soap:Body><' + method + ' xmlns="http://tempuri.org/">';
-	for (var key in args) { body += '<' + key + '>' + text(args[key]) + '</' + key + '>'; }
+	for (var key in args) { body += '<' + key + '>' + HbbbHtml(args[key]) + '</' + key + '>'; }
 	var req = new XMLHttpRequest();
-	req.open('POST', '../../service/ReportService.asmx', false);
+	req.open('POST', HbbbScriptBase + '../service/' + service + '.asmx', false);
 	req.setRequestHeader('Content-Type', 'text/xml; charset=utf-8');
 	req.setRequestHeader('SOAPAction', '"http://tempuri.org/' + method + '"');
 	req.send(body + '</' + method + '></soap:Body></soap:Envelope>');
 	var node = req.responseXML ? req.responseXML.getElementsByTagName(method + 'Result')[0] : null;
-	var cells = node ? new DOMParser().parseFromString(node.textContent, 'text/xml').getElementsByTagName('CellData') : [];
-	var item = function (cell, name) { var n = cell.getElementsByTagName(name)[0]; return '<td>' + (n ? text(n.textContent) : '') + '</td>'; };
+	return node ? node.textContent : null;
+}
+
+// 调 service/ReportService.asmx 的方法 method（参数 args：名称→值），把它给的单元数据（表 CellData）画成表格（单元、名称、数值）放进 areaId
+function HbbbReportCells(areaId, method, args) {
+	var result = HbbbService('ReportService', method, args);
+	var cells = result ? new DOMParser().parseFromString(result, 'text/xml').getElementsByTagName('CellData') : [];
+	var item = function (cell, name) { var n = cell.getElementsByTagName(name)[0]; return '<td>' + (n ? HbbbHtml(n.textContent) : '') + '</td>'; };
 	var html = '<table border="1" cellspacing="0" cellpadding="2"><tr><td>单元</td><td>名称</td><td>数值</td></tr>';
 	for (var i = 0; i < cells.length; i++) { html += '<tr>' + item(cells[i], 'CellCoor') + item(cells[i], 'SName') + item(cells[i], 'Value') + '</tr>'; }
 	document.getElementById(areaId).innerHTML = html + '</table>';

@@ -158,7 +158,3 @@ function SearchesDraw() {
 function SearchesNumber(v) {
 	return isNaN(v) ? '' : (Math.round(v * 10000) / 10000).toString();
 }
-
-function HbbbHtml(text) {
-	return String(text == null ? '' : text).replace(/&/g, '&amp;').replace(/</g, '&lt;').replace(/>/g, '&gt;');
-}

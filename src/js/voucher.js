@@ -1,9 +1,7 @@
 // 抵销分录和模板的编辑：分录行表格（科目编码、摘要、借方、贷方）与 XML 的互换，以及调 service/EliminationVoucherService.asmx 的 SOAP 请求。
-function VoucherXmlText(s) { return String(s == null ? '' : s).replace(/&/g, '&amp;').replace(/</g, '&lt;').replace(/>/g, '&gt;').replace(/"/g, '&quot;'); }
-
 function VoucherElement(name, values) {
 	var text = '<' + name;
-	for (var key in values) { text += ' ' + key + '="' + VoucherXmlText(values[key]) + '"'; }
+	for (var key in values) { text += ' ' + key + '="' + HbbbHtml(values[key]) + '"'; }
 	return text + '/>';
 }
 
@@ -12,9 +10,9 @@ function VoucherAddLine(tableId, code, name, summary, debtor, lender) {
 	var row = document.getElementById(tableId).insertRow(-1);
 	var values = [code, summary, debtor, lender];
 	for (var i = 0; i < values.length; i++) {
-		row.insertCell(-1).innerHTML = '<input size="' + (i == 1 ? 30 : 12) + '" value="' + VoucherXmlText(values[i] || '') + '">';
+		row.insertCell(-1).innerHTML = '<input size="' + (i == 1 ? 30 : 12) + '" value="' + HbbbHtml(values[i] || '') + '">';
 	}
-	row.insertCell(-1).innerHTML = VoucherXmlText(name || '');
+	row.insertCell(-1).innerHTML = HbbbHtml(name || '');
 }
 
 // 把 XML 中的分录行（元素的属性）放进表格
@@ -49,14 +47,5 @@ function VoucherLinesXml(tableId, root, rowName, summaryName, extra) {
 
 // 调服务的方法 method（参数 args：名称→值），返回结果文字（null 为没有结果）
 function VoucherService(method, args) {
-	var body = '<?xml version="1.0" encoding="utf-8"?><soap:Envelope xmlns:soap="http://schemas.xmlsoap.org/soap/envelope/"><soap:Body><' + method + ' xmlns="http://tempuri.org/">';
-	for (var key in args) { body += '<' + key + '>' + VoucherXmlText(args[key]) + '</' + key + '>'; }
-	body += '</' + method + '></soap:Body></soap:Envelope>';
-	var req = new XMLHttpRequest();
-	req.open('POST', '../../service/EliminationVoucherService.asmx', false);
-	req.setRequestHeader('Content-Type', 'text/xml; charset=utf-8');
-	req.setRequestHeader('SOAPAction', '"http://tempuri.org/' + method + '"');
-	req.send(body);
-	var node = req.responseXML ? req.responseXML.getElementsByTagName(method + 'Result')[0] : null;
-	return node ? node.textContent : null;
+	return HbbbService('EliminationVoucherService', method, args);
 }

@@ -5,24 +5,16 @@
 <style>body,table{font-size:9pt} td{padding:3px}</style>
 <script src="../../js/hbbb.js"></script>
 <script>
-function AuditXmlText(s) { return String(s).replace(/&/g, '&amp;').replace(/</g, '&lt;').replace(/>/g, '&gt;'); }
 // Saves the formula through service DefineAuditFormula (UpdateDefineAuditData); a reply "FormulaID,Stamp" is a success.
 function SaveAuditFormula() {
 	var type = GetAssistantData('SampleAttrib', 'Type');
 	var xml = '<AuditFormulaData><HB_AuditFormula>' + (type == 'U' ? '<FormulaID>' + GetAssistantData('SampleAttrib', 'FormulaID') + '</FormulaID><Stamp>' + GetAssistantData('SampleAttrib', 'Stamp') + '</Stamp>' : '')
-		+ '<SampleID>' + GetAssistantData('SampleAttrib', 'SampleID') + '</SampleID><FormulaName>' + AuditXmlText(document.getElementById('txtFormulaName').value) + '</FormulaName>'
-		+ '<MsgLayer>' + (document.getElementById('radioButton1').checked ? '1' : '0') + '</MsgLayer><MsgContent>' + AuditXmlText(document.getElementById('txtareaInfor').value) + '</MsgContent></HB_AuditFormula></AuditFormulaData>';
-	var body = '<?xml version="1.0" encoding="utf-8"?><soap:Envelope xmlns:soap="http://schemas.xmlsoap.org/soap/envelope/"><soap:Body><UpdateDefineAuditData xmlns="http://tempuri.org/">'
-		+ '<auditDataXml>' + AuditXmlText(xml) + '</auditDataXml><state>' + (type == 'U' ? 'u' : 'c') + '</state></UpdateDefineAuditData></soap:Body></soap:Envelope>';
-	var req = new XMLHttpRequest();
-	req.open('POST', '../../service/DefineAuditFormula.asmx', false);
-	req.setRequestHeader('Content-Type', 'text/xml; charset=utf-8');
-	req.setRequestHeader('SOAPAction', '"http://tempuri.org/UpdateDefineAuditData"');
-	req.send(body);
-	var node = req.responseXML ? req.responseXML.getElementsByTagName('UpdateDefineAuditDataResult')[0] : null;
-	var reply = node ? node.textContent : '保存失败。';
+		+ '<SampleID>' + GetAssistantData('SampleAttrib', 'SampleID') + '</SampleID><FormulaName>' + HbbbHtml(document.getElementById('txtFormulaName').value) + '</FormulaName>'
+		+ '<MsgLayer>' + (document.getElementById('radioButton1').checked ? '1' : '0') + '</MsgLayer><MsgContent>' + HbbbHtml(document.getElementById('txtareaInfor').value) + '</MsgContent></HB_AuditFormula></AuditFormulaData>';
+	var reply = HbbbService('DefineAuditFormula', 'UpdateDefineAuditData', { auditDataXml: xml, state: type == 'U' ? 'u' : 'c' });
+	reply = reply == null ? '保存失败。' : reply;
 	var ok = /^[0-9]+,[0-9]+$/.test(reply);
-	document.getElementById('SaveMessage').innerHTML = AuditXmlText(ok ? '保存成功。' : reply);
+	document.getElementById('SaveMessage').innerHTML = HbbbHtml(ok ? '保存成功。' : reply);
 	if (ok) {
 		SetAssistantData('SampleAttrib', 'Type', 'U');
 		SetAssistantData('SampleAttrib', 'FormulaID', reply.split(',')[0]);
@@ -32,7 +24,7 @@ function SaveAuditFormula() {
 }
 window.addEventListener('load', function () {
 	var list = document.getElementById('txtAliasToCoor').value;
-	document.getElementById('AliasList').innerHTML = AuditXmlText(list ? list.split(';').map(function (p) { return p.split(',').reverse().join(' = '); }).join('；') : '（无）');
+	document.getElementById('AliasList').innerHTML = HbbbHtml(list ? list.split(';').map(function (p) { return p.split(',').reverse().join(' = '); }).join('；') : '（无）');
 });
 </script>
 </head>

@@ -26,7 +26,7 @@ function ShowVoucher(next) {
 	var items = doc.getElementsByTagName('EliminationVoucherItem');
 	for (var i = 0; i < items.length; i++) {
 		var row = table.insertRow(-1);
-		['VoucherSummary', 'ConsolidateItemCode', 'ConsolidateItemName', 'DebtorMoney', 'LenderMoney'].forEach(function (k) { row.insertCell(-1).innerHTML = VoucherXmlText(items[i].getAttribute(k)); });
+		['VoucherSummary', 'ConsolidateItemCode', 'ConsolidateItemName', 'DebtorMoney', 'LenderMoney'].forEach(function (k) { row.insertCell(-1).innerHTML = HbbbHtml(items[i].getAttribute(k)); });
 	}
 	document.getElementById('Info').innerHTML = '';
 }

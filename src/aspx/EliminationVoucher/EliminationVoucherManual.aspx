@@ -28,7 +28,7 @@ function SaveVoucher() {
 	var items = VoucherLinesXml('ItemTable', 'EliminationVoucherItemData', 'EliminationVoucherItem', 'VoucherSummary', { VoucherItemID: '0', EliminationVoucherID: voucher ? voucher.id : '1' });
 	var reply = VoucherService(voucher ? 'UpdateSingleManualEliminationVoucher' : 'InsertSingleManualEliminationVoucher', { sampleID: A('SampleID'), voucherList: head, voucherItemList: items });
 	if (reply && reply.indexOf('Exception&') != 0) { Show(reply); }
-	document.getElementById('Info').innerHTML = VoucherXmlText(!reply ? '保存失败。' : reply.indexOf('Exception&') == 0 ? reply.substring(10) : '保存成功。');
+	document.getElementById('Info').innerHTML = HbbbHtml(!reply ? '保存失败。' : reply.indexOf('Exception&') == 0 ? reply.substring(10) : '保存成功。');
 }
 // 选择模板：SelectVoucherTemplate.aspx 交回模板号，其分录行换进表格
 function ChooseTemplate() {
@@ -57,7 +57,7 @@ function SaveAsTemplate() {
 			var parts = value.split('&');
 			var head = '<VoucherTemplateData>' + VoucherElement('VoucherTemplate', { VoucherID: '0', VoucherCode: parts[0], VoucherName: parts[1], FirmCode: A('FirmCode'), Type: '', DateFill: '', Filler: A('Filler'), VoucherTimeStamp: '' }) + '</VoucherTemplateData>';
 			var reply = VoucherService('InsertSingleVoucherTemplate', { firmCode: A('FirmCode'), voucherList: head, voucherItemList: VoucherLinesXml('ItemTable', 'VoucherItemTemplateData', 'VoucherItemTemplate', 'Summary', { ItemID: '0', VoucherID: '0' }) });
-			document.getElementById('Info').innerHTML = VoucherXmlText(!reply ? '保存模板失败。' : reply.indexOf('Exception&') == 0 ? reply.substring(10) : '已另存为模板。');
+			document.getElementById('Info').innerHTML = HbbbHtml(!reply ? '保存模板失败。' : reply.indexOf('Exception&') == 0 ? reply.substring(10) : '已另存为模板。');
 		} else if (popup.closed) { clearInterval(timer); }
 	}, 10);
 }

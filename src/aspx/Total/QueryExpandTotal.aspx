@@ -9,17 +9,16 @@
 window.addEventListener('load', function () {
 	var area = document.getElementById('TotalArea'), cancel = GetAssistantData('ExpandQuery', 'CancelFirmList'), html = '';
 	if (cancel) { area.textContent = '未上报的单位：' + cancel; return; }
-	var text = function (s) { return String(s).replace(/&/g, '&amp;').replace(/</g, '&lt;').replace(/>/g, '&gt;'); };
 	var sheets = document.getElementById('txtShowData').value ? new DOMParser().parseFromString(document.getElementById('txtShowData').value, 'text/xml').getElementsByTagName('Sheet') : [];
 	for (var i = 0; i < sheets.length; i++) {
 		var rows = sheets[i].children, head = '<tr><td>单位</td>';
-		html += '<p>' + text(sheets[i].getAttribute('SheetName')) + '</p><table border="1" cellspacing="0" cellpadding="2">';
+		html += '<p>' + HbbbHtml(sheets[i].getAttribute('SheetName')) + '</p><table border="1" cellspacing="0" cellpadding="2">';
 		for (var j = 0; j < rows.length; j++) {
-			var row = '<tr><td>' + (rows[j].nodeName == 'Total' ? '合计' : text(rows[j].getAttribute('FirmName'))) + '</td>';
+			var row = '<tr><td>' + (rows[j].nodeName == 'Total' ? '合计' : HbbbHtml(rows[j].getAttribute('FirmName'))) + '</td>';
 			for (var k = 0; k < rows[j].children.length; k++) {
 				var index = rows[j].children[k];
-				if (j == 0) head += '<td>' + text(index.getAttribute('IndexName')) + '</td>';
-				row += '<td>' + text(index.getAttribute('IndexValue') || index.getAttribute('TotalValue') || '') + '</td>';
+				if (j == 0) head += '<td>' + HbbbHtml(index.getAttribute('IndexName')) + '</td>';
+				row += '<td>' + HbbbHtml(index.getAttribute('IndexValue') || index.getAttribute('TotalValue') || '') + '</td>';
 			}
 			html += (j == 0 ? head + '</tr>' : '') + row + '</tr>';
 		}

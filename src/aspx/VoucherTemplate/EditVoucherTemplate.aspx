@@ -27,7 +27,7 @@ function SaveTemplate() {
 		SetAssistantData('VoucherTemplate', 'Stamp', reply);
 		message = '保存成功。';
 	}
-	document.getElementById('lblMessage').innerHTML = VoucherXmlText(message);
+	document.getElementById('lblMessage').innerHTML = HbbbHtml(message);
 }
 window.addEventListener('load', function () {
 	VoucherShowLines('ItemTable', document.getElementById('txtVoucherAndItemData').value, 'Summary');
