@@ -19,7 +19,7 @@ namespace SELSARO.HBBB.Web
 		{
 			// 在此处放置用户代码以初始化页面
 			if (Request.QueryString["ErrorCause"] != null)
-				LabCause.Text = Request.QueryString["ErrorCause"].ToString();
+				LabCause.Text = HttpUtility.HtmlEncode(Request.QueryString["ErrorCause"].ToString());
 		}
 
 		#region Web 窗体设计器生成的代码
