@@ -84,6 +84,7 @@ namespace U8HBBB_860.HBBB.aspx.OffLineClient
 
 			string outPdStr="";
 			XmlDocument doc=new XmlDocument();
+			doc.XmlResolver=null;
 			try
 			{				
 				doc.LoadXml(outPd);
