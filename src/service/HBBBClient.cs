@@ -163,9 +163,9 @@ namespace U8HBBB_860.HBBB.service
                 {
                     _sampleAttribData = _sampleAttribSystem.GetSampleAttribByID(Convert.ToInt32(sampleID));
                 }
-                catch
+                catch (Exception ex)
                 {
-                    break;
+                    return "<UFReport><ErrorMessage>" + ex.Message + "</ErrorMessage></UFReport>";
                 }
                 stype = Convert.ToString(_sampleAttribData.Tables["SampleAttrib"].Rows[0]["SType"]);// 是否期次化表样
 
