@@ -144,9 +144,8 @@ namespace SELSARO.HBBB.Web.aspx.AnalyseFirm
 					//设置查看详细的URL
 					string firmid = dbData.Tables[0].Rows[e.Item.ItemIndex]["FirmCode"].ToString();
 					
-					// FirmCode goes into the script text as it is, so a quote in the code would
-					// break the script.
-					e.Item.Attributes.Add("OnDblClick", "javascript:ShowDetails('?FirmCode=" + firmid + "');");
+					// FirmCode is escaped for a script string before it goes into the script text.
+					e.Item.Attributes.Add("OnDblClick", "javascript:ShowDetails('?FirmCode=" + HttpUtility.JavaScriptStringEncode(firmid) + "');");
 					e.Item.Attributes.Add("OnMouseOver","javascript:MouseOver(this)");
 					e.Item.Attributes.Add("OnMouseLeave","javascript:MouseLeave(this)");
 				}
@@ -167,7 +166,7 @@ namespace SELSARO.HBBB.Web.aspx.AnalyseFirm
 							if (cell.Controls.Count >0)
 							{
 								LinkButton btn=(LinkButton)cell.Controls[0];
-								string strMessage=string.Format(this.resMgr.GetString("Info.ConfirmDeleteAnalyseFirm"), ((DataRowView)e.Item.DataItem).Row["FirmCode"].ToString());
+								string strMessage=string.Format(this.resMgr.GetString("Info.ConfirmDeleteAnalyseFirm"), HttpUtility.JavaScriptStringEncode(((DataRowView)e.Item.DataItem).Row["FirmCode"].ToString()));
 								// The browser confirm prompt cancels the postback when the user
 								// declines, so Delete is only raised after the user agrees.
 								btn.Attributes.Add("onclick","return confirm('" + strMessage + "');");
