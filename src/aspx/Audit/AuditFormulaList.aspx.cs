@@ -39,7 +39,7 @@ namespace SELSARO.HBBB.Web.aspx.Audit
 				if((Session["AuditList_SampleID"]!=null))
 				{
 					strSampleID =  Convert.ToString(Session["AuditList_SampleID"]);
-					InitDDL();
+					strSampleID = InitDDL();
 				}
 				else
 				{
@@ -105,13 +105,11 @@ namespace SELSARO.HBBB.Web.aspx.Audit
 			this.DDLSample.DataBind();
 			string strSampleID=null;
 			//页面刷新等转到当前页面来的时，先要判断下拉列表选择的记录
-			if(Session["AuditList_SampleID"]!=null)
+			if(Session["AuditList_SampleID"]!=null && this.DDLSample.Items.FindByValue(Convert.ToString(Session["AuditList_SampleID"]))!=null)
 			{
-				// The stored index is assumed still valid; if the usable template list shrank
-				// since it was saved, Items[index] throws.
-				int intSelectedIndex = Convert.ToInt32(Session["AuditList_SelectIndex"]);
+				// The stored template is selected by its ID while it is still usable.
 				strSampleID = Convert.ToString(Session["AuditList_SampleID"]);
-				this.DDLSample.Items[intSelectedIndex].Selected = true;
+				this.DDLSample.Items.FindByValue(strSampleID).Selected = true;
 			}
 			else if(DDLSample.SelectedValue == null)
 			{
