@@ -140,8 +140,12 @@ namespace SELSARO.HBBB.Web.aspx.Audit
             if (Session["AuditList_SampleID"] != null)
             {
                 strSampleID = Convert.ToString(Session["AuditList_SampleID"]);
-                // Throws if the stored index no longer fits the current list of usable templates.
-                this.DDLSampleName.Items[Convert.ToInt32(Session["AuditList_SelectIndex"])].Selected = true;
+                // The stored template is selected by its ID; if it is no longer usable, the current selection is used.
+                ListItem savedItem = this.DDLSampleName.Items.FindByValue(strSampleID);
+                if (savedItem != null)
+                    this.DDLSampleName.SelectedIndex = this.DDLSampleName.Items.IndexOf(savedItem);
+                else
+                    strSampleID = DDLSampleName.SelectedValue;
             }
             else if (DDLSampleName.SelectedValue == null)
             {
