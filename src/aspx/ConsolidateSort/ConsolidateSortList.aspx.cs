@@ -79,6 +79,7 @@ namespace SELSARO.HBBB.Web.aspx.ConsolidateSort
 					this.DropDownList_SampleName.Items.Add(lltm);
 					if (lSampleAttribId.Equals(sampleID))
 					{
+						this.DropDownList_SampleName.ClearSelection();
 						lltm.Selected= true;
 						this.CheckBox1.Checked = true;
 					}
