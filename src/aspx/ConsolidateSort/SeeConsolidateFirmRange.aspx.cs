@@ -103,7 +103,7 @@ namespace SELSARO.HBBB.Web.aspx.ConsolidateSort
                 ReportStateData reportStateList = reportStateSys.RetrieveFirmReportStateList(sampleId,year);
                 DataTable mytable= ((DataTable)reportStateList.Tables["ReportState"]);
                 DataView dv = new DataView(mytable);
-                dv.RowFilter="ReportFirmCode in ("+ firmCodes +")";
+                dv.RowFilter = firmCodes.Length > 0 ? "ReportFirmCode in ("+ firmCodes +")" : "1 = 0";
 				
                 this.FirmRangeTable.DataSource = dv;
                 this.FirmRangeTable.DataMember = dv.Table.TableName;
