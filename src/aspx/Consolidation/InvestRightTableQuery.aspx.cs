@@ -175,8 +175,8 @@ namespace SELSARO.HBBB.Web.aspx.Consolidation
         }
 
         /// <summary>
-        /// Builds the XML by string concatenation with no escaping, so a firm or item name holding
-        /// markup characters would yield malformed XML.
+        /// Builds the XML by string concatenation; firm and item names are escaped so markup
+        /// characters in them keep the XML well formed.
         /// </summary>
         private string GetInvestRightXmlByDataSource(string[] itemAliasArray, string[] itemNameArray, DataSet appliedConsoItemData,
                                           DataSet twoValueData, EquivalentShareProportionData equitData, DataTable workParaSon,
@@ -191,7 +191,7 @@ namespace SELSARO.HBBB.Web.aspx.Consolidation
             //得到已经定义了的合并内部科目xml
             for (int j = 0; j < itemNameArray.Length; j++)
             {
-                strXml += "<col>" + itemNameArray[j] + "</col>";
+                strXml += "<col>" + System.Security.SecurityElement.Escape(itemNameArray[j]) + "</col>";
             }
 
             strXml += "<col>权益合计</col>";
@@ -228,7 +228,7 @@ namespace SELSARO.HBBB.Web.aspx.Consolidation
                     string equitValue = FindEquitProportion(farmCode, equitData);
 
                     strXml += "<Firm>";
-                    strXml += "<Name>" + farmName + "</Name>";
+                    strXml += "<Name>" + System.Security.SecurityElement.Escape(farmName) + "</Name>";
                     strXml += "<InvestValue>" + investValue + "</InvestValue>";//从补充资料中读出的长投余额
                     
                     double totalItemValue = 0;//存放权益合计
