@@ -72,9 +72,16 @@ namespace SELSARO.HBBB.Web.aspx.DefineFormula
 
                 li.currentTiem = System.DateTime.Now;
 
-                // Reverse DNS on the client address; a failed lookup throws and the page fails
-                // before the lock is taken.
-                li.hostName = System.Net.Dns.GetHostByAddress(Request.UserHostAddress).HostName;
+                // Reverse DNS on the client address; a failed lookup falls back to the address
+                // itself so the lock is still taken.
+                try
+                {
+                    li.hostName = System.Net.Dns.GetHostByAddress(Request.UserHostAddress).HostName;
+                }
+                catch (System.Net.Sockets.SocketException)
+                {
+                    li.hostName = Request.UserHostAddress;
+                }
 
                 li.funcCode = "DefineFormula";
 
