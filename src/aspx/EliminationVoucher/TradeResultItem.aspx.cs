@@ -135,8 +135,11 @@ namespace SELSARO.HBBB.Web.aspx.EliminationVoucher
                 codeList = codeList + HBBBString.ToString(instanceData.ConsolidateInstanceSon.Rows[i]["JoinFirmCode"]) + ",";
             }
             // This removes the trailing comma, e.g. "01,02," becomes "01,02". If the instance has
-            // no joining units the list is empty and Remove(-1, 1) throws.
-            codeList = codeList.Remove(codeList.Length - 1, 1);
+            // no joining units the list stays empty.
+            if (codeList.Length > 0)
+            {
+                codeList = codeList.Remove(codeList.Length - 1, 1);
+            }
             BalanceSystem balanceSystem = new BalanceSystem(this.GetSessionStringValue(SESSION_ACCCONNSTR));
             BalanceData balData = new BalanceData();
             // The "A" and "F" flags are passed to the balance call as fixed values; the period
