@@ -239,8 +239,12 @@ namespace SELSARO.HBBB.Web.aspx.IndexSearches
 			para.FirmCode = firmCode;
 			para.FirmName = firmName;//增加企业名称信息			
 			para.ConsolidateSearchesType= SearchesTypeEnum.ConsolidateSearchesTypeEnum.BySameSortXIndexYTime;
+			if(this.drpSort.SelectedItem == null)
+			{
+				return;
+			}
 			// This gives the report a non-empty caption: "分类名称  " followed by the chosen category
-			// name. With no categories loaded, SelectedItem is null and this line throws.
+			// name. With no categories loaded, the handler returns above without opening a report.
 			para.SearchesTypeName = "分类名称  " + this.drpSort.SelectedItem.Text;//解决view视图中名称为空问题
 			para.SearchesTableName = this.txtSearchesTable.Text;
 			//[Step1.1] 获取检索分类名称及ID
