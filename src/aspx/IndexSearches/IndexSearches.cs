@@ -67,7 +67,7 @@ namespace SELSARO.HBBB.Web.aspx.IndexSearches
                 {
                     strBasicIndexLabelArray = strBasicIndexLabelArray + "+" + i;
                 }
-                else if (strIndexType == "C" && strComplexIndexLabelArray == "")
+                else if (strComplexIndexLabelArray == "")
                 {
                     strComplexIndexLabelArray = i + "";
                 }
