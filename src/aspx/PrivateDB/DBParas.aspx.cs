@@ -164,12 +164,12 @@ namespace SELSARO.HBBB.Web.aspx.PrivateDB
                 {
                     this.lblDBParasOperation.Text = resMgr.GetString("Content.PrivateDbParaModify");
                     this.txtDBCode.ReadOnly = true;
-                    this.txtComputer.ReadOnly = true;
-                    this.txtInstance.ReadOnly = true;
-                    this.txtDBName.ReadOnly = true;
-                    this.txtUserID.ReadOnly = true;
-                    this.txtPassword.ReadOnly = true;
-                    this.txtDescription.ReadOnly = true;
+                    this.txtComputer.ReadOnly = false;
+                    this.txtInstance.ReadOnly = false;
+                    this.txtDBName.ReadOnly = false;
+                    this.txtUserID.ReadOnly = false;
+                    this.txtPassword.ReadOnly = false;
+                    this.txtDescription.ReadOnly = false;
                 }
                 else if (this.operType == DBOperTypeEnum.DBDetails)
                 {
