@@ -171,6 +171,7 @@ namespace SELSARO.HBBB.Web.aspx.PrivateDB
                         this.btnCreateDB.Enabled = false;
                         this.lblMessage.ApplyStyle(this.lblMsgStyleError);
                         this.lblMessage.Text = "该数据库不是合并报表的私有数据库，请选择或创建一个合并报表的私有数据库。";
+                        sqlClient.Disconnect();
                         return;
                     }
                     if (isSuccess)
@@ -178,6 +179,7 @@ namespace SELSARO.HBBB.Web.aspx.PrivateDB
                         this.lblMessage.ApplyStyle(this.lblMsgStyleInfo);
                         this.lblMessage.Text = resMgr.GetString("Info.TestConnectionSuccess");
                     }
+                    sqlClient.Disconnect();
                 }
                 catch (DbConnectionException ex)			//数据库连接测试失败
                 {
@@ -361,6 +363,16 @@ namespace SELSARO.HBBB.Web.aspx.PrivateDB
             {
                 this.lblMessage.ApplyStyle(this.lblMsgStyleError);
                 this.lblMessage.Text = ex.Message;
+            }
+            finally
+            {
+                try
+                {
+                    sqlClient.Disconnect();
+                }
+                catch (System.Runtime.InteropServices.COMException)
+                {
+                }
             }
             return true;
         }
