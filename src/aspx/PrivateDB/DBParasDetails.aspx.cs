@@ -56,13 +56,13 @@ namespace SELSARO.HBBB.Web.aspx.PrivateDB
 						DataRow dr = dsDBPara.Tables[0].Rows[0];
 						if (dr != null)
 						{
-							logPara.DbRegisterCode = (string)dr["DbRegisterCode"];
-							logPara.Computer = (string)dr["Computer"];
-							logPara.Instance = (string)dr["Instance"];
-							logPara.DBName = (string)dr["DBName"];
-							logPara.DbUser = (string)dr["DbUser"];
-							logPara.Pwd = (string)dr["Pwd"];
-							logPara.Memo = (string)dr["Memo"];
+							logPara.DbRegisterCode = Convert.ToString(dr["DbRegisterCode"]);
+							logPara.Computer = Convert.ToString(dr["Computer"]);
+							logPara.Instance = Convert.ToString(dr["Instance"]);
+							logPara.DBName = Convert.ToString(dr["DBName"]);
+							logPara.DbUser = Convert.ToString(dr["DbUser"]);
+							logPara.Pwd = Convert.ToString(dr["Pwd"]);
+							logPara.Memo = Convert.ToString(dr["Memo"]);
 												
 							this.DBParasOperDetail.DBParameters = logPara;
 						}
