@@ -334,7 +334,7 @@ namespace SELSARO.HBBB.Web.aspx.Report
 			//当最终上报数据的时候，可能会有父,子公司同时存在同名样表，为了显示用户实际操作的单位样表，这里可能要增加标识列
 			//填报公司代码，表明类型(0钻取上报 1数据上报 2 钻取到下级单位　３　正常添加上报)
 			((HyperLinkDataColumnTemplate)col.ItemTemplate).IdentityColumnCaptions = new string[] {"ReportFirmCode","TypeValue"};
-			((HyperLinkDataColumnTemplate)col.ItemTemplate).AppendArgument = "SampleID=" + sampleid +"&SampleClass=" + strType + "&url=" + Request.RawUrl;
+			((HyperLinkDataColumnTemplate)col.ItemTemplate).AppendArgument = "SampleID=" + sampleid +"&SampleClass=" + strType + "&url=" + Server.UrlEncode(Request.RawUrl);
 
 			// This maps state codes to display text. ItemCommand compares against this text and
 			// not the code, so changing any label here also changes which branch runs.
