@@ -154,9 +154,9 @@ namespace SELSARO.HBBB.Web.aspx.Report
             {
                 strFirmCode = strFirmCode.Substring(0, strFirmCode.Length - 1);
             }
-            // Kept in session so the save can work out which companies were removed. It is shared
-            // by every page in the same session.
-            this.Session.Add("OldFirmData", strFirmCode);
+            // Kept as assistant data so the save can work out which companies were removed. It
+            // belongs to this page, like the ids above.
+            SetAssistantData("UpdateSampleAssign", "OldFirmData", strFirmCode);
 
             //初始化树型控件
             SELSARO.HBBB.BusinessFacade.FirmSystem firmSystem = new
@@ -228,7 +228,7 @@ namespace SELSARO.HBBB.Web.aspx.Report
                 }
             }
 
-            string oldFirmInfo = System.Convert.ToString(this.Session["OldFirmData"]);
+            string oldFirmInfo = System.Convert.ToString(this.GetAssistantData("UpdateSampleAssign", "OldFirmData"));
 
             SELSARO.HBBB.BusinessFacade.SampleAssignSystem sampleSystem =
                 new SELSARO.HBBB.BusinessFacade.SampleAssignSystem(GetSessionStringValue(SESSION_ACCCONNSTR));
