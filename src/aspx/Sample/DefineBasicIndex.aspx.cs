@@ -63,8 +63,15 @@ namespace SELSARO.HBBB.Web.aspx.Sample
 			    lockinfo.userName = GetSessionStringValue(PageBase.SESSION_USERNAME);
 			    lockinfo.currentTiem = System.DateTime.Now;
 			    // A reverse DNS lookup of the client address goes into the lock record; if the
-			    // lookup fails it throws and the lock is not taken.
-			    lockinfo.hostName = System.Net.Dns.GetHostByAddress(Request.UserHostAddress).HostName;
+			    // lookup fails the client address itself is recorded.
+			    try
+			    {
+			        lockinfo.hostName = System.Net.Dns.GetHostByAddress(Request.UserHostAddress).HostName;
+			    }
+			    catch (Exception)
+			    {
+			        lockinfo.hostName = Request.UserHostAddress;
+			    }
 			    lockinfo.funcCode = "DefineBasicIndex"; 
 			    // The lock is keyed on the template GUID, so another basic or composite index
 			    // editor on the same template is recorded against that key.
