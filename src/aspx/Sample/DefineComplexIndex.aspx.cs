@@ -62,8 +62,15 @@ namespace SELSARO.HBBB.Web.aspx.Sample
                 lockinfo.userName = GetSessionStringValue(PageBase.SESSION_USERNAME);
                 lockinfo.currentTiem = System.DateTime.Now;
                 // A reverse DNS lookup of the client address goes into the lock record; if the
-                // lookup fails it throws and the lock is not taken.
-                lockinfo.hostName = System.Net.Dns.GetHostByAddress(Request.UserHostAddress).HostName;
+                // lookup fails the client address itself is recorded.
+                try
+                {
+                    lockinfo.hostName = System.Net.Dns.GetHostByAddress(Request.UserHostAddress).HostName;
+                }
+                catch (Exception)
+                {
+                    lockinfo.hostName = Request.UserHostAddress;
+                }
                 lockinfo.funcCode = "DefineComplexIndex";
                 // The lock is keyed on the template GUID, the same key the basic index page uses,
                 // with a different funcCode.
