@@ -57,9 +57,9 @@ namespace SELSARO.HBBB.Web.aspx.Sample
                     li.sessionID = this.Session.SessionID;
                     li.userName = this.GetSessionStringValue(PageBase.SESSION_USERNAME);
                     li.currentTiem = System.DateTime.Now;
-                    // Reverse DNS lookup of the client address runs on every first load and can
-                    // throw or block if the address does not resolve.
-                    li.hostName = System.Net.Dns.GetHostByAddress(Request.UserHostAddress).HostName;
+                    // The client host name as reported by the server is recorded; it may be the
+                    // address itself when no name is available.
+                    li.hostName = Request.UserHostName;
                     li.funcCode = "DefineSampleDraft";
                     li.funcData = iSampleGuid;
                     li.operate = "正在定义此样表的工作底稿";
