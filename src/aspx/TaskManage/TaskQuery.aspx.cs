@@ -174,9 +174,9 @@ namespace SELSARO.HBBB.Web.aspx.TaskManage
 						this.lblMessage.ApplyStyle(this.lblMsgStyleError);
 						this.lblMessage.Text=ex.Message;
 					}
-					// Reloading the page clears the result grid and the query choices return to
-					// their defaults; the message set above does not survive the redirect.
-					Response.Redirect("TaskQuery.aspx",false);
+					// Re-running the query refreshes the result grid with the current choices;
+					// the message set above is kept.
+					this.btnQuery_Click(source,EventArgs.Empty);
 				}
 			}
 			catch(Exception ex)
