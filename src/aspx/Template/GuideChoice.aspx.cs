@@ -169,11 +169,13 @@ namespace SELSARO.HBBB.Web.aspx.Template
 					DefineDraftData defineDraftData = GetDraftDefineData(DefineDraftNode);
 					//装载模板包括下列数据
 					TemplateSystem ts = new TemplateSystem(strCnn);
-					// The result of the private data insert is not checked; success is shown
-					// whenever no exception is thrown.
+					// Success is shown only when the private data insert reports success.
 					bResult =ts.InsertTemplatePrivateData(int.Parse(samepleID),defineDraftData,consolidateItemData,eliminationRelateData);
 
-					lblMessage.Text=resMgr.GetString("Template.ApplySucceeded");
+					if (bResult)
+						lblMessage.Text=resMgr.GetString("Template.ApplySucceeded");
+					else
+						lblMessage.Text=resMgr.GetString("Template.ApplyFailed");
 				}
 				else
 					lblMessage.Text=resMgr.GetString("Template.ApplyFailed");
