@@ -37,7 +37,7 @@ namespace SELSARO.HBBB.Web.aspx.VoucherTemplate
 		private Common.Data.VoucherTemplateData voucherTemplateData;
 
 		/// <summary>
-		/// Runs on every request, postbacks included, and adds the items again each time. Any items
+		/// Runs on every request, postbacks included, and adds the items on the first load only. Any items
 		/// the list box restored from view state come before this code runs.
 		/// </summary>
 		private void Page_Load(object sender, System.EventArgs e)
@@ -56,7 +56,8 @@ namespace SELSARO.HBBB.Web.aspx.VoucherTemplate
 				templateCode = Common.Util.HBBBString.ToString( voucherTemplateData.Tables[0].Rows[i]["VoucherCode"] );
 				// Each entry shows "code name" separated by a single space, for example "001
 				// Sales".
-				this.lstAllTemplate.Items.Add( templateCode + " " + strTemplateName);
+				if( !this.IsPostBack )
+					this.lstAllTemplate.Items.Add( templateCode + " " + strTemplateName);
 			}
 		}
 
