@@ -50,11 +50,11 @@ namespace SELSARO.HBBB.Web.common
 
 		private void BtnOK_Click(object sender, System.EventArgs e)
 		{
-			string accConnStr = "server=" + txtDBServer.Text.Trim();
+			string accConnStr = "server=" + QuoteConnValue(txtDBServer.Text.Trim());
 			accConnStr += "; User ID=sa";
-			accConnStr += "; Password=" + txtPWD.Text.Trim();
+			accConnStr += "; Password=" + QuoteConnValue(txtPWD.Text.Trim());
 			string sysConnStr = accConnStr;
-			accConnStr += "; database=" + TxtAcc.Text.Trim() + ";Connection Reset=FALSE";
+			accConnStr += "; database=" + QuoteConnValue(TxtAcc.Text.Trim()) + ";Connection Reset=FALSE";
 			sysConnStr += "; database=UFSYSTEM;Connection Reset=FALSE";
 
 			Session[PageBase.SESSION_ACCCONNSTR] = accConnStr;
@@ -66,6 +66,11 @@ namespace SELSARO.HBBB.Web.common
 			Session[PageBase.SESSION_DBPWD] = txtPWD.Text.Trim();			
 			
 			Server.Transfer("main.aspx",true);
+		}
+
+		private static string QuoteConnValue(string v)
+		{
+			return "\"" + v.Replace("\"", "\"\"") + "\"";
 		}
 	}
 }
