@@ -348,7 +348,7 @@ namespace SELSARO.HBBB.Web.common
                                 break;
 
                             case "AccConnStr":
-                                this.SetSessionConnStr(innerText.ToUpper());
+                                this.SetSessionConnStr(innerText);
                                 break;
                         }
                     }
@@ -380,16 +380,17 @@ namespace SELSARO.HBBB.Web.common
 			string userID;
 			string password;
 			string initialCatalog;
-			int startIndex =OLEDBConnStr.IndexOf( "SOURCE=",1) + 7;
+			string upperConnStr = OLEDBConnStr.ToUpper();
+			int startIndex =upperConnStr.IndexOf( "SOURCE=",1) + 7;
 			int index = OLEDBConnStr.IndexOf(";", startIndex);
 			dataSource = OLEDBConnStr.Substring(startIndex, index - startIndex);
-			startIndex = OLEDBConnStr.IndexOf( "USER ID=",1) + 8;
+			startIndex = upperConnStr.IndexOf( "USER ID=",1) + 8;
 			index = OLEDBConnStr.IndexOf(";", startIndex);
 			userID = OLEDBConnStr.Substring(startIndex, index - startIndex);
-			startIndex =OLEDBConnStr.IndexOf( "PASSWORD=",1) + 9;
+			startIndex =upperConnStr.IndexOf( "PASSWORD=",1) + 9;
 			index = OLEDBConnStr.IndexOf(";", startIndex);
 			password = OLEDBConnStr.Substring(startIndex, index - startIndex);
-			startIndex = OLEDBConnStr.IndexOf("CATALOG=",1) + 8;
+			startIndex = upperConnStr.IndexOf("CATALOG=",1) + 8;
 			index = OLEDBConnStr.Length;
 			initialCatalog = OLEDBConnStr.Substring(startIndex, index - startIndex);
 			str = "server=" + dataSource;
