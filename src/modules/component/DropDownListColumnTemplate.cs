@@ -47,16 +47,16 @@ namespace SELSARO.HBBB.Web.modules.component
             DropDownList dps = (DropDownList)sender;
             DataGridItem container = (DataGridItem)dps.NamingContainer;
 
-            // The same fixed ListItem instances are added to every row's list.
+            // Each row's list gets its own copies of the fixed items.
             foreach (ListItem item in columnFixedItemCollection)
             {
-                dps.Items.Add(item);
+                dps.Items.Add(new ListItem(item.Text, item.Value, item.Enabled));
             }
             if (isBind)
             {
                 string Selected = ((DataRowView)container.DataItem)[bindColumnCaption].ToString();
-                // The selection is set on the shared item found by value, not on a per-row copy.
-                columnFixedItemCollection.FindByValue(Selected).Selected = true;
+                // The selection is set on this row's copy of the item found by value.
+                dps.Items.FindByValue(Selected).Selected = true;
             }
 
             // IdentityColumnCaption must be set. Its value and the list's client ID are passed to
