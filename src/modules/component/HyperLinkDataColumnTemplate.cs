@@ -177,9 +177,8 @@ namespace SELSARO.HBBB.Web.modules.component
 
 			if (identityColumnCaption != null)
 			{
-				// Identity values are appended as they are, without URL encoding, so values
-				// holding & or = change the query.
-				string identityValue = ((DataRowView)container.DataItem)[identityColumnCaption].ToString();
+				// Identity values are URL encoded before they are appended to the query.
+				string identityValue = System.Web.HttpUtility.UrlEncode(((DataRowView)container.DataItem)[identityColumnCaption].ToString());
 				// NavigateUrl must not already contain a query, or this adds a second "?".
 				aNavigateUrl = aNavigateUrl + "?" + identityColumnCaption + "=" + identityValue;
 
@@ -192,12 +191,12 @@ namespace SELSARO.HBBB.Web.modules.component
 			{
 				if (identityColumnCaptions != null)
 				{
-					string identityValue = ((DataRowView)container.DataItem)[identityColumnCaptions[0]].ToString();
+					string identityValue = System.Web.HttpUtility.UrlEncode(((DataRowView)container.DataItem)[identityColumnCaptions[0]].ToString());
 					aNavigateUrl = aNavigateUrl + "?" + identityColumnCaptions[0] + "=" + identityValue;
 
 					for (int i = 1; i < identityColumnCaptions.Length; i++)
 					{
-						identityValue = ((DataRowView)container.DataItem)[identityColumnCaptions[i]].ToString();
+						identityValue = System.Web.HttpUtility.UrlEncode(((DataRowView)container.DataItem)[identityColumnCaptions[i]].ToString());
 						aNavigateUrl = aNavigateUrl + "&" + identityColumnCaptions[i] + "=" + identityValue;
 					}
 
