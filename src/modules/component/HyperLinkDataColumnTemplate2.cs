@@ -141,7 +141,7 @@ namespace SELSARO.HBBB.Web.modules.component
             // matches the text stays empty.
             if (conversions == null)
             {
-                hyperLink.Text = strColumnKey;
+                hyperLink.Text = HttpUtility.HtmlEncode(strColumnKey);
             }
             else
             {
@@ -192,7 +192,7 @@ namespace SELSARO.HBBB.Web.modules.component
             {
                 // The URL is JavaScript-string-encoded so it fits inside the single-quoted
                 // window.open argument. Features is inserted as given.
-                strNavigateUrl = "javascript:window.open('" + HttpUtility.JavaScriptStringEncode(strNavigateUrl) + "','_blank','" + features + "');";
+                strNavigateUrl = "javascript:window.open('" + HttpUtility.JavaScriptStringEncode(strNavigateUrl).Replace("%", "%25") + "','_blank','" + features + "');";
             }
 
             #endregion
