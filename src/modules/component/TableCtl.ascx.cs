@@ -220,9 +220,11 @@ namespace SELSARO.HBBB.Web.modules.component
 			}
 			else if (this.DataSource is DataSet)
 			{
-				// The table is looked up by DataMember, so DataMember must name a table in the set
-				// when a DataSet is bound.
-				if (((DataSet)this.DataSource).Tables[this.DataMember].Rows.Count == 0)
+				// The table is looked up by DataMember; an empty DataMember means the first table,
+				// as the grid itself binds.
+				DataSet aDataSet = (DataSet)this.DataSource;
+				DataTable aTable = (this.DataMember == null || this.DataMember.Length == 0) ? aDataSet.Tables[0] : aDataSet.Tables[this.DataMember];
+				if (aTable.Rows.Count == 0)
 				{
 					NoRowWarning.Text = resMgr.GetString("Info.TableNoData");
 				}
@@ -623,9 +625,9 @@ namespace SELSARO.HBBB.Web.modules.component
 					// Control, then its cell, then the row; this holds only while the control sits
 					// directly in a grid cell.
 					aRow = (TableRow)aIdentity.Parent.Parent;
-					// The shown text is HTML-decoded so the query string carries the raw value,
-					// e.g. "A&amp;B" becomes "A&B".
-					aString = "?" + IdentityColumnCaption + "=" + GetText(aIdentity);
+					// The shown text is HTML-decoded and then URL-encoded for the query string,
+					// e.g. "A&amp;B" becomes "A%26B".
+					aString = "?" + IdentityColumnCaption + "=" + System.Web.HttpUtility.UrlEncode(GetText(aIdentity));
 
 					if (appendArgument != null)
 					{
@@ -652,14 +654,14 @@ namespace SELSARO.HBBB.Web.modules.component
 					if (aIdentity != null)
 					{
 						aRow = (TableRow)aIdentity.Parent.Parent;
-						aString = "?" + IdentityColumnCaptions[0] + "=" + GetText(aIdentity);
+						aString = "?" + IdentityColumnCaptions[0] + "=" + System.Web.HttpUtility.UrlEncode(GetText(aIdentity));
 
 						for (int i = 1; i < IdentityColumnCaptions.Length; i++)
 						{
 							// Later names are not checked for null; a missing control makes
 							// GetText fail.
 							aIdentity = e.Item.FindControl(IdentityColumnCaptions[i]);
-							aString = aString + "&" + IdentityColumnCaptions[i] + "=" + GetText(aIdentity);
+							aString = aString + "&" + IdentityColumnCaptions[i] + "=" + System.Web.HttpUtility.UrlEncode(GetText(aIdentity));
 						}
 
 						if (appendArgument != null)
