@@ -189,9 +189,10 @@ namespace SELSARO.HBBB.Web.modules.component
                 {
                     if (v[i] == "") break;
                     str += v[i];
-                    // Expects an odd number of % signs; otherwise the final literal has no column
-                    // name and indexing past the array throws.
-                    str += row[v[i + 1]].ToString();
+                    // With an even number of % signs the final literal has no column name and is
+                    // appended as it is.
+                    if (i + 1 < v.Length)
+                        str += row[v[i + 1]].ToString();
                 }
             }
             else
