@@ -238,8 +238,8 @@ namespace SELSARO.HBBB.Web.modules.control
 		//设置对象的可用性
 		private void EnableObject(bool enable)
 		{
-			// Only the false branch does anything: this can lock fields but never unlock controls
-			// that an earlier request made read-only.
+			// The false branch locks fields; the true branch only unlocks controls that an earlier
+			// request made read-only.
 			if(!enable)
 			{
                 this.txtSampleName.ReadOnly = true;
@@ -250,6 +250,25 @@ namespace SELSARO.HBBB.Web.modules.control
 
 				this.txtDescribe.ReadOnly = true;
 				this.txtDescribe.CssClass = "ReadOnlyTxt";
+			}
+			else
+			{
+				if(this.txtSampleName.ReadOnly)
+				{
+					this.txtSampleName.ReadOnly = false;
+					this.txtSampleName.CssClass = string.Empty;
+				}
+				if(!this.lstType.Enabled)
+				{
+					this.lstType.Enabled = true;
+					this.lstType.ForeColor = System.Drawing.Color.Empty;
+					this.lstType.BackColor = System.Drawing.Color.Empty;
+				}
+				if(this.txtDescribe.ReadOnly)
+				{
+					this.txtDescribe.ReadOnly = false;
+					this.txtDescribe.CssClass = string.Empty;
+				}
 			}
 			return;
 		}
