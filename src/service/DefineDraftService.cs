@@ -94,6 +94,11 @@ namespace SELSARO.HBBB.Web.service
                 return null;
             }
 
+            if (defineDraftData == null)
+            {
+                return null;
+            }
+
             //得到表头的公式字符串
             string strFormula = GetFormulaStringByData(defineDraftData);
 
@@ -439,8 +444,8 @@ namespace SELSARO.HBBB.Web.service
         /// <returns>公式中文字符串</returns>
         private string GetFormulaStringByData(DefineDraftData data)
         {
-            // Assumes data is not null; the caller invokes this before its own null check, so a
-            // null result from the system layer throws here.
+            // Assumes data is not null; the caller returns null before invoking this when the
+            // system layer yields no data.
             DataTable dataTableFormula = data.Tables["SampleFormula"];
             DataTable dataTableAlias = data.Tables["SampleAlias"];
             int intCount = dataTableFormula.Rows.Count;
