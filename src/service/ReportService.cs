@@ -82,6 +82,10 @@ namespace SELSARO.HBBB.Web.service
 			int sampleid = int.Parse(sampleID);
 			string strResult = "";
             string strConnString = base.GetSessionStringValue(SESSION_ACCCONNSTR);
+            if (strConnString == null)
+            {
+                return "-3";
+            }
 			ReportSystem system = new ReportSystem(strConnString);
 			strResult += system.RetrieveInvestData(sampleid, firmCode, period).GetXml();
 			strResult += system.RetrieveSellData(sampleid, firmCode, period).GetXml();
