@@ -106,7 +106,8 @@ namespace SELSARO.HBBB.Web.service
             
             if(sampleEditData != null)
             {
-                if((sampleEditData.Tables["CellContent"].Rows.Count <= 0))
+                if((sampleEditData.Tables["CellContent"].Rows.Count <= 0) ||
+                    sampleEditData.Tables["CellContent"].Rows[0]["Content"].Equals(System.DBNull.Value))
                     return null;
 
                 sampleXmlString = System.Convert.ToBase64String((byte[])sampleEditData.Tables["CellContent"].Rows[0]["Content"]);
