@@ -147,10 +147,10 @@ namespace SELSARO.HBBB.Web.aspx.Audit
 			DDLSampleName.DataBind();
 			
 			string strID = null;
-			if ( Session["AuditList_SampleID"] != null)
+			if ( Session["AuditList_SampleID"] != null && DDLSampleName.Items.FindByValue(Convert.ToString(Session["AuditList_SampleID"])) != null)
 			{
 				strID = Convert.ToString(Session["AuditList_SampleID"]);
-				DDLSampleName.Items[Convert.ToInt32(Session["AuditList_SelectIndex"])].Selected = true;  
+				DDLSampleName.Items.FindByValue(strID).Selected = true;
 			} 
 			else if(DDLSampleName.SelectedValue == null)
 			{
