@@ -229,8 +229,12 @@ namespace SELSARO.HBBB.Web.aspx.IndexSearches
 			// This page builds the same parameters as the time-on-Y page. Only this type value
 			// differs, and it tells the report which way round to lay out the axes.
 			para.ConsolidateSearchesType= SearchesTypeEnum.ConsolidateSearchesTypeEnum.BySameSortXTimeYIndex;
+			if(this.drpSort.SelectedItem == null)
+			{
+				return;
+			}
 			// This gives the report a non-empty caption, for example "分类名称  " followed by the
-			// category name. It throws when the dropdown has no items.
+			// category name. With no categories loaded, the handler returns above without opening a report.
 			para.SearchesTypeName = "分类名称  " + this.drpSort.SelectedItem.Text;//解决view视图中名称为空问题
 			para.SearchesTableName = this.txtSearchesTable.Text;
 			//[Step1.1] 获取检索分类名称及ID
