@@ -102,6 +102,14 @@ namespace HBBB.Tests
 			owner.Get("aspx/Audit/AuditFormulaList.aspx");
 			Assert.Contains("删除成功！", owner.Post("aspx/Audit/AuditFormulaList.aspx", "UC_AuditFormulaList$Table$ctl02$ctl00.x", "1", "UC_AuditFormulaList$Table$ctl02$ctl00.y", "1"));
 			Assert.Equal(formula, Browser.Sql("select group_concat(FormulaID) from HB_AuditFormula where SampleID=" + id));
+
+			// A template chosen on one firm is not among another firm's usable templates: that firm's own is shown.
+			Browser.Sql("delete from HB_SampleAttrib where SName in ('AUD1B', 'AUD1C'); insert into HB_SampleAttrib (FirmCode, SName, SType, CreateTime, Apply, SampleGuid, SampleAttribStamp) "
+				+ "values ('T903', 'AUD1B', 'M', now(), 'T', uuid(), '1'), ('T900', 'AUD1C', 'M', now(), 'T', uuid(), '1')");
+			owner.Get("aspx/Audit/AuditFormulaList.aspx");
+			owner.Post("aspx/Audit/AuditFormulaList.aspx", "DDLSample", Browser.Sql("select SampleAttribID from HB_SampleAttrib where SName='AUD1C'"), "__EVENTTARGET", "DDLSample");
+			owner.SignInOn("T903");
+			Assert.Contains("selected=\"selected\" value=\"" + Browser.Sql("select SampleAttribID from HB_SampleAttrib where SName='AUD1B'") + "\"", owner.Get("aspx/Audit/AuditFormulaList.aspx"));
 		}
 
 		[Fact]
