@@ -228,7 +228,7 @@ namespace SELSARO.HBBB.Web.aspx.Report
                 }
             }
 
-            string oldFirmInfo = System.Convert.ToString(this.GetAssistantData("UpdateSampleAssign", "OldFirmData"));
+            string oldFirmInfo = this.GetAssistantData("UpdateSampleAssign", "OldFirmData");
 
             SELSARO.HBBB.BusinessFacade.SampleAssignSystem sampleSystem =
                 new SELSARO.HBBB.BusinessFacade.SampleAssignSystem(GetSessionStringValue(SESSION_ACCCONNSTR));
