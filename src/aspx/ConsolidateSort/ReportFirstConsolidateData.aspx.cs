@@ -51,7 +51,7 @@ namespace U8HBBB_860.HBBB.aspx.ConsolidateSort
                 //根据报表ID得到相应的表数据
                 SampleAttribSystem SampleAttrib = new SampleAttribSystem( GetSessionStringValue(PageBase.SESSION_ACCCONNSTR));						
                 SampleAttribData SampleAttribList = SampleAttrib.GetSampleAttribByID(Int32.Parse(SampleID));
-                DataTable SampleTable = ((DataTable)SampleAttribList.Tables["SampleAttrib"]);
+                DataTable SampleTable = SampleAttribList.Tables["SampleAttrib"];
                 string SampleGuid = SampleTable.Rows[0]["SampleGuid"].ToString();
 
                 string SName		=	SampleTable.Rows[0]["SName"].ToString();

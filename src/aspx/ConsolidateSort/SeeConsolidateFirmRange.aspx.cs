@@ -101,7 +101,7 @@ namespace SELSARO.HBBB.Web.aspx.ConsolidateSort
 				
                 //根据报表ID的到公司的状态
                 ReportStateData reportStateList = reportStateSys.RetrieveFirmReportStateList(sampleId,year);
-                DataTable mytable= ((DataTable)reportStateList.Tables["ReportState"]);
+                DataTable mytable= reportStateList.Tables["ReportState"];
                 DataView dv = new DataView(mytable);
                 dv.RowFilter = firmCodes.Length > 0 ? "ReportFirmCode in ("+ firmCodes +")" : "1 = 0";
 				

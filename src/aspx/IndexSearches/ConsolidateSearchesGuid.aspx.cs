@@ -79,7 +79,7 @@ namespace SELSARO.HBBB.Web.aspx.IndexSearches
 				// Rows loaded so far are the templates that can be consolidated for the firm; this
 				// count is captured before devolve rows are appended, so it marks where the
 				// appended rows begin in the list.
-				int ownSampleCount = ((DataSet)sampleAttribData).Tables["SampleAttrib"].Rows.Count ;
+				int ownSampleCount = sampleAttribData.Tables["SampleAttrib"].Rows.Count ;
 				SetAssistantData(("Searches"),("OwnSampleCount"),ownSampleCount.ToString());
             
 				DevolveSystem devolveDataSystem = new DevolveSystem(strConn);

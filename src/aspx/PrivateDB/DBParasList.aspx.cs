@@ -135,7 +135,7 @@ namespace SELSARO.HBBB.Web.aspx.PrivateDB
 						((DataGridItem)e.Item).Cells[6].Text="0"; //暂时设置项目数为0，即预算ExpNumber字段
 
 					//设置鼠标双击事件，双击某行可跳入该行的详细资料页面
-					string drID = ((DataSet)dbData).Tables[0].Rows[e.Item.ItemIndex]["DbRegisterID"].ToString();
+					string drID = dbData.Tables[0].Rows[e.Item.ItemIndex]["DbRegisterID"].ToString();
 					// A double-click passes this row's DbRegisterID in a query string to the
 					// client ShowDetails script.
 					e.Item.Attributes.Add("OnDblClick","javascript:ShowDetails('?DbRegisterID="+drID+"');");
