@@ -210,25 +210,25 @@ namespace SELSARO.HBBB.Web.aspx.Consolidation
 
             for (int i = 0; i < sonFirmCount; i++)
             {
-                string farmCode = workParaSon.Rows[i]["JoinFirmCode"].ToString();
-                string farmName = workParaSon.Rows[i]["JoinFirmName"].ToString();
+                string joinFirmCode = workParaSon.Rows[i]["JoinFirmCode"].ToString();
+                string joinFirmName = workParaSon.Rows[i]["JoinFirmName"].ToString();
 
                 #region if子公司是自身则不计算此公司的权益份额和差额
                 // The parent may appear in its own subsidiary list; it gets no row, but index i
                 // still counts it, so value rows stay aligned with subsidiary rows.
-                if (farmCode != parentFirmCode)
+                if (joinFirmCode != parentFirmCode)
                 {
                     #region 按公司从取数结果构造XML
                     //从补充资料中读出母公司给子公司的长投余额
-                    string[] twoValue = FindTwoValueFromAddReport(farmCode, twoValueData);
+                    string[] twoValue = FindTwoValueFromAddReport(joinFirmCode, twoValueData);
                     string investValue = twoValue[0];//从补充资料中读出的长投余额
                     string investShare = twoValue[1];//从补充资料中读出的投资比例
 
                     //由公司代码从此分层级公司的最末级到最高级查找等效持股比率
-                    string equitValue = FindEquitProportion(farmCode, equitData);
+                    string equitValue = FindEquitProportion(joinFirmCode, equitData);
 
                     strXml += "<Firm>";
-                    strXml += "<Name>" + System.Security.SecurityElement.Escape(farmName) + "</Name>";
+                    strXml += "<Name>" + System.Security.SecurityElement.Escape(joinFirmName) + "</Name>";
                     strXml += "<InvestValue>" + investValue + "</InvestValue>";//从补充资料中读出的长投余额
                     
                     double totalItemValue = 0;//存放权益合计
@@ -337,17 +337,17 @@ namespace SELSARO.HBBB.Web.aspx.Consolidation
             #region 循环所有子公司并按公司从取数结果构造XML
             for (int i = 0; i < sonFirmCount; i++)
             {
-                string farmCode = workParaSon.Rows[i]["JoinFirmCode"].ToString();
-                string farmName = workParaSon.Rows[i]["JoinFirmName"].ToString();
+                string joinFirmCode = workParaSon.Rows[i]["JoinFirmCode"].ToString();
+                string joinFirmName = workParaSon.Rows[i]["JoinFirmName"].ToString();
 
-                if (farmCode != parentFirmCode)
+                if (joinFirmCode != parentFirmCode)
                 {
                     //构造每个公司的节点
                     XmlElement son = doc.CreateElement("Firm");
-                    son.SetAttribute("Name", farmName);
+                    son.SetAttribute("Name", joinFirmName);
 
                     //从数据集中读出四个科目
-                    string[] itemValue = FindFourValueFromReport(farmCode, aliasArray, fourAliasData);
+                    string[] itemValue = FindFourValueFromReport(joinFirmCode, aliasArray, fourAliasData);
 
                     //按公司构造子节点
                     XmlElement[] arrNode = new XmlElement[4];
@@ -360,7 +360,7 @@ namespace SELSARO.HBBB.Web.aspx.Consolidation
 
                     //子节点添加结束
                     //从数据集中读出补充资料中录入的两个值
-                    string[] twoValue = FindTwoValueFromAddReport(farmCode, twoValueData);
+                    string[] twoValue = FindTwoValueFromAddReport(joinFirmCode, twoValueData);
 
                     //构造该节点下补充资料的两个值的节点
                     XmlElement investValue = doc.CreateElement("InvestValue");
@@ -375,7 +375,7 @@ namespace SELSARO.HBBB.Web.aspx.Consolidation
                     //添加节点结束
 
                     //由公司代码从此分层级公司的最末级到最高级查找等效持股比率
-                    string equitValue = FindEquitProportion(farmCode, equitData);
+                    string equitValue = FindEquitProportion(joinFirmCode, equitData);
 
                     //构造该节点下等效持股比率的节点
                     XmlElement equit = doc.CreateElement("Equit");
