@@ -33,19 +33,10 @@ namespace SELSARO.HBBB.Web.aspx.Audit
 			// 在此处放置用户代码以初始化页面
 			if(!IsPostBack)
 			{
-				string  strSampleID = "";
-				// The sample ID and dropdown index are kept in session so a reload or return to
-				// this page reselects the same template instead of the first one.
-				if((Session["AuditList_SampleID"]!=null))
-				{
-					strSampleID =  Convert.ToString(Session["AuditList_SampleID"]);
-					strSampleID = InitDDL();
-				}
-				else
-				{
-					// With nothing in session, the template comes from the freshly bound dropdown.
-					strSampleID = InitDDL();
-				}
+				// The sample ID kept in session reselects the same template on a reload or return to
+				// this page while the firm can still use it; otherwise the template comes from the
+				// freshly bound dropdown.
+				string  strSampleID = InitDDL();
 				InitFormCtr(strSampleID);
 			}
 		}
