@@ -196,9 +196,8 @@ namespace SELSARO.HBBB.Web.aspx.Audit
 		/// <param name="e"></param>
 		private void DDLSample_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			// Saved for InitDDL and for the AuditResult page, which reads the same session keys.
+			// Saved for InitDDL and for the audit run and result pages, which read the same session key.
 			Session.Add("AuditList_SampleID",this.DDLSample.SelectedValue);
-			Session.Add("AuditList_SelectIndex",this.DDLSample.SelectedIndex);
 			//初始化表格控件
 			InitFormCtr(DDLSample.SelectedValue);
 			//初始化样表类型显示
