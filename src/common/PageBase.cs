@@ -374,8 +374,8 @@ namespace SELSARO.HBBB.Web.common
 
 		private void SetSessionConnStr(string OLEDBConnStr)
 		{
-			string str;
-			string str2;
+			string accConnStr;
+			string sysConnStr;
 			string dataSource;
 			string userID;
 			string password;
@@ -393,14 +393,14 @@ namespace SELSARO.HBBB.Web.common
 			startIndex = upperConnStr.IndexOf("CATALOG=",1) + 8;
 			index = OLEDBConnStr.Length;
 			initialCatalog = OLEDBConnStr.Substring(startIndex, index - startIndex);
-			str = "server=" + dataSource;
-			str = str + "; User ID=" + userID;
-			str = str + "; Password=" + password;
-			str2 = str;
-			str = str + "; database=" + initialCatalog + ";Connection Reset=FALSE";
-			str2 = str2 + "; database=UFSYSTEM;Connection Reset=FALSE";
-			this.SetSessionStringValue(PageBase.SESSION_ACCCONNSTR, str);
-			this.SetSessionStringValue(PageBase.SESSION_SYSCONNSTR, str2);
+			accConnStr = "server=" + dataSource;
+			accConnStr = accConnStr + "; User ID=" + userID;
+			accConnStr = accConnStr + "; Password=" + password;
+			sysConnStr = accConnStr;
+			accConnStr = accConnStr + "; database=" + initialCatalog + ";Connection Reset=FALSE";
+			sysConnStr = sysConnStr + "; database=UFSYSTEM;Connection Reset=FALSE";
+			this.SetSessionStringValue(PageBase.SESSION_ACCCONNSTR, accConnStr);
+			this.SetSessionStringValue(PageBase.SESSION_SYSCONNSTR, sysConnStr);
 			this.SetSessionStringValue(PageBase.SESSION_DBNAME, initialCatalog);
 			this.SetSessionStringValue(PageBase.SESSION_DBPWD, password);
 			this.SetSessionStringValue(PageBase.SESSION_SERVER, dataSource);
