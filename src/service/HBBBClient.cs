@@ -377,7 +377,7 @@ namespace U8HBBB_860.HBBB.service
             try
             {
                 _userdata = _clsLogin.GetLoginInfo();
-                string strAccConnStr = CommonFunction.GetConnStrByOLEDBConnStr(_userdata.ConnString.ToUpper());
+                string strAccConnStr = CommonFunction.GetConnStrByOLEDBConnStr(_userdata.ConnString);
                 return strAccConnStr;
             }
             catch (Exception e)

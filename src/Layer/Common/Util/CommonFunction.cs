@@ -179,7 +179,7 @@ namespace SELSARO.HBBB.Common.Util
 			return "../../../Image/hbbb/FirmSort/" + nodeProperty + (opened ? "1" : "") + ".gif";
 		}
 
-		/// <summary>OLE DB 连接串（PROVIDER=...;DATA SOURCE=...;USER ID=...;PASSWORD=...;INITIAL CATALOG=...，已大写）转为本系统的连接串</summary>
+		/// <summary>OLE DB 连接串（PROVIDER=...;DATA SOURCE=...;USER ID=...;PASSWORD=...;INITIAL CATALOG=...，键不分大小写）转为本系统的连接串</summary>
 		public static string GetConnStrByOLEDBConnStr(string OLEDBConnStr)
 		{
 			System.Collections.Specialized.StringDictionary parts = new System.Collections.Specialized.StringDictionary();
