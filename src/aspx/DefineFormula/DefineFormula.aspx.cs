@@ -72,16 +72,9 @@ namespace SELSARO.HBBB.Web.aspx.DefineFormula
 
                 li.currentTiem = System.DateTime.Now;
 
-                // Reverse DNS on the client address; a failed lookup falls back to the address
-                // itself so the lock is still taken.
-                try
-                {
-                    li.hostName = System.Net.Dns.GetHostByAddress(Request.UserHostAddress).HostName;
-                }
-                catch (System.Net.Sockets.SocketException)
-                {
-                    li.hostName = Request.UserHostAddress;
-                }
+                // The client host name as reported by the server is recorded; it may be the
+                // address itself when no name is available.
+                li.hostName = Request.UserHostName;
 
                 li.funcCode = "DefineFormula";
 

@@ -61,16 +61,9 @@ namespace SELSARO.HBBB.Web.aspx.Sample
                 lockinfo.sessionID = Session.SessionID;
                 lockinfo.userName = GetSessionStringValue(PageBase.SESSION_USERNAME);
                 lockinfo.currentTiem = System.DateTime.Now;
-                // A reverse DNS lookup of the client address goes into the lock record; if the
-                // lookup fails the client address itself is recorded.
-                try
-                {
-                    lockinfo.hostName = System.Net.Dns.GetHostByAddress(Request.UserHostAddress).HostName;
-                }
-                catch (Exception)
-                {
-                    lockinfo.hostName = Request.UserHostAddress;
-                }
+                // The client host name as reported by the server is recorded; it may be the
+                // address itself when no name is available.
+                lockinfo.hostName = Request.UserHostName;
                 lockinfo.funcCode = "DefineComplexIndex";
                 // The lock is keyed on the template GUID, the same key the basic index page uses,
                 // with a different funcCode.
