@@ -171,7 +171,6 @@ namespace SELSARO.HBBB.Web.aspx.PrivateDB
                         this.btnCreateDB.Enabled = false;
                         this.lblMessage.ApplyStyle(this.lblMsgStyleError);
                         this.lblMessage.Text = "该数据库不是合并报表的私有数据库，请选择或创建一个合并报表的私有数据库。";
-                        sqlClient.Disconnect();
                         return;
                     }
                     if (isSuccess)
@@ -179,7 +178,6 @@ namespace SELSARO.HBBB.Web.aspx.PrivateDB
                         this.lblMessage.ApplyStyle(this.lblMsgStyleInfo);
                         this.lblMessage.Text = resMgr.GetString("Info.TestConnectionSuccess");
                     }
-                    sqlClient.Disconnect();
                 }
                 catch (DbConnectionException ex)			//数据库连接测试失败
                 {
@@ -189,7 +187,6 @@ namespace SELSARO.HBBB.Web.aspx.PrivateDB
                         this.btnCreateDB.Enabled = true;
                         this.lblMessage.ApplyStyle(this.lblMsgStyleError);
                         this.lblMessage.Text = "该数据库不存在请创建";
-                        sqlClient.Disconnect();
                         return;
                     }
                     this.lblMessage.ApplyStyle(this.lblMsgStyleError);
@@ -204,6 +201,16 @@ namespace SELSARO.HBBB.Web.aspx.PrivateDB
                 {
                     this.lblMessage.ApplyStyle(this.lblMsgStyleError);
                     this.lblMessage.Text = "保存失败，请检查计算机名、实例名、用户名、口令是否正确和网络是否连接正常。";
+                }
+                finally
+                {
+                    try
+                    {
+                        sqlClient.Disconnect();
+                    }
+                    catch (System.Runtime.InteropServices.COMException)
+                    {
+                    }
                 }
             }
         }
