@@ -96,11 +96,12 @@ namespace SELSARO.HBBB.Web.aspx.Audit
 			this.DDLSample.DataBind();
 			string strSampleID=null;
 			//页面刷新等转到当前页面来的时，先要判断下拉列表选择的记录
-			if(Session["AuditList_SampleID"]!=null && this.DDLSample.Items.FindByValue(Convert.ToString(Session["AuditList_SampleID"]))!=null)
+			// The stored template is selected by its ID while it is still usable.
+			ListItem savedItem = this.DDLSample.Items.FindByValue(Convert.ToString(Session["AuditList_SampleID"]));
+			if(savedItem!=null)
 			{
-				// The stored template is selected by its ID while it is still usable.
-				strSampleID = Convert.ToString(Session["AuditList_SampleID"]);
-				this.DDLSample.Items.FindByValue(strSampleID).Selected = true;
+				strSampleID = savedItem.Value;
+				savedItem.Selected = true;
 			}
 			else if(DDLSample.SelectedValue == null)
 			{

@@ -147,10 +147,11 @@ namespace SELSARO.HBBB.Web.aspx.Audit
 			DDLSampleName.DataBind();
 			
 			string strID = null;
-			if ( Session["AuditList_SampleID"] != null && DDLSampleName.Items.FindByValue(Convert.ToString(Session["AuditList_SampleID"])) != null)
+			System.Web.UI.WebControls.ListItem savedItem = DDLSampleName.Items.FindByValue(Convert.ToString(Session["AuditList_SampleID"]));
+			if ( savedItem != null)
 			{
-				strID = Convert.ToString(Session["AuditList_SampleID"]);
-				DDLSampleName.Items.FindByValue(strID).Selected = true;
+				strID = savedItem.Value;
+				savedItem.Selected = true;
 			} 
 			else if(DDLSampleName.SelectedValue == null)
 			{
