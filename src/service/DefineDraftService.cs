@@ -109,7 +109,7 @@ namespace SELSARO.HBBB.Web.service
 
             // Exactly one content row is required; zero or several rows yield null rather than
             // picking one.
-            if (defineDraftData != null && defineDraftData.Tables["CellContent"].Rows.Count == 1)
+            if (defineDraftData.Tables["CellContent"].Rows.Count == 1)
             {
                 xmlStringSheetAttrib = CommonFunction.ConvertDataTableToXml(defineDraftData.Tables["SheetAttrib"], "SheetAttribData", "SheetAttrib", htDefineDraftTableColumnsOrder);
                 xmlStringAlias = CommonFunction.ConvertDataTableToXml(defineDraftData.Tables["SampleAlias"], "AliasData", "Alias", htAliasTableColumnsOrder);
