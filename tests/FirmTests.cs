@@ -68,6 +68,10 @@ namespace HBBB.Tests
 			Assert.Contains("alert('已经有相同编码的分类。')", Add(browser, "0", "S", "TA1", "Other name"));
 			Assert.Equal("7", Browser.Sql("select count(*) from HB_FirmSort where RootID=" + NodeID("TreeA")));
 
+			// A root renamed with an '&' keeps its property, so it saves again.
+			Assert.Contains("保存成功！", browser.Post(FirmSort, "EventArgs", "Save", "TreeViewFirmSort_index", "0", "TxtCurrentName", "TreeA R&D", "BtnEvent", "OK"));
+			Assert.Contains("保存成功！", browser.Post(FirmSort, "EventArgs", "Save", "TreeViewFirmSort_index", "0", "TxtCurrentName", "TreeA", "BtnEvent", "OK"));
+
 			// Move T404 (the second firm of group A2) to group A1.
 			Assert.Contains("保存成功！", browser.Post(FirmSort, "EventArgs", "Save", "TreeViewFirmSort_index", "0.1.1", "DropDownFirmListEdit", "T404",
 				"TxtCurrentFatherID", NodeID("Group A1"), "BtnEvent", "OK"));

@@ -58,7 +58,7 @@ namespace HBBB.Tests
 			owner.Post(page, "__EVENTTARGET", "includeData", "DDLSample", id, "includeData", "on");
 			HttpResponseMessage response = ExportResponse(owner, page, id);
 			Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-			Assert.Contains("/HBBB/HBBBClient/", response.RequestMessage.RequestUri.ToString());
+			Assert.Matches("/HBBB/HBBBClient/[^/]+$", response.RequestMessage.RequestUri.ToString());
 			return Convert.ToBase64String(response.Content.ReadAsByteArrayAsync().Result);
 		}
 

@@ -160,7 +160,7 @@ namespace HBBB.Tests
 			Click(browser, "aspx/Sample/SampleAttribList.aspx", "SampleAttribTable", 1, 3);
 			browser.Get("aspx/OffLineClient/ExportFile.aspx");
 			browser.Post("aspx/OffLineClient/ExportFile.aspx", "DDLSample", id, "Button1", "导出");
-			Assert.Contains("/HBBB/HBBBClient/", browser.Url);
+			Assert.Matches("/HBBB/HBBBClient/[^/]+$", browser.Url);
 		}
 
 		[Fact]

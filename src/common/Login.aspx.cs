@@ -68,7 +68,7 @@ namespace SELSARO.HBBB.Web.common
 			Server.Transfer("main.aspx",true);
 		}
 
-		private static string QuoteConnValue(string v)
+		internal static string QuoteConnValue(string v)
 		{
 			return "\"" + v.Replace("\"", "\"\"") + "\"";
 		}

@@ -393,11 +393,11 @@ namespace SELSARO.HBBB.Web.common
 			startIndex = upperConnStr.IndexOf("CATALOG=",1) + 8;
 			index = OLEDBConnStr.Length;
 			initialCatalog = OLEDBConnStr.Substring(startIndex, index - startIndex);
-			accConnStr = "server=" + dataSource;
-			accConnStr = accConnStr + "; User ID=" + userID;
-			accConnStr = accConnStr + "; Password=" + password;
+			accConnStr = "server=" + Login.QuoteConnValue(dataSource);
+			accConnStr = accConnStr + "; User ID=" + Login.QuoteConnValue(userID);
+			accConnStr = accConnStr + "; Password=" + Login.QuoteConnValue(password);
 			sysConnStr = accConnStr;
-			accConnStr = accConnStr + "; database=" + initialCatalog + ";Connection Reset=FALSE";
+			accConnStr = accConnStr + "; database=" + Login.QuoteConnValue(initialCatalog) + ";Connection Reset=FALSE";
 			sysConnStr = sysConnStr + "; database=UFSYSTEM;Connection Reset=FALSE";
 			this.SetSessionStringValue(PageBase.SESSION_ACCCONNSTR, accConnStr);
 			this.SetSessionStringValue(PageBase.SESSION_SYSCONNSTR, sysConnStr);

@@ -8,7 +8,8 @@
 <script>
 var PropertyNames = { R: '根节点', S: '分类', E: '单位' };
 function el(id) { return document.getElementById(id); }
-function nodeParts(li) { return (li && li.getAttribute('data-nodedata') || '&&&').split('&'); }
+// NodeData is "code&name&property&stamp"; a '&' inside a name stays in the name.
+function nodeParts(li) { var d = (li && li.getAttribute('data-nodedata') || '&&&').split('&'); return [d[0], d.slice(1, -2).join('&'), d[d.length - 2]]; }
 function parentNode(li) { var p = li.parentNode ? li.parentNode.closest('li') : null; return p; }
 // The add area follows the chosen property: a company comes from the list, a root has no code.
 function rad_onclick() {

@@ -777,15 +777,15 @@ namespace SELSARO.HBBB.Web.aspx.FirmSort
 		private string nodeProperty;
 		
 		/// <summary>
-		/// NodeData must hold at least three '&amp;'-separated parts, code, name and property, or
-		/// indexing throws; a '&amp;' inside a name would shift the parts.
+		/// NodeData holds the '&amp;'-separated parts code, name, property and stamp; the property and
+		/// the stamp are the last two parts, so a '&amp;' inside a name stays in the name.
 		/// </summary>
 		public clsNodeData(string NodeData)
 		{
 			string[] d=NodeData.Split('&');
 			nodeCode = d[0];
-			nodeName = d[1];
-			nodeProperty = d[2];
+			nodeName = string.Join("&", d, 1, d.Length - 3);
+			nodeProperty = d[d.Length - 2];
 		}
 
         public string NodeCode

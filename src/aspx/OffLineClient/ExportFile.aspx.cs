@@ -107,7 +107,7 @@ namespace U8HBBB_860.HBBB.aspx.OffLineClient
 			{
 				period=this.periodCtrl.ReturnPeriod;
 				reportFirmID=this.DDLDataFirm.SelectedValue;
-                saveFileName = System.DateTime.Now.ToShortDateString() + "-" + sampleID
+                saveFileName = System.DateTime.Now.ToString("yyyy-MM-dd") + "-" + sampleID
                                    + "-" + reportFirmID + "-" + period + ".hbc";
                 reportDataStr = reportSystem.GetReportDataForClient(sampleID,reportFirmID,period).Trim();
                 if (! reportDataStr.Equals(""))
@@ -117,7 +117,7 @@ namespace U8HBBB_860.HBBB.aspx.OffLineClient
 			}
 			else
 			{
-                saveFileName = System.DateTime.Now.ToShortDateString() + "-" + sampleID + ".hbc";
+                saveFileName = System.DateTime.Now.ToString("yyyy-MM-dd") + "-" + sampleID + ".hbc";
 			}
 
 			//Get the data of sampleAlias , and save these to the temp memory string value

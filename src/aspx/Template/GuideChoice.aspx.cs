@@ -109,7 +109,7 @@ namespace SELSARO.HBBB.Web.aspx.Template
 			}
 
 
-			Boolean bResult;
+			Boolean bResult = false;
 
 			XmlDocument xmlDoc = new XmlDocument();
 			// A null resolver stops the template file from pulling in external DTDs or entities.
@@ -159,9 +159,7 @@ namespace SELSARO.HBBB.Web.aspx.Template
 					InsertTemplateSampleEditData(strCnn,samepleID,sampleEditNode,timeStamp);
 					//将报表数据置为最新客户端
 					timeStamp=GetAssistantData("SampleAttrib","Stamp");
-					// Every exception from here on, including the coded ones thrown by helpers,
-					// ends as the generic failure message; earlier steps are not rolled back, so a
-					// later failure can leave a report without its private data.
+					// An exception from here on deletes the report made above again (see the catch).
 					ApplyTemplateSample(strCnn,samepleID,timeStamp);
 
 					ConsolidateItemData consolidateItemData = GetConsolidateItemData(consolidateItemNode);
@@ -181,8 +179,20 @@ namespace SELSARO.HBBB.Web.aspx.Template
 					lblMessage.Text=resMgr.GetString("Template.ApplyFailed");
 
 			}
-			catch(Exception)
+			catch(Exception ex)
 			{
+				// The report made before the failing step is deleted with its data, so the guide can run again;
+				// a coded error from a step goes on to the error page.
+				if (bResult)
+				{
+					SampleAttribSystem sampleAttribSystem = new SampleAttribSystem(strCnn);
+					Int32 createdID = Int32.Parse(GetAssistantData("SampleAttrib","SampleAttribID"));
+					String stamp = HBBBString.ToString(sampleAttribSystem.GetSampleAttribByID(createdID).Tables["SampleAttrib"].Rows[0]["SampleAttribStamp"]);
+					if (!sampleAttribSystem.DeleteSampleAttrib(createdID, stamp))
+						sampleAttribSystem.DeleteUsedSample(createdID, stamp);
+				}
+				if (ex is CommonException)
+					throw;
 				lblMessage.Text=resMgr.GetString("Template.ApplyFailed");
 			}
 		}
