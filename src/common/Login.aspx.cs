@@ -6,6 +6,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using SELSARO.HBBB.Common;
+using SELSARO.HBBB.Common.Util;
 
 namespace SELSARO.HBBB.Web.common
 {
@@ -50,11 +51,11 @@ namespace SELSARO.HBBB.Web.common
 
 		private void BtnOK_Click(object sender, System.EventArgs e)
 		{
-			string accConnStr = "server=" + QuoteConnValue(txtDBServer.Text.Trim());
+			string accConnStr = "server=" + CommonFunction.QuoteConnValue(txtDBServer.Text.Trim());
 			accConnStr += "; User ID=sa";
-			accConnStr += "; Password=" + QuoteConnValue(txtPWD.Text.Trim());
+			accConnStr += "; Password=" + CommonFunction.QuoteConnValue(txtPWD.Text.Trim());
 			string sysConnStr = accConnStr;
-			accConnStr += "; database=" + QuoteConnValue(TxtAcc.Text.Trim()) + ";Connection Reset=FALSE";
+			accConnStr += "; database=" + CommonFunction.QuoteConnValue(TxtAcc.Text.Trim()) + ";Connection Reset=FALSE";
 			sysConnStr += "; database=UFSYSTEM;Connection Reset=FALSE";
 
 			Session[PageBase.SESSION_ACCCONNSTR] = accConnStr;
@@ -66,11 +67,6 @@ namespace SELSARO.HBBB.Web.common
 			Session[PageBase.SESSION_DBPWD] = txtPWD.Text.Trim();			
 			
 			Server.Transfer("main.aspx",true);
-		}
-
-		internal static string QuoteConnValue(string v)
-		{
-			return "\"" + v.Replace("\"", "\"\"") + "\"";
 		}
 	}
 }

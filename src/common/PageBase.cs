@@ -393,11 +393,11 @@ namespace SELSARO.HBBB.Web.common
 			startIndex = upperConnStr.IndexOf("CATALOG=",1) + 8;
 			index = OLEDBConnStr.Length;
 			initialCatalog = OLEDBConnStr.Substring(startIndex, index - startIndex);
-			accConnStr = "server=" + Login.QuoteConnValue(dataSource);
-			accConnStr = accConnStr + "; User ID=" + Login.QuoteConnValue(userID);
-			accConnStr = accConnStr + "; Password=" + Login.QuoteConnValue(password);
+			accConnStr = "server=" + CommonFunction.QuoteConnValue(dataSource);
+			accConnStr = accConnStr + "; User ID=" + CommonFunction.QuoteConnValue(userID);
+			accConnStr = accConnStr + "; Password=" + CommonFunction.QuoteConnValue(password);
 			sysConnStr = accConnStr;
-			accConnStr = accConnStr + "; database=" + Login.QuoteConnValue(initialCatalog) + ";Connection Reset=FALSE";
+			accConnStr = accConnStr + "; database=" + CommonFunction.QuoteConnValue(initialCatalog) + ";Connection Reset=FALSE";
 			sysConnStr = sysConnStr + "; database=UFSYSTEM;Connection Reset=FALSE";
 			this.SetSessionStringValue(PageBase.SESSION_ACCCONNSTR, accConnStr);
 			this.SetSessionStringValue(PageBase.SESSION_SYSCONNSTR, sysConnStr);

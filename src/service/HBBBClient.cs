@@ -362,7 +362,7 @@ namespace U8HBBB_860.HBBB.service
 
             try
             {
-                successed = _clsLogin.login("CR", System.Configuration.ConfigurationManager.AppSettings["ClientAccUser"], System.Configuration.ConfigurationManager.AppSettings["ClientAccPassword"], server, currentDate, configName + "@" + cAcc, _loginClass.cSerial.ToString());
+                successed = _clsLogin.login("CR", SELSARO.HBBB.Common.HBBBConfiguration.ClientAccUser, SELSARO.HBBB.Common.HBBBConfiguration.ClientAccPassword, server, currentDate, configName + "@" + cAcc, _loginClass.cSerial.ToString());
                 if (!successed)
                 {
                     return "-1";

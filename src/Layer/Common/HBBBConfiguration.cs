@@ -40,6 +40,17 @@ namespace SELSARO.HBBB.Common
 			get { return Setting("ErrorPage", "HBBB/WebError.aspx"); }
 		}
 
+		/// <summary>离线客户端服务（service/HBBBClient.asmx）登录账套数据库用的 SQL 用户</summary>
+		public static string ClientAccUser
+		{
+			get { return Setting("ClientAccUser", ""); }
+		}
+
+		public static string ClientAccPassword
+		{
+			get { return Setting("ClientAccPassword", ""); }
+		}
+
 		/// <summary>合并草表的 XML 长于此（字符）时压缩后送出</summary>
 		public static int CompressThreshold
 		{

@@ -187,8 +187,11 @@ namespace SELSARO.HBBB.Web.aspx.Template
 				{
 					SampleAttribSystem sampleAttribSystem = new SampleAttribSystem(strCnn);
 					Int32 createdID = Int32.Parse(GetAssistantData("SampleAttrib","SampleAttribID"));
-					String stamp = HBBBString.ToString(sampleAttribSystem.GetSampleAttribByID(createdID).Tables["SampleAttrib"].Rows[0]["SampleAttribStamp"]);
-					if (!sampleAttribSystem.DeleteSampleAttrib(createdID, stamp))
+					DataRow created = sampleAttribSystem.GetSampleAttribByID(createdID).Tables["SampleAttrib"].Rows[0];
+					String stamp = HBBBString.ToString(created["SampleAttribStamp"]);
+					if (HBBBString.ToString(created["Apply"]).Equals("F"))
+						sampleAttribSystem.DeleteSampleAttrib(createdID, stamp);
+					else
 						sampleAttribSystem.DeleteUsedSample(createdID, stamp);
 				}
 				if (ex is CommonException)

@@ -179,6 +179,12 @@ namespace SELSARO.HBBB.Common.Util
 			return "../../../Image/hbbb/FirmSort/" + nodeProperty + (opened ? "1" : "") + ".gif";
 		}
 
+		/// <summary>连接串中的一个值加上双引号（值中的双引号写两遍），值里的分号或等号不再分出新的键</summary>
+		public static string QuoteConnValue(string v)
+		{
+			return "\"" + v.Replace("\"", "\"\"") + "\"";
+		}
+
 		/// <summary>OLE DB 连接串（PROVIDER=...;DATA SOURCE=...;USER ID=...;PASSWORD=...;INITIAL CATALOG=...，键不分大小写）转为本系统的连接串</summary>
 		public static string GetConnStrByOLEDBConnStr(string OLEDBConnStr)
 		{
